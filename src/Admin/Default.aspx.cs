@@ -1,0 +1,41 @@
+using System;
+
+using Web;
+using MeltaRo.Utility;
+using MeltaRo.Payment.Interface;
+using System.Data.OleDb;
+
+namespace MeltaRo.WebUI.Admin
+{
+	/// <summary>
+	/// _Default 的摘要说明。
+	/// </summary>
+	public class _Default : System.Web.UI.Page
+	{
+		/// <summary>
+		/// This page has no logic and no permission check.
+		/// </summary>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+		#region Web 窗体设计器生成的代码
+		protected override void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: 该调用是 ASP.NET Web 窗体设计器所必需的。
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+		/// 此方法的内容。
+		/// </summary>
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

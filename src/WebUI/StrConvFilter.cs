@@ -1,0 +1,91 @@
+namespace WebUI
+{
+	using System.IO;
+	using System.Text;
+	using System.Web;
+	using Microsoft.VisualBasic;
+	/// <summary>
+	/// 过滤stream
+	/// </summary>
+	public class StrConvFilter : Stream
+	{
+		/// <summary>
+		/// Wraps sink. When isGB is true, text is converted to simplified Chinese; when false, to
+		/// traditional.
+		/// </summary>
+		public StrConvFilter(Stream sink, bool isGB)
+		{
+			_sink = sink;
+			_isGB = isGB;
+		}
+
+		public override bool CanRead { get { return true; } }
+
+		public override bool CanSeek { get { return true; } }
+
+		public override bool CanWrite { get { return true; } }
+
+		public override long Length { get { return 0; } }
+
+		public override long Position {
+			get { 
+				return _position; 
+			}
+			set {
+				_position = value;
+			}
+		}
+
+		public override long Seek(long offset, SeekOrigin direction)
+		{
+			return _sink.Seek(offset, direction);
+		}
+
+		public override void SetLength(long length)
+		{
+			_sink.SetLength(length);
+		}
+
+		public override void Close()
+		{
+			_sink.Close();
+		}
+
+		public override void Flush()
+		{
+			_sink.Flush();
+		}
+
+		public override int Read(byte[] buffer, int offset, int count)
+		{
+			return _sink.Read(buffer, offset, count);
+		}
+		public override void Write(byte[] buffer, int offset, int count)
+		{
+			// Only a content type of exactly text/html is converted; other bytes go to sink
+			// unchanged. Each Write chunk is decoded on its own with the response charset.
+			if (HttpContext.Current.Response.ContentType == "text/html")
+			{
+				Encoding enc = Encoding.GetEncoding(HttpContext.Current.Response.Charset);
+				string s = enc.GetString(buffer, offset, count);
+
+                VbStrConv c = _isGB ? VbStrConv.SimplifiedChinese : VbStrConv.TraditionalChinese;
+                s = Microsoft.VisualBasic.Strings.StrConv(s, c, 2052);
+
+				// Converted text can differ in byte length, so the count comes from the converted
+				// string.
+				_sink.Write(enc.GetBytes(s), 0, enc.GetByteCount(s));
+			}
+			else
+			{
+				_sink.Write(buffer, offset, count);
+			}
+		}
+
+		private Stream _sink;
+		private long _position;
+		private bool _isGB;
+	}
+
+	
+}
