@@ -16,7 +16,7 @@ using System.Web.Mail;
 using System.Text.RegularExpressions;
 using MeltaRo.Utility;
 
-namespace MeltaRo.WebUI
+namespace MeltaRo.Utility
 {
 	/// <summary>
 	/// Summary description for WebUtils.

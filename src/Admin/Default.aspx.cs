@@ -1,8 +1,6 @@
 using System;
 
-using Web;
 using MeltaRo.Utility;
-using MeltaRo.Payment.Interface;
 using System.Data.OleDb;
 
 namespace MeltaRo.WebUI.Admin

@@ -1,17 +1,14 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using Web;
 using System.Configuration;
 using System.Data.OleDb;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Mail;
 using MeltaRo.Utility;
-using CBMD.Function;
 
 
-using MeltaRo.Payment.Interface;
 namespace MeltaRo.WebUI.Admin
 {
 	/// <summary>

@@ -1,13 +1,11 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
 using MeltaRo.Utility;
 
-using MeltaRo.Payment.Interface;
 namespace MeltaRo.WebUI.Admin
 {
 	/// <summary>

@@ -4,10 +4,8 @@ using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using MeltaRo.Utility;
-using Web;
 using System.Data.OleDb;
 
-using MeltaRo.Payment.Interface;
 namespace MeltaRo.WebUI.Admin
 {
 	/// <summary>

@@ -16,7 +16,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 			//权限验证
 			AdminDB adminDB=new AdminDB();
-			string loginID = WebUtils.CurrentUser.MemberID;
+			int loginID = WebUtils.CurrentUser.MemberID;
 
 			AdminDetails adminDetails=adminDB.GetAdminDetailsFromMemberID(loginID);
 			if(adminDetails.Power.IndexOf("Link")<0)

@@ -20,7 +20,7 @@ namespace MeltaRo.WebUI.Admin
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			//权限验证
-			string loginID = WebUtils.CurrentUser.MemberID;
+			int loginID = WebUtils.CurrentUser.MemberID;
 			if(adminDB.GetAdminDetailsFromMemberID(loginID).Power.IndexOf("Manager")<0)
 			{
 				Response.Write(WebUtils.ShowMsg("You do not have this jurisdiction, please to Administrator application"));

@@ -54,7 +54,7 @@ namespace MeltaRo.WebUI.Admin
 		private void Page_Load(object sender, System.EventArgs e)
 		{
 			//判断是否有此权限
-			string loginID = WebUtils.CurrentUser.MemberID;
+			int loginID = WebUtils.CurrentUser.MemberID;
 
 			if(adminDB.GetAdminDetailsFromMemberID(loginID).Power.IndexOf("Manager")<0)
 			{

@@ -1,0 +1,127 @@
+using System;
+using System.Data;
+using System.Data.OleDb;
+
+namespace MeltaRo.Utility
+{
+	public class MemberDetails
+	{
+		public int MemberID;
+		public string Name = "";
+		public string Password = "";
+		public string Email = "";
+		public bool HideEmail;
+		public string GroupId = "0";
+		public string Remarks = "";
+		public DateTime AddDate;
+		public string QQ = "";
+		public string ICQ = "";
+		public string MSN = "";
+		public string Question = "";
+		public string Answer = "";
+		public bool Sex;
+		public DateTime Birthday;
+		public string Realname = "";
+		public DateTime LastLog;
+		public int LogTimes;
+		public string Photo = "";
+		public string Introduction = "";
+		public decimal AdvancePayment;
+		public int Score;
+		public int Status;
+	}
+
+	/// <summary>
+	/// Members. Passwords are stored as MeltaRoMD5.MD5Encrypt(password, 16); Status 1 is active, 0 locked, -1 deleted.
+	/// </summary>
+	public class MemberDB
+	{
+		public MemberDetails GetMemberDetails(int memberID)
+		{
+			MemberDetails member = new MemberDetails();
+			OleDbDataReader reader = DbHelper.ExecuteReader("SELECT * FROM Members WHERE MemberID=?", memberID);
+			if (reader.Read())
+			{
+				member.MemberID = (int)reader["MemberID"];
+				member.Name = reader["Name"].ToString();
+				member.Password = reader["Password"].ToString();
+				member.Email = reader["Email"].ToString();
+				member.HideEmail = (bool)reader["HideEmail"];
+				member.GroupId = reader["GroupId"].ToString();
+				member.Remarks = reader["Remarks"].ToString();
+				member.AddDate = (DateTime)reader["AddDate"];
+				member.QQ = reader["QQ"].ToString();
+				member.ICQ = reader["ICQ"].ToString();
+				member.MSN = reader["MSN"].ToString();
+				member.Question = reader["Question"].ToString();
+				member.Answer = reader["Answer"].ToString();
+				member.Sex = (bool)reader["Sex"];
+				member.Birthday = (DateTime)reader["Birthday"];
+				member.Realname = reader["Realname"].ToString();
+				member.LastLog = (DateTime)reader["LastLog"];
+				member.LogTimes = (int)reader["LogTimes"];
+				member.Photo = reader["Photo"].ToString();
+				member.Introduction = reader["Introduction"].ToString();
+				member.AdvancePayment = (decimal)reader["AdvancePayment"];
+				member.Score = (int)reader["Score"];
+				member.Status = (int)reader["Status"];
+			}
+			reader.Close();
+			return member;
+		}
+
+		/// <summary>0 when no member has that name.</summary>
+		public int GetMemberIDByName(string name)
+		{
+			return DbHelper.ExecuteInt("SELECT MemberID FROM Members WHERE Name=?", name);
+		}
+
+		public string GetMemberNameByMemberID(int memberID)
+		{
+			object name = DbHelper.ExecuteScalar("SELECT Name FROM Members WHERE MemberID=?", memberID);
+			return name == null ? "" : name.ToString();
+		}
+
+		public bool MemberNameExist(string name)
+		{
+			return DbHelper.ExecuteInt("SELECT COUNT(*) FROM Members WHERE Name=?", name) > 0;
+		}
+
+		/// <summary>
+		/// The member's ID when the name and password fit an active member, else 0. The visit is counted.
+		/// </summary>
+		public int MemberLogin(string name, string password)
+		{
+			string hash = new MeltaRoMD5().MD5Encrypt(password, 16);
+			int memberID = DbHelper.ExecuteInt("SELECT MemberID FROM Members WHERE Name=? AND Password=? AND Status=1", name, hash);
+			if (memberID > 0)
+				DbHelper.ExecuteNonQuery("UPDATE Members SET LastLog=?, LogTimes=LogTimes+1 WHERE MemberID=?", DateTime.Now, memberID);
+			return memberID;
+		}
+
+		/// <summary>Adds a member whose password is already hashed.</summary>
+		public int AddMemberPassEncrypted(string name, string password, string email, bool hideEmail, string groupID, string remarks, DateTime addDate, string qq, string icq, string msn, string question, string answer, bool sex, DateTime birthday, string realname, DateTime lastLog, int logTimes, string photo, string introduction, decimal advancePayment, int score, int status)
+		{
+			return DbHelper.Insert("INSERT INTO Members (Name, Password, Email, HideEmail, GroupId, Remarks, AddDate, QQ, ICQ, MSN, Question, Answer, Sex, Birthday, Realname, LastLog, LogTimes, Photo, Introduction, AdvancePayment, Score, Status) VALUES (?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?,?)",
+				name, password, email, hideEmail, groupID, remarks, addDate, qq, icq, msn, question, answer, sex, birthday, realname, lastLog, logTimes, photo, introduction, advancePayment, score, status);
+		}
+
+		/// <summary>Sets the password (already hashed), question and answer of the named member.</summary>
+		public void UpdateMemberForUpi(string name, string password, string answer, string question, string icq, string msn, string qq)
+		{
+			DbHelper.ExecuteNonQuery("UPDATE Members SET Password=?, Answer=?, Question=?, ICQ=?, MSN=?, QQ=? WHERE Name=?",
+				password, answer, question, icq, msn, qq, name);
+		}
+
+		public void UpdateMember(int memberID, string answer, string question, string icq, string msn, string qq, string email)
+		{
+			DbHelper.ExecuteNonQuery("UPDATE Members SET Answer=?, Question=?, ICQ=?, MSN=?, QQ=?, Email=? WHERE MemberID=?",
+				answer, question, icq, msn, qq, email, memberID);
+		}
+
+		public void UpdateMemberStatus(int memberID, int status)
+		{
+			DbHelper.ExecuteNonQuery("UPDATE Members SET Status=? WHERE MemberID=?", status, memberID);
+		}
+	}
+}

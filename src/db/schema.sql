@@ -1,0 +1,114 @@
+-- The shop database (SQLite, through the OLE DB stand-in in stubs/OleDb). Column types are chosen
+-- so that the provider returns what the pages read: INT -> Int32, DECIMAL -> Decimal,
+-- BIT -> Boolean, DATETIME -> DateTime, VARCHAR/TEXT -> String.
+
+-- issue 2: settings, members, administrators
+CREATE TABLE Config (
+  ConfigID INTEGER PRIMARY KEY, SiteName VARCHAR(100) DEFAULT '', SiteUrl VARCHAR(200) DEFAULT '',
+  CompanyName VARCHAR(100) DEFAULT '', Linkman VARCHAR(50) DEFAULT '', Phone VARCHAR(50) DEFAULT '',
+  Mobile VARCHAR(50) DEFAULT '', Email VARCHAR(100) DEFAULT '', Postalcode VARCHAR(20) DEFAULT '',
+  Address VARCHAR(200) DEFAULT '', SiteLogo TEXT DEFAULT '', SiteTitle VARCHAR(200) DEFAULT '',
+  MetaDescription TEXT DEFAULT '', MetaKeywords TEXT DEFAULT '', Copyright TEXT DEFAULT '',
+  SmtpServer VARCHAR(100) DEFAULT '', SmtpAccount VARCHAR(100) DEFAULT '', SmtpPassword VARCHAR(100) DEFAULT '',
+  SmtpMailbox VARCHAR(100) DEFAULT '', SmtpPort VARCHAR(10) DEFAULT '25', SmtpValidate BIT DEFAULT 0,
+  MarkUnit INT DEFAULT 1, ShopStop BIT DEFAULT 0, ShopStopWords TEXT DEFAULT '', UseCache BIT DEFAULT 0,
+  CacheTime INT DEFAULT 60, LinkAllowApply BIT DEFAULT 1, LinkLogoWidth INT DEFAULT 88, LinkLogoHeight INT DEFAULT 31,
+  ProductPageSize INT DEFAULT 12, BulletinSizeInIndex INT DEFAULT 5, NewProductSizeInIndex INT DEFAULT 8,
+  HotProductSizeInIndex INT DEFAULT 8, CommendProductSizeInIndex INT DEFAULT 8, DiscountProductSizeInIndex INT DEFAULT 8,
+  Language VARCHAR(20) DEFAULT 'zh-cn', TemplateFolder VARCHAR(50) DEFAULT 'default', DefaultHeadAD TEXT DEFAULT '',
+  StorageAlert INT DEFAULT 1, Settings TEXT DEFAULT '0||||', html VARCHAR(10) DEFAULT '', Path VARCHAR(100) DEFAULT '',
+  AliPayOpen BIT DEFAULT 0, AliPayButtonImage VARCHAR(100) DEFAULT '',
+  OrderNumberRule VARCHAR(100) DEFAULT '{Area}{Time}{Number}|yymmdd|6'
+);
+INSERT INTO Config (ConfigID, SiteName, SiteUrl, SiteTitle, TemplateFolder, Path, html, Language)
+  VALUES (1, 'MeltaRo Shop', 'http://127.0.0.1/', 'MeltaRo Shop', 'default', '', '', 'zh-cn');
+
+CREATE TABLE Templates (TemplateID INTEGER PRIMARY KEY, Name VARCHAR(50), Folder VARCHAR(50));
+INSERT INTO Templates (Name, Folder) VALUES ('default', 'default');
+
+CREATE TABLE Members (
+  MemberID INTEGER PRIMARY KEY, Name VARCHAR(50), Password VARCHAR(50), Email VARCHAR(100) DEFAULT '',
+  HideEmail BIT DEFAULT 1, GroupId VARCHAR(10) DEFAULT '0', Remarks TEXT DEFAULT '', AddDate DATETIME,
+  QQ VARCHAR(50) DEFAULT '', ICQ VARCHAR(50) DEFAULT '', MSN VARCHAR(100) DEFAULT '', Question VARCHAR(100) DEFAULT '',
+  Answer VARCHAR(100) DEFAULT '', Sex BIT DEFAULT 1, Birthday DATETIME, Realname VARCHAR(50) DEFAULT '',
+  LastLog DATETIME, LogTimes INT DEFAULT 0, Photo VARCHAR(100) DEFAULT 'nophoto.gif', Introduction TEXT DEFAULT '',
+  AdvancePayment DECIMAL DEFAULT 0, Score INT DEFAULT 0, Status INT DEFAULT 1
+);
+-- the first administrator: admin / admin (the password stored as MD5Encrypt("admin", 16))
+INSERT INTO Members (MemberID, Name, Password, Email, AddDate, Birthday, LastLog, Realname)
+  VALUES (1, 'admin', '7a57a5a743894a0e', 'admin@localhost', '2026-01-01 00:00:00', '2026-01-01 00:00:00', '2026-01-01 00:00:00', 'admin');
+
+CREATE TABLE Admins (AdminID INTEGER PRIMARY KEY, MemberID INT, Flag INT DEFAULT 1, Power TEXT DEFAULT '');
+INSERT INTO Admins (AdminID, MemberID, Flag, Power) VALUES (1, 1, 3,
+  'OrderManage|OrderNumberRule|OrderReview|ProductField|ProductCategory|ProductManage|ProductAdd|Manager|MemberManage|MemberGroup|AdvancePayment|Currency|Payment|Shipping|ShippingArea|ShippingPrice|Bulletin|HelpCategory|Help|ArticleCategory|Article|SystemConfig|SystemBackup|Template|UploadFile|Cache|Link|AD|Publication|ProductReview|GuestReview|Email|Poll|VisitStat|SaleStat|IP|');
+
+-- articles, announcements (category 1) and help pages; categories by Type (1 announcements, 3 articles, 4 help)
+CREATE TABLE ArticleCategory (
+  ArticleCategoryID INTEGER PRIMARY KEY, CategoryName VARCHAR(100), Type INT, Url VARCHAR(200) DEFAULT '',
+  NewWindow BIT DEFAULT 0, Readme TEXT DEFAULT '', CategoryAD TEXT DEFAULT '', Number INT DEFAULT 0,
+  Sort INT DEFAULT 0, InNav INT DEFAULT 1
+);
+INSERT INTO ArticleCategory (ArticleCategoryID, CategoryName, Type, Sort) VALUES (1, 'Bulletin', 1, 1);
+CREATE TABLE Articles (ArticleID INTEGER PRIMARY KEY, Title VARCHAR(200), Content TEXT DEFAULT '', ArticleCategoryID INT, AddTime DATETIME);
+
+CREATE TABLE News (
+  ArticleID INTEGER PRIMARY KEY, Title VARCHAR(200), Content TEXT DEFAULT '', CategoryID INT DEFAULT 0,
+  ClassID INT DEFAULT 0, CategoryName VARCHAR(100) DEFAULT '', images VARCHAR(200) DEFAULT '', AddTime DATETIME,
+  Writer VARCHAR(50) DEFAULT '', ArticleFrom VARCHAR(100) DEFAULT '', Hits INT DEFAULT 0, Keys VARCHAR(200) DEFAULT '',
+  IsPass BIT DEFAULT 1, IsDelete BIT DEFAULT 0, IsTop BIT DEFAULT 0, IsActive BIT DEFAULT 1, Editor VARCHAR(50) DEFAULT '',
+  IsBest BIT DEFAULT 0, IsComment BIT DEFAULT 1, Sort INT DEFAULT 0
+);
+
+CREATE TABLE AD (
+  ADID INTEGER PRIMARY KEY, Name VARCHAR(100), Content TEXT DEFAULT '', ADWidth INT DEFAULT 0, ADHight INT DEFAULT 0,
+  ADTop INT DEFAULT 0, ADLeft INT DEFAULT 0, IsOpen BIT DEFAULT 0, AdType INT DEFAULT 1, InNav INT DEFAULT 0
+);
+INSERT INTO AD (ADID, Name, AdType) VALUES (1, 'Top advertisement', 1);
+INSERT INTO AD (ADID, Name, AdType) VALUES (2, 'Banner advertisement', 1);
+INSERT INTO AD (ADID, Name, AdType, ADWidth, ADHight) VALUES (3, 'Floating advertisement', 1, 100, 100);
+
+-- products (the catalogue issue writes the rest of their members)
+CREATE TABLE Products (
+  ProductID INTEGER PRIMARY KEY, Name VARCHAR(200), CategoryIDs VARCHAR(200) DEFAULT '', ProductNo VARCHAR(50) DEFAULT '',
+  Brand VARCHAR(100) DEFAULT '', CustomFieldValues TEXT DEFAULT '', ShortDesc TEXT DEFAULT '', Unit VARCHAR(20) DEFAULT '',
+  Weight DECIMAL DEFAULT 0, MarketPrice DECIMAL DEFAULT 0, MemberPrice DECIMAL DEFAULT 0, Score INT DEFAULT 0,
+  ThumbnailImg VARCHAR(200) DEFAULT 'nopic.gif', ProductImg VARCHAR(200) DEFAULT 'nopic.gif', Description TEXT DEFAULT '',
+  Storage INT DEFAULT 0, MiniNum INT DEFAULT -1, IsForSale BIT DEFAULT 1, IsCommend BIT DEFAULT 0, IsHot BIT DEFAULT 0,
+  IsSpecialOffer BIT DEFAULT 0, AddTime DATETIME, Status INT DEFAULT 1, IsVirtual BIT DEFAULT 0, CanReview BIT DEFAULT 1,
+  IsDiscount BIT DEFAULT 0, RelatedProductIDs TEXT DEFAULT '', RelatedImgs TEXT DEFAULT '', Min INT DEFAULT 1, Sort INT DEFAULT 0
+);
+CREATE TABLE CatProduct (CatProductID INTEGER PRIMARY KEY, CategoryID INT, ProductID INT);
+CREATE TABLE ShoppingCart (CartItemID INTEGER PRIMARY KEY, CartID VARCHAR(50), ProductID INT, Quantity INT DEFAULT 1, AddTime DATETIME);
+CREATE TABLE Favorites (FavoriteID INTEGER PRIMARY KEY, MemberID INT, ProductID INT, AddTime DATETIME);
+CREATE TABLE Currency (CurrencyID INTEGER PRIMARY KEY, Name VARCHAR(50), Code VARCHAR(10), Sign VARCHAR(10), Rate DECIMAL DEFAULT 1, IsDefault BIT DEFAULT 0);
+INSERT INTO Currency (Name, Code, Sign, Rate, IsDefault) VALUES ('人民币', 'CNY', '￥', 1, 1);
+CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price VARCHAR(200) DEFAULT '0', Description TEXT DEFAULT '');
+-- end of issue 2
+
+-- issue 3: products
+
+-- end of issue 3
+
+-- issue 4: members
+
+-- end of issue 4
+
+-- issue 5: shipping
+
+-- end of issue 5
+
+-- issue 6: orders and payment
+
+-- end of issue 6
+
+-- issue 7: news, articles, help
+
+-- end of issue 7
+
+-- issue 8: bulletins, company information, links, polls, advertisements
+
+-- end of issue 8
+
+-- issue 9: site administration
+
+-- end of issue 9
