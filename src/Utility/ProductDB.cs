@@ -14,5 +14,11 @@ namespace MeltaRo.Utility
 		{
 			return DbHelper.ExecuteTable("SELECT p.ProductID, p.Name FROM Products p INNER JOIN CatProduct c ON p.ProductID=c.ProductID WHERE c.CategoryID=? AND p.Status>=0", categoryID);
 		}
+
+		public string GetProductName(int productID)
+		{
+			object name = DbHelper.ExecuteScalar("SELECT Name FROM Products WHERE ProductID=?", productID);
+			return name == null ? "" : name.ToString();
+		}
 	}
 }
