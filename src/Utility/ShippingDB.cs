@@ -17,6 +17,19 @@ namespace MeltaRo.Utility
 	/// </summary>
 	public class ShippingDB
 	{
+		/// <summary>Returns the new method's ID.</summary>
+		public int AddShipping(string name, string price, string description)
+		{
+			return DbHelper.Insert("INSERT INTO Shipping (Name, Price, Description) VALUES (?,?,?)", name, price, description);
+		}
+
+		/// <summary>The method goes, and the area formulas set for it with it.</summary>
+		public void DeleteShipping(int id)
+		{
+			DbHelper.ExecuteNonQuery("DELETE FROM ShippingPrice WHERE ShippingID=?", id);
+			DbHelper.ExecuteNonQuery("DELETE FROM Shipping WHERE ShippingID=?", id);
+		}
+
 		public ShippingDetails GetShippingDetails(int id)
 		{
 			ShippingDetails shipping = new ShippingDetails();
@@ -30,6 +43,18 @@ namespace MeltaRo.Utility
 			}
 			reader.Close();
 			return shipping;
+		}
+
+		/// <summary>ShippingID, Name, Price, Description.</summary>
+		public OleDbDataReader GetShippings()
+		{
+			return DbHelper.ExecuteReader("SELECT ShippingID, Name, Price, Description FROM Shipping ORDER BY ShippingID");
+		}
+
+		/// <summary>Returns the number of rows changed.</summary>
+		public int UpdateShipping(int id, string name, string price, string description)
+		{
+			return DbHelper.ExecuteNonQuery("UPDATE Shipping SET Name=?, Price=?, Description=? WHERE ShippingID=?", name, price, description, id);
 		}
 	}
 }

@@ -94,7 +94,9 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 4
 
 -- issue 5: shipping
-
+-- shipping areas in two levels (ParentID 0: top level), and each method's formula per area
+CREATE TABLE ShippingArea (ShippingAreaID INTEGER PRIMARY KEY, Name VARCHAR(100), Code VARCHAR(50) DEFAULT '', ParentID INT DEFAULT 0, Description TEXT DEFAULT '');
+CREATE TABLE ShippingPrice (ShippingPriceID INTEGER PRIMARY KEY, ShippingAreaID INT, ShippingID INT, Expression VARCHAR(200) DEFAULT '');
 -- end of issue 5
 
 -- issue 6: orders and payment
