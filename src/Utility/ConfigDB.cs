@@ -146,5 +146,65 @@ namespace MeltaRo.Utility
 			licx.ProductNum = FreeEditionProductNum;
 			return licx;
 		}
+
+		/// <summary>
+		/// Saves every setting of config row id. The page also hands four values that have no
+		/// column here (s22, s23, s32 and i33, always "" and 0): they are not stored.
+		/// </summary>
+		public int UpdateConfig(int id, string siteName, string siteUrl, string companyName, string linkman, string phone,
+			string mobile, string email, string postalcode, string address, string siteLogo, string siteTitle,
+			string metaDescription, string metaKeywords, string copyright, string smtpServer, string smtpAccount,
+			string smtpPassword, string smtpMailbox, string smtpPort, bool smtpValidate, string s22, string s23,
+			int markUnit, bool shopStop, string shopStopWords, bool useCache, int cacheTime, bool linkAllowApply,
+			int linkLogoWidth, int linkLogoHeight, string s32, int i33, int productPageSize, int bulletinSizeInIndex,
+			int newProductSizeInIndex, int hotProductSizeInIndex, int commendProductSizeInIndex,
+			int discountProductSizeInIndex, string language, string templateFolder, string defaultHeadAD,
+			int storageAlert, string settings, string html)
+		{
+			return DbHelper.ExecuteNonQuery("UPDATE Config SET SiteName=?, SiteUrl=?, CompanyName=?, Linkman=?, Phone=?, Mobile=?, Email=?, "
+				+ "Postalcode=?, Address=?, SiteLogo=?, SiteTitle=?, MetaDescription=?, MetaKeywords=?, Copyright=?, SmtpServer=?, "
+				+ "SmtpAccount=?, SmtpPassword=?, SmtpMailbox=?, SmtpPort=?, SmtpValidate=?, MarkUnit=?, ShopStop=?, ShopStopWords=?, "
+				+ "UseCache=?, CacheTime=?, LinkAllowApply=?, LinkLogoWidth=?, LinkLogoHeight=?, ProductPageSize=?, BulletinSizeInIndex=?, "
+				+ "NewProductSizeInIndex=?, HotProductSizeInIndex=?, CommendProductSizeInIndex=?, DiscountProductSizeInIndex=?, "
+				+ "Language=?, TemplateFolder=?, DefaultHeadAD=?, StorageAlert=?, Settings=?, html=? WHERE ConfigID=?",
+				siteName, siteUrl, companyName, linkman, phone, mobile, email, postalcode, address, siteLogo, siteTitle,
+				metaDescription, metaKeywords, copyright, smtpServer, smtpAccount, smtpPassword, smtpMailbox, smtpPort,
+				smtpValidate, markUnit, shopStop, shopStopWords, useCache, cacheTime, linkAllowApply, linkLogoWidth,
+				linkLogoHeight, productPageSize, bulletinSizeInIndex, newProductSizeInIndex, hotProductSizeInIndex,
+				commendProductSizeInIndex, discountProductSizeInIndex, language, templateFolder, defaultHeadAD,
+				storageAlert, settings, html, id);
+		}
+
+		/// <summary>
+		/// Brings the stored Settings ("reviewPass|copyright|license|code|x") to its five parts, so
+		/// that SystemConfig can set each of them: missing parts are added empty, extra ones dropped.
+		/// </summary>
+		public void UpdateSettings()
+		{
+			object stored = DbHelper.ExecuteScalar("SELECT Settings FROM Config WHERE ConfigID=1");
+			string[] parts = (stored == null ? "" : stored.ToString()).Split('|');
+			string[] settings = new string[5];
+			for (int i = 0; i < settings.Length; i++)
+				settings[i] = i < parts.Length ? parts[i] : "";
+			DbHelper.ExecuteNonQuery("UPDATE Config SET Settings=? WHERE ConfigID=1", String.Join("|", settings));
+		}
+
+		/// <summary>
+		/// The copyright part of Settings: the grant to leave out the maker's copyright line. No
+		/// licence is issued for this site (see ValidateLicense), so nothing is granted.
+		/// </summary>
+		public string GetCopyRight()
+		{
+			return "";
+		}
+
+		/// <summary>
+		/// The licence part of Settings. No licence is issued for this site (see ValidateLicense),
+		/// so there is no key to keep.
+		/// </summary>
+		public string GetLicense()
+		{
+			return "";
+		}
 	}
 }

@@ -110,5 +110,15 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 8
 
 -- issue 9: site administration
+-- mail templates, one row per Type (1 registration, 2 password, 3 order, 4 stock warning, 5 feedback)
+CREATE TABLE Email (EmailID INTEGER PRIMARY KEY, Type INT, Content TEXT DEFAULT '');
+INSERT INTO Email (Type, Content) VALUES (5, 'Your message: [Review]<br>Our reply: [Reply]');
+-- the IP block list
+CREATE TABLE FiltrateIP (FiltrateIPID INTEGER PRIMARY KEY, IP VARCHAR(50), AddTime DATETIME);
+-- product reviews and guestbook entries (ProductID 0); Status 1 = approved; MemberID 0 = anonymous
+CREATE TABLE Reviews (
+  ReviewID INTEGER PRIMARY KEY, ProductID INT DEFAULT 0, MemberID INT DEFAULT 0, Email VARCHAR(100) DEFAULT '',
+  Body TEXT DEFAULT '', Reply TEXT DEFAULT '', Score INT DEFAULT 0, Status INT DEFAULT 0, AddTime DATETIME
+);
 
 -- end of issue 9
