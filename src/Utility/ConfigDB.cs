@@ -190,21 +190,21 @@ namespace MeltaRo.Utility
 		}
 
 		/// <summary>
-		/// The copyright part of Settings: the grant to leave out the maker's copyright line. No
-		/// licence is issued for this site (see ValidateLicense), so nothing is granted.
+		/// The copyright part of Settings: "1", the grant to leave out the maker's copyright line, only
+		/// for a licensed site (see ValidateLicense).
 		/// </summary>
 		public string GetCopyRight()
 		{
-			return "";
+			return ValidateLicense(GetSystemConfig().SiteUrl).Licensed ? "1" : "";
 		}
 
 		/// <summary>
-		/// The licence part of Settings. No licence is issued for this site (see ValidateLicense),
-		/// so there is no key to keep.
+		/// The licence part of Settings: the product number a licence allows, "" for an unlicensed site.
 		/// </summary>
 		public string GetLicense()
 		{
-			return "";
+			LicxDetails licx = ValidateLicense(GetSystemConfig().SiteUrl);
+			return licx.Licensed ? licx.ProductNum.ToString() : "";
 		}
 	}
 }
