@@ -20,6 +20,8 @@ if [ ! -f "$DB" ]; then
 fi
 
 RUN=$(mktemp -d /tmp/meltaro-run.XXXXXX)
+# nginx workers run as nobody: they need to reach the temp folders below (large posts are kept there)
+chmod 755 "$RUN"
 cat > "$RUN/nginx.conf" <<CONF
 daemon off;
 worker_processes 1;
