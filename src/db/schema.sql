@@ -90,7 +90,13 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 3
 
 -- issue 4: members
-
+-- member groups (Members.GroupId names one; '0' is the ordinary members); Discount is the share of the price paid, in per cent
+CREATE TABLE MemberGroups (GroupID INTEGER PRIMARY KEY, GroupName VARCHAR(50), Discount VARCHAR(20) DEFAULT '100');
+-- deposits recorded for members; DoPeople is who recorded it
+CREATE TABLE AdvancePayments (
+  PaymentID INTEGER PRIMARY KEY, MemberID INT, AdvancePayment DECIMAL DEFAULT 0, Remark TEXT DEFAULT '',
+  DoPeople VARCHAR(50) DEFAULT '', AddTime DATETIME
+);
 -- end of issue 4
 
 -- issue 5: shipping
