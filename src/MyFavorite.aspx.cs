@@ -90,7 +90,7 @@ namespace MeltaRo.WebUI {
         }
 
         private void dgList_UpdateCommand(object source, DataGridCommandEventArgs e) {
-            if (config.ShopStop) {
+            if (!config.ShopStop) {
                 var myFavorite = new FavoriteDB();
                 var productID = myFavorite.GetFavoriteDetails(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
                 Response.Write("<script language=javascript>window.open('../../ShoppingCart.aspx?pid=" +

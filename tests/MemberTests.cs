@@ -246,5 +246,92 @@ namespace MeltaRo.Tests
 			Assert.Equal(0, Id("SELECT COUNT(*) FROM AdvancePayments WHERE Remark='deposit05' AND MemberID=?", id));
 			Assert.Equal(61, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
 		}
+
+		[Fact]
+		public void MyInfoChangesTheMembersOwnDetails()
+		{
+			site.Sql("INSERT INTO MemberGroups (GroupName, Discount) VALUES ('Bronze', '95')");
+			int id = AddMember("selfcare", site.Sql("SELECT GroupID FROM MemberGroups WHERE GroupName='Bronze'").ToString());
+			Browser member = site.NewBrowser();
+			member.SignIn("selfcare", "pw", "/MyInfo.aspx");
+			// the root page runs Template/default/MyInfo.aspx, whose form posts back to itself
+			Assert.EndsWith("/MyInfo.aspx", member.Url);
+			Assert.Contains("action=\"/Template/default/MyInfo.aspx\"", member.Html);
+			Assert.Contains("Bronze (discount 9.5)", member.Html);
+			Assert.Contains("value=\"selfcare@example.com\"", member.Html);
+
+			member.PostBack(Fields("txtEmail", "selfcare.example.com", "txtQuestion", "q", "txtAnswer", "a"), "btnRegister");
+			Assert.Contains("The e-mail address is not correct", member.Html);
+			member.PostBack(Fields("txtEmail", "me@example.org", "txtQuestion", "", "txtAnswer", "a"), "btnRegister");
+			Assert.Contains("The question and the answer must be filled in", member.Html);
+			Assert.Equal("selfcare@example.com", site.Sql("SELECT Email FROM Members WHERE MemberID=?", id));
+
+			member.PostBack(Fields("txtEmail", "me@example.org", "txtQuestion", "town", "txtAnswer", "Lyon", "txtQQ", "12345", "txtICQ", "678", "txtMSN", "me@msn.example"), "btnRegister");
+			Assert.Contains("Your request has been completed", member.Html);
+			Assert.Contains("this.location = \"/MyInfo.aspx\"", member.Html);
+			Assert.Equal("me@example.org|town|Lyon|12345|678|me@msn.example",
+				site.Sql("SELECT Email||'|'||Question||'|'||Answer||'|'||QQ||'|'||ICQ||'|'||MSN FROM Members WHERE MemberID=?", id));
+			member.Get("/MyInfo.aspx");
+			Assert.Contains("value=\"Lyon\"", member.Html);
+		}
+
+		[Fact]
+		public void MyFavoriteListsBuysAndDeletes()
+		{
+			int id = AddMember("collector");
+			site.Sql("INSERT INTO Products (Name, MemberPrice, AddTime) VALUES ('Favourite teapot', 12.5, ?)", DateTime.Now);
+			site.Sql("INSERT INTO Products (Name, MemberPrice, AddTime) VALUES ('Favourite cup', 3, ?)", DateTime.Now);
+			int teapot = Id("SELECT ProductID FROM Products WHERE Name='Favourite teapot'");
+			site.Sql("INSERT INTO Favorites (MemberID, ProductID, AddTime) SELECT ?, ProductID, ? FROM Products WHERE Name LIKE 'Favourite %'", id, DateTime.Now);
+			Browser member = site.NewBrowser();
+			member.SignIn("collector", "pw", "/MyFavorite.aspx");
+			Assert.Contains("Favourite teapot", member.Html);
+			Assert.Contains("12.50", member.Html);
+
+			member.PostBack(eventTarget: member.PostBackTarget("Buy", DeleteIndexOf(member.Html, "Favourite teapot")));
+			Assert.Contains("ShoppingCart.aspx?pid=" + teapot + "'", member.Html);
+			site.Sql("UPDATE Config SET ShopStop=1, ShopStopWords='Closed for stocktaking'");
+			try
+			{
+				member.Get("/MyFavorite.aspx");
+				member.PostBack(eventTarget: member.PostBackTarget("Buy", 0));
+				Assert.Contains("alert('Closed for stocktaking')", member.Html);
+				Assert.DoesNotContain("ShoppingCart.aspx", member.Html);
+			}
+			finally
+			{
+				site.Sql("UPDATE Config SET ShopStop=0, ShopStopWords=''");
+			}
+			member.Get("/MyFavorite.aspx");
+			member.PostBack(eventTarget: member.PostBackTarget("Delete", DeleteIndexOf(member.Html, "Favourite teapot")));
+			Assert.EndsWith("/MyFavorite.aspx", member.Url);
+			Assert.DoesNotContain("Favourite teapot", member.Html);
+			Assert.Contains("Favourite cup", member.Html);
+			Assert.Equal(1, Id("SELECT COUNT(*) FROM Favorites WHERE MemberID=?", id));
+		}
+
+		[Fact]
+		public void MyAdvancePaymentListsTheMembersDeposits()
+		{
+			int id = AddMember("depositor"), other = AddMember("otherdepositor");
+			site.Sql("INSERT INTO AdvancePayments (MemberID, AdvancePayment, Remark, DoPeople, AddTime) VALUES (?, 30, 'mine', 'admin', ?)", id, DateTime.Now);
+			site.Sql("INSERT INTO AdvancePayments (MemberID, AdvancePayment, Remark, DoPeople, AddTime) VALUES (?, 40, 'not mine', 'admin', ?)", other, DateTime.Now);
+			Browser member = site.NewBrowser();
+			member.SignIn("depositor", "pw", "/MyAdvancePayment.aspx");
+			Assert.Contains("<td>mine</td>", member.Html);
+			Assert.Contains("30.00", member.Html);
+			Assert.DoesNotContain("not mine", member.Html);
+		}
+
+		[Fact]
+		public void MembersPagesSendAnonymousVisitorsToLogin()
+		{
+			Browser browser = site.NewBrowser();
+			foreach (string page in new[] { "MyInfo", "MyFavorite", "MyAdvancePayment" })
+			{
+				browser.Get("/" + page + ".aspx");
+				Assert.Contains("/Login.aspx?ReturnUrl=/" + page + ".aspx", browser.Url);
+			}
+		}
 	}
 }
