@@ -146,5 +146,25 @@ namespace MeltaRo.Utility
 			licx.ProductNum = FreeEditionProductNum;
 			return licx;
 		}
+
+		/// <summary>The order number rule, "pattern|time format|number length".</summary>
+		public string GetOrderNumberRule(int id)
+		{
+			object rule = DbHelper.ExecuteScalar("SELECT OrderNumberRule FROM Config WHERE ConfigID=?", id);
+			return rule == null ? "" : rule.ToString();
+		}
+
+		public void UpdateOrderNumberRule(int id, string rule, string timeFormat, int numLength)
+		{
+			DbHelper.ExecuteNonQuery("UPDATE Config SET OrderNumberRule=? WHERE ConfigID=?", rule + "|" + timeFormat + "|" + numLength, id);
+		}
+
+		/// <summary>The AliPay button setting, "1|image" (shown) or "0|image" (not shown).</summary>
+		public void UpdateAliPayConfig(string setting)
+		{
+			string[] parts = setting.Split(new char[] { '|' }, 2);
+			DbHelper.ExecuteNonQuery("UPDATE Config SET AliPayOpen=?, AliPayButtonImage=? WHERE ConfigID=1",
+				parts[0] == "1", parts.Length > 1 ? parts[1] : "");
+		}
 	}
 }

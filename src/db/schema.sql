@@ -98,6 +98,32 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 5
 
 -- issue 6: orders and payment
+-- orders (PaymentType is the PaymentID; PayStatus 0 unpaid, 2 paid; Memo the payment log), their items
+-- and each item's chosen options
+CREATE TABLE Orders (
+  OrderID INTEGER PRIMARY KEY, OrderNo VARCHAR(50), MemberID INT DEFAULT 0, BuyerName VARCHAR(50) DEFAULT '',
+  BuyerAddress VARCHAR(200) DEFAULT '', BuyerPostalcode VARCHAR(20) DEFAULT '', BuyerPhone VARCHAR(50) DEFAULT '',
+  BuyerEmail VARCHAR(100) DEFAULT '', ShippingID INT DEFAULT 0, PaymentType INT DEFAULT 0,
+  TotalPrice DECIMAL DEFAULT 0, AdvancePayment DECIMAL DEFAULT 0, IsConfirmed BIT DEFAULT 0, PayStatus INT DEFAULT 0,
+  ShippingStatus INT DEFAULT 0, IsFinished BIT DEFAULT 0, IsCancelled BIT DEFAULT 0, OrderDate DATETIME, Memo TEXT DEFAULT ''
+);
+CREATE TABLE OrderProducts (
+  OrderProductID INTEGER PRIMARY KEY, OrderID INT, ProductID INT DEFAULT 0, ProductName VARCHAR(200) DEFAULT '',
+  Price DECIMAL DEFAULT 0, Quantity INT DEFAULT 1, IsDiscount INT DEFAULT 0
+);
+CREATE TABLE OrderProductItems (
+  OrderProductItemID INTEGER PRIMARY KEY, OrderProductID INT, OrderID INT, FieldName VARCHAR(100) DEFAULT '',
+  ItemName VARCHAR(100) DEFAULT '', AddPrice DECIMAL DEFAULT 0
+);
+CREATE TABLE OrderReviews (
+  OrderReviewID INTEGER PRIMARY KEY, OrderID INT, MemberID INT, Body TEXT DEFAULT '', Reply TEXT DEFAULT '', AddTime DATETIME
+);
+-- payment methods (InterfaceID 1 cash on delivery ... 7 99bill; Status 1 in use)
+CREATE TABLE Payment (
+  PaymentID INTEGER PRIMARY KEY, Name VARCHAR(100), InterfaceID INT, UserID VARCHAR(100) DEFAULT '',
+  PrivateKey VARCHAR(200) DEFAULT '', SupportCoins VARCHAR(100) DEFAULT '', Description TEXT DEFAULT '', Status INT DEFAULT 1
+);
+INSERT INTO Payment (Name, InterfaceID, SupportCoins, Description) VALUES ('Cash on delivery', 1, 'CNY', 'Pay when the goods arrive');
 
 -- end of issue 6
 
