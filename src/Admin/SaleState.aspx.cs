@@ -132,9 +132,9 @@ namespace MeltaRo.WebUI.Admin
 				//取得订单統計
 				Count=order.GetOrderCount(d);
 				//给柱状图添加值
-				Chart1.Series["OrderAnalysis"].Points.AddXY(StartTime.AddDays(-1),Count);
+				Chart1.Series["OrderAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
-				ChartType.Points.AddXY(StartTime.AddDays(-1),Count);
+				ChartType.Points.AddXY(EndTime.AddDays(-d),Count);
 				//，日期向后移一天
                 StartTime = StartTime.AddDays(1);
 			}
@@ -175,9 +175,9 @@ namespace MeltaRo.WebUI.Admin
 				//取得当天的销售额
 				Count=order.GetSellTotal(d);
 				//给柱状图添加值
-				Chart1.Series["SellAnalysis"].Points.AddXY(StartTime.AddDays(-1),Count);
+				Chart1.Series["SellAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
-				ChartType.Points.AddXY(StartTime.AddDays(-1),Count);
+				ChartType.Points.AddXY(EndTime.AddDays(-d),Count);
 				//，日期向后移一天
                 StartTime = StartTime.AddDays(1);
 			}
