@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
 
 namespace MeltaRo.Tests
 {
@@ -29,8 +28,8 @@ namespace MeltaRo.Tests
 		public string SignIn(string name, string password, string returnUrl = "/Admin/Default.aspx")
 		{
 			string md5 = new MeltaRo.Utility.MeltaRoMD5().MD5Encrypt(name + "MeltaRoUpiKey", 32);
-			return Get("/Upi.aspx?action=loginuser&name=" + HttpUtility.UrlEncode(name) + "&pass=" + HttpUtility.UrlEncode(password)
-				+ "&Md5Info=" + md5 + "&returnUrl=" + HttpUtility.UrlEncode(returnUrl));
+			return Get("/Upi.aspx?action=loginuser&name=" + Uri.EscapeDataString(name) + "&pass=" + Uri.EscapeDataString(password)
+				+ "&Md5Info=" + md5 + "&returnUrl=" + Uri.EscapeDataString(returnUrl));
 		}
 
 		public string Get(string url)
@@ -59,7 +58,7 @@ namespace MeltaRo.Tests
 					else form[field.Key] = field.Value;
 				}
 			Match action = Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"", RegexOptions.IgnoreCase);
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(Url), HttpUtility.HtmlDecode(action.Groups[1].Value)));
+			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(Url), WebUtility.HtmlDecode(action.Groups[1].Value)));
 			request.Method = "POST";
 			if (files != null)
 			{
@@ -80,7 +79,7 @@ namespace MeltaRo.Tests
 			}
 			StringBuilder body = new StringBuilder();
 			foreach (KeyValuePair<string, string> field in form)
-				body.Append(body.Length == 0 ? "" : "&").Append(HttpUtility.UrlEncode(field.Key)).Append('=').Append(HttpUtility.UrlEncode(field.Value));
+				body.Append(body.Length == 0 ? "" : "&").Append(Uri.EscapeDataString(field.Key)).Append('=').Append(Uri.EscapeDataString(field.Value));
 			request.ContentType = "application/x-www-form-urlencoded";
 			return Send(request, Encoding.UTF8.GetBytes(body.ToString()), null);
 		}
@@ -112,7 +111,7 @@ namespace MeltaRo.Tests
 			Match input = Regex.Match(Html, "<input[^>]*name=\"" + Regex.Escape(name) + "\"[^>]*>", RegexOptions.IgnoreCase);
 			if (!input.Success) return null;
 			Match value = Regex.Match(input.Value, "value=\"([^\"]*)\"");
-			return value.Success ? HttpUtility.HtmlDecode(value.Groups[1].Value) : null;
+			return value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : null;
 		}
 
 		private static Dictionary<string, string> FormFields(string html)
@@ -126,21 +125,21 @@ namespace MeltaRo.Tests
 				Match typeMatch = Regex.Match(tag, "type=\"([^\"]*)\"", RegexOptions.IgnoreCase);
 				string type = typeMatch.Success ? typeMatch.Groups[1].Value.ToLower() : "text";
 				Match value = Regex.Match(tag, "value=\"([^\"]*)\"");
-				string v = value.Success ? HttpUtility.HtmlDecode(value.Groups[1].Value) : "";
+				string v = value.Success ? WebUtility.HtmlDecode(value.Groups[1].Value) : "";
 				if (type == "submit" || type == "button" || type == "image" || type == "file" || type == "reset") continue;
 				if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(tag, "checked", RegexOptions.IgnoreCase)) continue;
 				if (type == "checkbox" && !value.Success) v = "on";
-				form[HttpUtility.HtmlDecode(name.Groups[1].Value)] = v;
+				form[WebUtility.HtmlDecode(name.Groups[1].Value)] = v;
 			}
 			foreach (Match area in Regex.Matches(html, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
-				form[HttpUtility.HtmlDecode(area.Groups[1].Value)] = HttpUtility.HtmlDecode(area.Groups[2].Value.TrimStart('\r', '\n'));
+				form[WebUtility.HtmlDecode(area.Groups[1].Value)] = WebUtility.HtmlDecode(area.Groups[2].Value.TrimStart('\r', '\n'));
 			foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
 			{
 				MatchCollection options = Regex.Matches(select.Groups[2].Value, "<option([^>]*)value=\"([^\"]*)\"", RegexOptions.IgnoreCase);
 				string chosen = options.Count > 0 ? options[0].Groups[2].Value : null;
 				foreach (Match option in options)
 					if (option.Groups[1].Value.Contains("selected")) chosen = option.Groups[2].Value;
-				if (chosen != null) form[HttpUtility.HtmlDecode(select.Groups[1].Value)] = HttpUtility.HtmlDecode(chosen);
+				if (chosen != null) form[WebUtility.HtmlDecode(select.Groups[1].Value)] = WebUtility.HtmlDecode(chosen);
 			}
 			return form;
 		}

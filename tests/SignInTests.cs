@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Web;
 using MeltaRo.Utility;
 using Xunit;
 
@@ -19,7 +18,7 @@ namespace MeltaRo.Tests
 		private static string Upi(string action, string name, string extra)
 		{
 			string md5 = new MeltaRoMD5().MD5Encrypt(name + "MeltaRoUpiKey", 32);
-			return "/Upi.aspx?action=" + action + "&name=" + HttpUtility.UrlEncode(name) + "&Md5Info=" + md5 + extra + "&returnUrl=/templates.aspx";
+			return "/Upi.aspx?action=" + action + "&name=" + Uri.EscapeDataString(name) + "&Md5Info=" + md5 + extra + "&returnUrl=/templates.aspx";
 		}
 
 		private void AddMember(Browser browser, string name, string password)
