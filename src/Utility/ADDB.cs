@@ -22,6 +22,34 @@ namespace MeltaRo.Utility
 	/// </summary>
 	public class ADDB
 	{
+		public int AddAD(string name, string content, int width, int height, int top, int left, bool isOpen, int adType)
+		{
+			return DbHelper.Insert("INSERT INTO AD (Name, Content, ADWidth, ADHight, ADTop, ADLeft, IsOpen, AdType) VALUES (?,?,?,?,?,?,?,?)",
+				name, content, width, height, top, left, isOpen, adType);
+		}
+
+		public int UpdateAD(int adID, string name, string content, int width, int height, int top, int left, bool isOpen)
+		{
+			return DbHelper.ExecuteNonQuery("UPDATE AD SET Name=?, Content=?, ADWidth=?, ADHight=?, ADTop=?, ADLeft=?, IsOpen=? WHERE ADID=?",
+				name, content, width, height, top, left, isOpen, adID);
+		}
+
+		public void DeleteAD(int adID)
+		{
+			DbHelper.ExecuteNonQuery("DELETE FROM AD WHERE ADID=?", adID);
+		}
+
+		/// <summary>Opens (1) or closes (0) an advertisement: only an open one is shown.</summary>
+		public void ChangeInNavStatus(int adID, int status)
+		{
+			DbHelper.ExecuteNonQuery("UPDATE AD SET IsOpen=? WHERE ADID=?", status == 1, adID);
+		}
+
+		public OleDbDataReader GetADs(int adType)
+		{
+			return DbHelper.ExecuteReader("SELECT ADID, Name, IsOpen, AdType, ADWidth, ADHight, ADTop, ADLeft FROM AD WHERE AdType=? ORDER BY ADID", adType);
+		}
+
 		public ADDetails GetADDetails(int adID)
 		{
 			ADDetails ad = new ADDetails();

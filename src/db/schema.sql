@@ -61,7 +61,7 @@ CREATE TABLE News (
 
 CREATE TABLE AD (
   ADID INTEGER PRIMARY KEY, Name VARCHAR(100), Content TEXT DEFAULT '', ADWidth INT DEFAULT 0, ADHight INT DEFAULT 0,
-  ADTop INT DEFAULT 0, ADLeft INT DEFAULT 0, IsOpen BIT DEFAULT 0, AdType INT DEFAULT 1, InNav INT DEFAULT 0
+  ADTop INT DEFAULT 0, ADLeft INT DEFAULT 0, IsOpen BIT DEFAULT 0, AdType INT DEFAULT 1
 );
 INSERT INTO AD (ADID, Name, AdType) VALUES (1, 'Top advertisement', 1);
 INSERT INTO AD (ADID, Name, AdType) VALUES (2, 'Banner advertisement', 1);
@@ -106,6 +106,22 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 7
 
 -- issue 8: bulletins, company information, links, polls, advertisements
+-- company information pages and their categories (Sort and InNav take the pages' trailing 1, 1)
+CREATE TABLE CompanyInfoCat (CompanyInfoCatID INTEGER PRIMARY KEY, CategoryName VARCHAR(100), Sort INT DEFAULT 1, InNav INT DEFAULT 1);
+CREATE TABLE CompanyInfo (
+  CompanyInfoID INTEGER PRIMARY KEY, InfoTitle VARCHAR(200), InfoContent TEXT DEFAULT '', CompanyInfoCatID INT,
+  Sort INT DEFAULT 1, InNav INT DEFAULT 1
+);
+-- friend links: Passed 0 awaits approval; Sort orders them (smallest first)
+CREATE TABLE Link (
+  LinkID INTEGER PRIMARY KEY, Name VARCHAR(100), Url VARCHAR(200) DEFAULT '', Remark TEXT DEFAULT '', Logo VARCHAR(200) DEFAULT '',
+  AddTime DATETIME, Sort INT DEFAULT 0, Home BIT DEFAULT 0, Passed BIT DEFAULT 0
+);
+-- polls: Items separated by a carriage return, VoteResult the votes of each item ("0,0,0")
+CREATE TABLE Poll (
+  PollID INTEGER PRIMARY KEY, Title VARCHAR(200), Items TEXT DEFAULT '', VoteResult TEXT DEFAULT '',
+  Multiple BIT DEFAULT 0, inIndex BIT DEFAULT 0
+);
 
 -- end of issue 8
 
