@@ -87,7 +87,7 @@ namespace MeltaRo.Tests
 		{
 			Directory.CreateDirectory(to);
 			foreach (string file in Directory.GetFiles(from))
-				if (!file.EndsWith(".db") && !file.EndsWith(".db-wal") && !file.EndsWith(".db-shm"))
+				if (!file.EndsWith(".db"))
 					File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
 			foreach (string dir in Directory.GetDirectories(from))
 				if (Path.GetFileName(dir) != "obj")
@@ -135,8 +135,7 @@ namespace MeltaRo.Tests
 
 		internal static object Sql(string dbPath, string sql, object[] values)
 		{
-			// the site's journal mode (stubs/OleDb), which a connection would otherwise set back
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + dbPath + ";Journal Mode=WAL"))
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + dbPath))
 			{
 				connection.Open();
 				using (SqliteCommand command = new SqliteCommand(sql, connection))

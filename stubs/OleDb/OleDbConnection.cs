@@ -21,9 +21,7 @@ namespace System.Data.OleDb
 				if (eq > 0 && part.Substring(0, eq).Trim().ToLower() == "data source")
 					file = part.Substring(eq + 1).Trim();
 			}
-			// WAL: as under Jet, a page may change rows while it still reads others through an open
-			// reader (e.g. deleting a category's pages one by one); in WAL mode readers don't block writers.
-			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Pooling=False;Journal Mode=WAL");
+			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Pooling=False");
 		}
 
 		public ConnectionState State { get { return Inner.State; } }
