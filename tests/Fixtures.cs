@@ -119,8 +119,9 @@ namespace MeltaRo.Tests
 		{
 			// the path as MeltaRo.Utility.DbHelper makes it: the base folder followed by MDBpath
 			DbPath = AppDomain.CurrentDomain.BaseDirectory + System.Configuration.ConfigurationManager.AppSettings["MDBpath"];
-			if (File.Exists(DbPath)) File.Delete(DbPath);
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + DbPath))
+			foreach (string file in new[] { DbPath, DbPath + "-wal", DbPath + "-shm" })
+				if (File.Exists(file)) File.Delete(file);
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + DbPath + ";Journal Mode=WAL"))
 			{
 				connection.Open();
 				using (SqliteCommand command = new SqliteCommand(File.ReadAllText(Path.Combine(SiteFixture.RepoRoot(), "src/db/schema.sql")), connection))
@@ -135,7 +136,7 @@ namespace MeltaRo.Tests
 
 		internal static object Sql(string dbPath, string sql, object[] values)
 		{
-			using (SqliteConnection connection = new SqliteConnection("Data Source=" + dbPath))
+			using (SqliteConnection connection = new SqliteConnection("Data Source=" + dbPath + ";Journal Mode=WAL"))
 			{
 				connection.Open();
 				using (SqliteCommand command = new SqliteCommand(sql, connection))

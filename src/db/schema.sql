@@ -102,7 +102,10 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 6
 
 -- issue 7: news, articles, help
-
+-- Jet lets a page write while it still reads (ArticleCategory and HelpCategory delete a category's
+-- articles inside the loop over them); SQLite does so only with a write-ahead log, which the OLE DB
+-- stand-in asks for on every connection; the file is made with one.
+PRAGMA journal_mode=WAL;
 -- end of issue 7
 
 -- issue 8: bulletins, company information, links, polls, advertisements

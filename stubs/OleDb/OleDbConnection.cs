@@ -21,7 +21,9 @@ namespace System.Data.OleDb
 				if (eq > 0 && part.Substring(0, eq).Trim().ToLower() == "data source")
 					file = part.Substring(eq + 1).Trim();
 			}
-			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Pooling=False");
+			// a write-ahead log lets a page write while it still reads, as Jet does (Mono.Data.Sqlite
+			// would otherwise set the journal back to "delete" on every open)
+			Inner = new SqliteConnection("Data Source=" + file + ";Version=3;Pooling=False;Journal Mode=WAL");
 		}
 
 		public ConnectionState State { get { return Inner.State; } }
