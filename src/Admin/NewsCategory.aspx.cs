@@ -177,7 +177,7 @@ namespace MeltaRo.WebUI.Admin
                 int catID = int.Parse(this.dgCategoryList.DataKeys[i].ToString());
                 this.ncDB.UpdateNewsCategory(catID, tbCatName.Text, int.Parse(tb.Text.Trim()), cbxActive.Checked);
             }
-            this.BindCategoryList();
+            this.BindNewsCategoryList();
         }
 
         private void Page_Load(object sender, EventArgs e)

@@ -106,6 +106,12 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- articles inside the loop over them); SQLite does so only with a write-ahead log, which the OLE DB
 -- stand-in asks for on every connection; the file is made with one.
 PRAGMA journal_mode=WAL;
+-- news categories, a tree: ParentID 0 is the top level, Depth the level, Sort the order among siblings
+CREATE TABLE NewsCategory (
+  CategoryID INTEGER PRIMARY KEY, CategoryName VARCHAR(100), ParentID INT DEFAULT 0, Depth INT DEFAULT 0,
+  Sort INT DEFAULT 0, IsActive BIT DEFAULT 1, Readme TEXT DEFAULT ''
+);
+INSERT INTO NewsCategory (CategoryID, CategoryName, Sort) VALUES (1, 'Shop news', 1);
 -- end of issue 7
 
 -- issue 8: bulletins, company information, links, polls, advertisements
