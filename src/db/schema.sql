@@ -136,7 +136,12 @@ INSERT INTO Payment (Name, InterfaceID, SupportCoins, Description) VALUES ('Cash
 -- end of issue 6
 
 -- issue 7: news, articles, help
-
+-- news categories, a tree: ParentID 0 is the top level, Depth the level, Sort the order among siblings
+CREATE TABLE NewsCategory (
+  CategoryID INTEGER PRIMARY KEY, CategoryName VARCHAR(100), ParentID INT DEFAULT 0, Depth INT DEFAULT 0,
+  Sort INT DEFAULT 0, IsActive BIT DEFAULT 1, Readme TEXT DEFAULT ''
+);
+INSERT INTO NewsCategory (CategoryID, CategoryName, Sort) VALUES (1, 'Shop news', 1);
 -- end of issue 7
 
 -- issue 8: bulletins, company information, links, polls, advertisements
