@@ -1,0 +1,99 @@
+using System;
+using Xunit;
+
+namespace MeltaRo.Tests
+{
+	/// <summary>Admin/Actions.aspx: each action changes what it names and goes back to its list.</summary>
+	[Collection("Site")]
+	public class AdminActionsTests
+	{
+		private SiteFixture site;
+		private Browser admin;
+
+		public AdminActionsTests(SiteFixture site)
+		{
+			this.site = site;
+			admin = site.NewBrowser();
+			admin.SignIn("admin", "admin", "/Admin/Main.aspx");
+		}
+
+		private int Int(string sql, params object[] values)
+		{
+			return Convert.ToInt32(site.Sql(sql, values));
+		}
+
+		private int Insert(string sql)
+		{
+			return Int(sql + "; SELECT last_insert_rowid()");
+		}
+
+		/// <summary>Runs an action and gives the page it went back to.</summary>
+		private string Act(string query)
+		{
+			admin.Get("/Admin/Actions.aspx?" + query);
+			return admin.Url;
+		}
+
+		[Fact]
+		public void PaymentStatusAndDefaultCurrency()
+		{
+			int payment = Insert("INSERT INTO Payment (Name, InterfaceID, Status) VALUES ('act-pay', 1, 1)");
+			Assert.Contains("/Admin/Payment.aspx?Action=Manage", Act("Action=ChangePaymentStatus&PaymentID=" + payment + "&Status=1"));
+			Assert.Equal(0, Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
+			Act("Action=ChangePaymentStatus&PaymentID=" + payment + "&Status=0");
+			Assert.Equal(1, Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
+
+			int currency = Insert("INSERT INTO Currency (Name, Code, Sign, Rate, IsDefault) VALUES ('act-cur', 'ACT', 'A', 2, 0)");
+			Assert.Contains("/Admin/Currency.aspx?Action=Manage", Act("Action=DeleteCurrency&CID=" + currency));
+			Assert.Equal(currency, Int("SELECT CurrencyID FROM Currency WHERE IsDefault=1"));
+			site.Sql("UPDATE Currency SET IsDefault=(CurrencyID=1)");
+		}
+
+		[Fact]
+		public void HelpCategorySortAndNavigation()
+		{
+			int first = Insert("INSERT INTO ArticleCategory (CategoryName, Type, Sort, InNav) VALUES ('act-help-1', 4, 901, 1)");
+			int second = Insert("INSERT INTO ArticleCategory (CategoryName, Type, Sort, InNav) VALUES ('act-help-2', 4, 902, 1)");
+			Assert.Contains("/Admin/HelpCategory.aspx", Act("Action=ChangeHelpSort&CategoryID=" + second + "&Type=U"));
+			Assert.True(Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", second) < Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", first));
+			Act("Action=ChangeHelpInNav&CatID=" + first + "&Status=1");
+			Assert.Equal(0, Int("SELECT InNav FROM ArticleCategory WHERE ArticleCategoryID=?", first));
+		}
+
+		[Fact]
+		public void LinkSortApprovalAndHomePage()
+		{
+			int first = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) VALUES ('act-link-1', 'http://example.com/', '2026-01-01 00:00:00', 901, 1)");
+			int second = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) VALUES ('act-link-2', 'http://example.com/', '2026-01-01 00:00:00', 902, 1)");
+			Assert.Contains("/Admin/Link.aspx?type=pass", Act("Action=ChangeLinkSort&LinkID=" + first + "&Type=D&passType=pass"));
+			Assert.True(Int("SELECT Sort FROM Link WHERE LinkID=?", first) > Int("SELECT Sort FROM Link WHERE LinkID=?", second));
+			int waiting = Insert("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('act-link-3', 'http://example.com/', '2026-01-01 00:00:00', 0)");
+			Assert.Contains("/Admin/Link.aspx?type=nopass", Act("Action=ChangeLinkInNav&LinkID=" + waiting + "&Status=0&passType=nopass"));
+			Assert.Equal(1, Int("SELECT Passed FROM Link WHERE LinkID=?", waiting));
+			Act("Action=ChangeLinkHome&LinkID=" + waiting + "&Status=0&passType=pass");
+			Assert.Equal(1, Int("SELECT Home FROM Link WHERE LinkID=?", waiting));
+		}
+
+		[Fact]
+		public void AdvertisementAndPollSwitches()
+		{
+			int ad = Insert("INSERT INTO AD (Name, AdType, IsOpen) VALUES ('act-ad', 3, 0)");
+			Assert.Contains("/Admin/AD.aspx", Act("Action=ChangeADInNav&ADID=" + ad + "&Status=0"));
+			Assert.Equal(1, Int("SELECT IsOpen FROM AD WHERE ADID=?", ad));
+
+			int poll = Insert("INSERT INTO Poll (Title, Items, VoteResult, Multiple, inIndex) VALUES ('act-poll', 'a', '0', 1, 0)");
+			Assert.Contains("/Admin/Poll.aspx", Act("Action=ChangePollMultiple&PollID=" + poll + "&Status=1"));
+			Act("Action=ChangePollinIndex&PollID=" + poll + "&Status=0");
+			Assert.Equal(0, Int("SELECT Multiple FROM Poll WHERE PollID=?", poll));
+			Assert.Equal(1, Int("SELECT inIndex FROM Poll WHERE PollID=?", poll));
+		}
+
+		[Fact]
+		public void ClearCacheAnswersAndGoesHome()
+		{
+			admin.Get("/Admin/Actions.aspx?Action=ClearCache");
+			Assert.Contains("The buffer eliminated", admin.Html);
+			Assert.Contains("Main.aspx", admin.Html);
+		}
+	}
+}
