@@ -20,6 +20,8 @@ if [ ! -f "$DB" ]; then
 fi
 
 RUN=$(mktemp -d /tmp/meltaro-run.XXXXXX)
+# nginx's workers (user nobody) keep large request bodies in $RUN/body
+chmod 755 "$RUN"
 cat > "$RUN/nginx.conf" <<CONF
 daemon off;
 worker_processes 1;
