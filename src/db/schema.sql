@@ -74,7 +74,7 @@ CREATE TABLE Products (
   Weight DECIMAL DEFAULT 0, MarketPrice DECIMAL DEFAULT 0, MemberPrice DECIMAL DEFAULT 0, Score INT DEFAULT 0,
   ThumbnailImg VARCHAR(200) DEFAULT 'nopic.gif', ProductImg VARCHAR(200) DEFAULT 'nopic.gif', Description TEXT DEFAULT '',
   Storage INT DEFAULT 0, MiniNum INT DEFAULT -1, IsForSale BIT DEFAULT 1, IsCommend BIT DEFAULT 0, IsHot BIT DEFAULT 0,
-  IsSpecialOffer BIT DEFAULT 0, AddTime DATETIME, Status INT DEFAULT 1, IsVirtual BIT DEFAULT 0, CanReview BIT DEFAULT 1,
+  IsSpecialOffer BIT DEFAULT 0, AddTime DATETIME, UpdateTime DATETIME, Status INT DEFAULT 1, IsVirtual BIT DEFAULT 0, CanReview BIT DEFAULT 1,
   IsDiscount BIT DEFAULT 0, RelatedProductIDs TEXT DEFAULT '', RelatedImgs TEXT DEFAULT '', Min INT DEFAULT 1, Sort INT DEFAULT 0
 );
 CREATE TABLE CatProduct (CatProductID INTEGER PRIMARY KEY, CategoryID INT, ProductID INT);
@@ -86,6 +86,31 @@ CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100), Price 
 -- end of issue 2
 
 -- issue 3: products
+-- the product category tree: Sort is the place among siblings, ChildIDs the category and those below it
+CREATE TABLE Category (
+  CategoryID INTEGER PRIMARY KEY, Name VARCHAR(100), CustomField VARCHAR(200) DEFAULT '', ParentID INT DEFAULT 0,
+  Sort INT DEFAULT 0, ChildIDs TEXT DEFAULT '', ProductPageSize INT DEFAULT 12, InBar BIT DEFAULT 0, InNav BIT DEFAULT 1,
+  IsShow BIT DEFAULT 1, IsActive BIT DEFAULT 1, Enabled BIT DEFAULT 1, Deleted INT DEFAULT 0, Url VARCHAR(200) DEFAULT '',
+  ImgMouseout VARCHAR(200) DEFAULT '', ImgMouseover VARCHAR(200) DEFAULT '', Logo TEXT DEFAULT '', ProductAd TEXT DEFAULT '',
+  HeadAd TEXT DEFAULT '', AddTime DATETIME, UpdateTime DATETIME
+);
+-- custom fields that categories give their products; FieldValues are the ','-joined choices
+CREATE TABLE ProductFields (ProductFieldID INTEGER PRIMARY KEY, FieldName VARCHAR(50), FieldValues TEXT DEFAULT '');
+INSERT INTO ProductFields (FieldName, FieldValues) VALUES ('Colour', 'Red,Blue,Green');
+INSERT INTO ProductFields (FieldName, FieldValues) VALUES ('Size', 'S,M,L,XL');
+-- a product's appendix items; ProductID 0 with a cart ID while the product is being added
+CREATE TABLE ProductCustomField (ItemID INTEGER PRIMARY KEY, ProductID INT DEFAULT 0, CartID VARCHAR(50) DEFAULT '', Name VARCHAR(100) DEFAULT '', Value TEXT DEFAULT '');
+-- the software catalogue
+CREATE TABLE SoftCategory (CategoryID INTEGER PRIMARY KEY, CategoryName VARCHAR(100), ParentID INT DEFAULT 0, Sort INT DEFAULT 0);
+INSERT INTO SoftCategory (CategoryID, CategoryName, ParentID, Sort) VALUES (1, 'Tools', 0, 1);
+INSERT INTO SoftCategory (CategoryID, CategoryName, ParentID, Sort) VALUES (2, 'Drivers', 0, 2);
+INSERT INTO SoftCategory (CategoryID, CategoryName, ParentID, Sort) VALUES (3, 'Printer drivers', 2, 1);
+CREATE TABLE SoftInfo (
+  SoftID INTEGER PRIMARY KEY, SoftName VARCHAR(200), Version VARCHAR(50) DEFAULT '', CategoryID INT DEFAULT 0,
+  DownloadUrl VARCHAR(200) DEFAULT '', IsCommend BIT DEFAULT 0, AddTime DATETIME
+);
+INSERT INTO SoftInfo (SoftName, Version, CategoryID, IsCommend, AddTime) VALUES ('Shop price list tool', '1.0', 1, 1, '2026-01-01 00:00:00');
+INSERT INTO SoftInfo (SoftName, Version, CategoryID, IsCommend, AddTime) VALUES ('Label printer driver', '2.3', 3, 0, '2026-01-01 00:00:00');
 
 -- end of issue 3
 
