@@ -146,15 +146,15 @@ namespace MeltaRo.WebUI
                 {
                     if (!objPds.IsLastPage)
                         if (config.html == "")
-                            hplNext.NavigateUrl = Request.Path + "?Page=" + System.Convert.ToString(curpage + 1);
+                            hplNext.NavigateUrl = Request.FilePath + "?Page=" + System.Convert.ToString(curpage + 1);
                         else
                             hplNext.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] + "CommendProducts-" + System.Convert.ToString(curpage + 1) + "." + config.html;
                 }
                 else if (!objPds.IsFirstPage && !objPds.IsLastPage)
                     if (config.html == "")
                     {
-                        hplPrev.NavigateUrl = Request.Path + "?Page=" + System.Convert.ToString(curpage - 1);
-                        hplNext.NavigateUrl = Request.Path + "?Page=" +System.Convert.ToString(curpage + 1);
+                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + System.Convert.ToString(curpage - 1);
+                        hplNext.NavigateUrl = Request.FilePath + "?Page=" +System.Convert.ToString(curpage + 1);
                     }
                     else
                     {
@@ -163,7 +163,7 @@ namespace MeltaRo.WebUI
                     }
                 else
                     if (config.html == "")
-                        hplPrev.NavigateUrl = Request.Path + "?Page=" + System.Convert.ToString(curpage - 1);
+                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + System.Convert.ToString(curpage - 1);
                     else
                         hplPrev.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] + "CommendProducts-" + System.Convert.ToString(curpage - 1) + "." + config.html;
 

@@ -114,15 +114,15 @@ namespace MeltaRo.WebUI {
                 if (pagedDataSource.IsFirstPage) {
                     if (!pagedDataSource.IsLastPage)
                         if (config.html == "")
-                            hplNext.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(num + 1);
+                            hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num + 1);
                         else
                             hplNext.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
                                                   "NewProducts-" + Convert.ToString(num + 1) + "." + config.html;
                 }
                 else if (!pagedDataSource.IsFirstPage && !pagedDataSource.IsLastPage) {
                     if (config.html == "") {
-                        hplPrev.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(num - 1);
-                        hplNext.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(num + 1);
+                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num - 1);
+                        hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num + 1);
                     }
                     else {
                         hplPrev.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
@@ -132,7 +132,7 @@ namespace MeltaRo.WebUI {
                     }
                 }
                 else if (config.html == "")
-                    hplPrev.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(num - 1);
+                    hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num - 1);
                 else
                     hplPrev.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
                                           "NewProducts-" + Convert.ToString(num - 1) + "." + config.html;

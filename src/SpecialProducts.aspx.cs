@@ -165,7 +165,7 @@ namespace MeltaRo.WebUI
 				{
 					if(!pds.IsLastPage)
 						if(config.html=="")
-                            hplNext.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(cpnum + 1);
+                            hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(cpnum + 1);
 						else
                             hplNext.NavigateUrl = "/" + System.Configuration.ConfigurationSettings.AppSettings["ShopFolder"] + "SpecialProducts-" + Convert.ToString(cpnum + 1) + "." + config.html;
 				}
@@ -173,8 +173,8 @@ namespace MeltaRo.WebUI
 				{
 					if(config.html=="")
 					{
-                        hplPrev.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(cpnum - 1);
-                        hplNext.NavigateUrl = Request.Path + "?Page=" + Convert.ToString(cpnum + 1);
+                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(cpnum - 1);
+                        hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(cpnum + 1);
 					}
 					else
 					{
@@ -185,7 +185,7 @@ namespace MeltaRo.WebUI
 				else
 				{
 					if(config.html=="")
-						hplPrev.NavigateUrl=Request.Path+"?Page="+System.Convert.ToString(cpnum-1);
+						hplPrev.NavigateUrl=Request.FilePath+"?Page="+System.Convert.ToString(cpnum-1);
 					else
                         hplPrev.NavigateUrl = "/" + System.Configuration.ConfigurationSettings.AppSettings["ShopFolder"] + "SpecialProducts-" + Convert.ToString(cpnum - 1) + "." + config.html;
 				}
