@@ -63,8 +63,8 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void LinkSortApprovalAndHomePage()
 		{
-			int first = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) VALUES ('act-link-1', 'http://example.com/', '2026-01-01 00:00:00', 901, 1)");
-			int second = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) VALUES ('act-link-2', 'http://example.com/', '2026-01-01 00:00:00', 902, 1)");
+			int first = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) SELECT 'act-link-1', 'http://example.com/', '2026-01-01 00:00:00', MAX(Sort)+1, 1 FROM Link");
+			int second = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) SELECT 'act-link-2', 'http://example.com/', '2026-01-01 00:00:00', MAX(Sort)+1, 1 FROM Link");
 			Assert.Contains("/Admin/Link.aspx?type=pass", Act("Action=ChangeLinkSort&LinkID=" + first + "&Type=D&passType=pass"));
 			Assert.True(Int("SELECT Sort FROM Link WHERE LinkID=?", first) > Int("SELECT Sort FROM Link WHERE LinkID=?", second));
 			int waiting = Insert("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('act-link-3', 'http://example.com/', '2026-01-01 00:00:00', 0)");
