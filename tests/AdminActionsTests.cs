@@ -35,6 +35,40 @@ namespace MeltaRo.Tests
 		}
 
 		[Fact]
+		public void CategoryFlagsAndSort()
+		{
+			int first = Insert("INSERT INTO Category (Name, ParentID, Sort, InNav, InBar, IsShow, IsActive) VALUES ('act-cat-1', 0, 901, 1, 0, 1, 1)");
+			int second = Insert("INSERT INTO Category (Name, ParentID, Sort, InNav, InBar, IsShow, IsActive) VALUES ('act-cat-2', 0, 902, 1, 0, 1, 1)");
+			Assert.Contains("/Admin/Category.aspx", Act("Action=ChangeInNav&CatID=" + first + "&Status=True"));
+			Act("Action=ChangeInBar&CatID=" + first + "&Status=False");
+			Act("Action=ChangeIsShow&CatID=" + first + "&Status=True");
+			Act("Action=ChangeCatActive&CatID=" + first + "&Status=True");
+			Assert.Equal("0|1|0|0", site.Sql("SELECT InNav||'|'||InBar||'|'||IsShow||'|'||IsActive FROM Category WHERE CategoryID=?", first));
+			Act("Action=ChangeCatSort&CatID=" + second + "&Type=U");
+			Assert.True(Int("SELECT Sort FROM Category WHERE CategoryID=?", second) < Int("SELECT Sort FROM Category WHERE CategoryID=?", first));
+			site.Sql("DELETE FROM Category WHERE Name LIKE 'act-cat-%'");
+		}
+
+		[Fact]
+		public void ProductFlagsAndCustomFieldItem()
+		{
+			int product = Insert("INSERT INTO Products (Name, Status, IsForSale, AddTime) VALUES ('act-product', 1, 1, '2026-01-01 00:00:00')");
+			string back = "&Keyword=act&CatID=0";
+			Assert.Contains("/Admin/Product.aspx?keyword=act&CatID=0", Act("Action=ChangeProductStatus&pid=" + product + "&Status=1" + back));
+			Act("Action=ChangeProductIsForSale&pid=" + product + "&IsForSale=1" + back);
+			Act("Action=ChangePCommend&PID=" + product + "&IsCommend=True" + back);
+			Act("Action=ChangePSpecial&PID=" + product + "&IsSpecial=True" + back);
+			Act("Action=ChangePHot&PID=" + product + "&IsHot=True" + back);
+			Act("Action=ChangePVirtual&PID=" + product + "&IsVirtual=True" + back);
+			Assert.Equal("0|0|1|1|1|1", site.Sql("SELECT Status||'|'||IsForSale||'|'||IsCommend||'|'||IsSpecialOffer||'|'||IsHot||'|'||IsVirtual FROM Products WHERE ProductID=?", product));
+			site.Sql("UPDATE Products SET Status=-1 WHERE ProductID=?", product);
+
+			int item = Insert("INSERT INTO ProductCustomField (ProductID, Name, Value) VALUES (" + product + ", 'act-item', 'x')");
+			Assert.Contains("ProductCustomField.aspx?productID=" + product, Act("Action=DeleteFieldItem&ItemID=" + item + "&pid=" + product));
+			Assert.Equal(0, Int("SELECT COUNT(*) FROM ProductCustomField WHERE ItemID=?", item));
+		}
+
+		[Fact]
 		public void PaymentStatusAndDefaultCurrency()
 		{
 			int payment = Insert("INSERT INTO Payment (Name, InterfaceID, Status) VALUES ('act-pay', 1, 1)");
