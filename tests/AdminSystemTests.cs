@@ -71,12 +71,17 @@ namespace MeltaRo.Tests
 		}
 
 		[Fact]
-		public void CacheViewerRemovesEveryEntryAndWritesTheTime()
+		public void CacheViewerRemovesOneOrEveryEntryAndWritesTheTime()
 		{
 			string stamp = Path.Combine(site.SiteDir, "allpages.txt");
 			File.Delete(stamp);
-			Browser admin = Admin("/Admin/CacheViewer.aspx");
-			Assert.Contains("Cache entries: ", admin.Html);
+			Browser admin = Admin("/MyInfo.aspx");
+			admin.Get("/Admin/CacheViewer.aspx");
+			int resources = admin.Html.IndexOf(">Resource");
+			Assert.True(resources > 0);
+			int row = System.Text.RegularExpressions.Regex.Matches(admin.Html.Substring(0, resources), "<tr").Count - 2;
+			admin.PostBack(eventTarget: admin.PostBackTarget("Remove", row));
+			Assert.DoesNotContain(">Resource", admin.Html);
 			admin.PostBack(eventTarget: "lbRemoveAll");
 			Assert.Contains("Cache entries: 0", admin.Html);
 			Assert.True(File.Exists(stamp));

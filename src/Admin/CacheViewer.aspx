@@ -21,7 +21,9 @@
 		</asp:TemplateColumn>
 		<asp:BoundColumn DataField="CacheType" HeaderText="Type" />
 		<asp:BoundColumn DataField="Count" HeaderText="Items" />
-		<asp:ButtonColumn CommandName="Remove" Text="Remove" HeaderText="Remove" />
+		<asp:TemplateColumn HeaderText="Remove">
+			<ItemTemplate><asp:LinkButton id="lbRemove" runat="server" CommandName="Remove" Text="Remove" /></ItemTemplate>
+		</asp:TemplateColumn>
 	</Columns>
 </asp:DataGrid>
 </form>
