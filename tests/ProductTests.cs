@@ -306,8 +306,7 @@ namespace MeltaRo.Tests
 					Assert.Contains("store-1<br />", visitor.Html);
 					Assert.Contains("href=\"/" + lists[i] + ".aspx?Page=1\"", visitor.Html);
 
-					// the go-to-page box posts back through the root page
-					Assert.Contains("action=\"" + lists[i] + ".aspx\"", visitor.Html);
+					// the go-to-page box leads back to the root page
 					visitor.PostBack(new Dictionary<string, string> { { "txtGOPage", "1" } }, "btnGo");
 					Assert.EndsWith("/" + lists[i] + ".aspx?page=1", visitor.Url);
 					Assert.Contains("store-3<br />", visitor.Html);

@@ -1,19 +1,8 @@
 <%@ Page Language="C#" AutoEventWireup="false" Inherits="MeltaRo.WebUI.CommendProducts" %>
-<script runat="server">
-// The root page runs this page through Server.Execute, which under Mono never counts as a
-// postback; the form posts back to the root page, so the posted fields are this page's own.
-protected override System.Collections.Specialized.NameValueCollection DeterminePostBackMode()
-{
-	System.Collections.Specialized.NameValueCollection fields = base.DeterminePostBackMode();
-	if (fields == null && Request.HttpMethod == "POST")
-		fields = Request.Form;
-	return fields;
-}
-</script>
 <html>
 <head><title>Recommended products</title></head>
 <body>
-<form id="Form1" runat="server" action="CommendProducts.aspx">
+<form id="Form1" runat="server">
 <h2>Recommended products</h2>
 <% BindProductList(); %>
 <asp:DataList id="dlProducts" runat="server" RepeatColumns="4">
