@@ -17,14 +17,9 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/Main.aspx");
 		}
 
-		private int Int(string sql, params object[] values)
-		{
-			return Convert.ToInt32(site.Sql(sql, values));
-		}
-
 		private int Insert(string sql)
 		{
-			return Int(sql + "; SELECT last_insert_rowid()");
+			return site.Int(sql + "; SELECT last_insert_rowid()");
 		}
 
 		/// <summary>Runs an action and gives the page it went back to.</summary>
@@ -45,7 +40,7 @@ namespace MeltaRo.Tests
 			Act("Action=ChangeCatActive&CatID=" + first + "&Status=True");
 			Assert.Equal("0|1|0|0", site.Sql("SELECT InNav||'|'||InBar||'|'||IsShow||'|'||IsActive FROM Category WHERE CategoryID=?", first));
 			Act("Action=ChangeCatSort&CatID=" + second + "&Type=U");
-			Assert.True(Int("SELECT Sort FROM Category WHERE CategoryID=?", second) < Int("SELECT Sort FROM Category WHERE CategoryID=?", first));
+			Assert.True(site.Int("SELECT Sort FROM Category WHERE CategoryID=?", second) < site.Int("SELECT Sort FROM Category WHERE CategoryID=?", first));
 			site.Sql("DELETE FROM Category WHERE Name LIKE 'act-cat-%'");
 		}
 
@@ -65,7 +60,7 @@ namespace MeltaRo.Tests
 
 			int item = Insert("INSERT INTO ProductCustomField (ProductID, Name, Value) VALUES (" + product + ", 'act-item', 'x')");
 			Assert.Contains("ProductCustomField.aspx?productID=" + product, Act("Action=DeleteFieldItem&ItemID=" + item + "&pid=" + product));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM ProductCustomField WHERE ItemID=?", item));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM ProductCustomField WHERE ItemID=?", item));
 		}
 
 		[Fact]
@@ -73,13 +68,13 @@ namespace MeltaRo.Tests
 		{
 			int payment = Insert("INSERT INTO Payment (Name, InterfaceID, Status) VALUES ('act-pay', 1, 1)");
 			Assert.Contains("/Admin/Payment.aspx?Action=Manage", Act("Action=ChangePaymentStatus&PaymentID=" + payment + "&Status=1"));
-			Assert.Equal(0, Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
+			Assert.Equal(0, site.Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
 			Act("Action=ChangePaymentStatus&PaymentID=" + payment + "&Status=0");
-			Assert.Equal(1, Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
+			Assert.Equal(1, site.Int("SELECT Status FROM Payment WHERE PaymentID=?", payment));
 
 			int currency = Insert("INSERT INTO Currency (Name, Code, Sign, Rate, IsDefault) VALUES ('act-cur', 'ACT', 'A', 2, 0)");
 			Assert.Contains("/Admin/Currency.aspx?Action=Manage", Act("Action=DeleteCurrency&CID=" + currency));
-			Assert.Equal(currency, Int("SELECT CurrencyID FROM Currency WHERE IsDefault=1"));
+			Assert.Equal(currency, site.Int("SELECT CurrencyID FROM Currency WHERE IsDefault=1"));
 			site.Sql("UPDATE Currency SET IsDefault=(CurrencyID=1)");
 		}
 
@@ -89,9 +84,9 @@ namespace MeltaRo.Tests
 			int first = Insert("INSERT INTO ArticleCategory (CategoryName, Type, Sort, InNav) VALUES ('act-help-1', 4, 901, 1)");
 			int second = Insert("INSERT INTO ArticleCategory (CategoryName, Type, Sort, InNav) VALUES ('act-help-2', 4, 902, 1)");
 			Assert.Contains("/Admin/HelpCategory.aspx", Act("Action=ChangeHelpSort&CategoryID=" + second + "&Type=U"));
-			Assert.True(Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", second) < Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", first));
+			Assert.True(site.Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", second) < site.Int("SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?", first));
 			Act("Action=ChangeHelpInNav&CatID=" + first + "&Status=1");
-			Assert.Equal(0, Int("SELECT InNav FROM ArticleCategory WHERE ArticleCategoryID=?", first));
+			Assert.Equal(0, site.Int("SELECT InNav FROM ArticleCategory WHERE ArticleCategoryID=?", first));
 		}
 
 		[Fact]
@@ -100,12 +95,12 @@ namespace MeltaRo.Tests
 			int first = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) SELECT 'act-link-1', 'http://example.com/', '2026-01-01 00:00:00', MAX(Sort)+1, 1 FROM Link");
 			int second = Insert("INSERT INTO Link (Name, Url, AddTime, Sort, Passed) SELECT 'act-link-2', 'http://example.com/', '2026-01-01 00:00:00', MAX(Sort)+1, 1 FROM Link");
 			Assert.Contains("/Admin/Link.aspx?type=pass", Act("Action=ChangeLinkSort&LinkID=" + first + "&Type=D&passType=pass"));
-			Assert.True(Int("SELECT Sort FROM Link WHERE LinkID=?", first) > Int("SELECT Sort FROM Link WHERE LinkID=?", second));
+			Assert.True(site.Int("SELECT Sort FROM Link WHERE LinkID=?", first) > site.Int("SELECT Sort FROM Link WHERE LinkID=?", second));
 			int waiting = Insert("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('act-link-3', 'http://example.com/', '2026-01-01 00:00:00', 0)");
 			Assert.Contains("/Admin/Link.aspx?type=nopass", Act("Action=ChangeLinkInNav&LinkID=" + waiting + "&Status=0&passType=nopass"));
-			Assert.Equal(1, Int("SELECT Passed FROM Link WHERE LinkID=?", waiting));
+			Assert.Equal(1, site.Int("SELECT Passed FROM Link WHERE LinkID=?", waiting));
 			Act("Action=ChangeLinkHome&LinkID=" + waiting + "&Status=0&passType=pass");
-			Assert.Equal(1, Int("SELECT Home FROM Link WHERE LinkID=?", waiting));
+			Assert.Equal(1, site.Int("SELECT Home FROM Link WHERE LinkID=?", waiting));
 		}
 
 		[Fact]
@@ -113,13 +108,13 @@ namespace MeltaRo.Tests
 		{
 			int ad = Insert("INSERT INTO AD (Name, AdType, IsOpen) VALUES ('act-ad', 3, 0)");
 			Assert.Contains("/Admin/AD.aspx", Act("Action=ChangeADInNav&ADID=" + ad + "&Status=0"));
-			Assert.Equal(1, Int("SELECT IsOpen FROM AD WHERE ADID=?", ad));
+			Assert.Equal(1, site.Int("SELECT IsOpen FROM AD WHERE ADID=?", ad));
 
 			int poll = Insert("INSERT INTO Poll (Title, Items, VoteResult, Multiple, inIndex) VALUES ('act-poll', 'a', '0', 1, 0)");
 			Assert.Contains("/Admin/Poll.aspx", Act("Action=ChangePollMultiple&PollID=" + poll + "&Status=1"));
 			Act("Action=ChangePollinIndex&PollID=" + poll + "&Status=0");
-			Assert.Equal(0, Int("SELECT Multiple FROM Poll WHERE PollID=?", poll));
-			Assert.Equal(1, Int("SELECT inIndex FROM Poll WHERE PollID=?", poll));
+			Assert.Equal(0, site.Int("SELECT Multiple FROM Poll WHERE PollID=?", poll));
+			Assert.Equal(1, site.Int("SELECT inIndex FROM Poll WHERE PollID=?", poll));
 		}
 
 		[Fact]

@@ -19,17 +19,10 @@ namespace MeltaRo.Tests
 			this.site = site;
 		}
 
-		private Browser Admin(string url)
-		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", url);
-			return admin;
-		}
-
 		[Fact]
 		public void SystemConfigShowsAndSavesTheSettingsTheSiteUses()
 		{
-			Browser admin = Admin("/Admin/SystemConfig.aspx");
+			Browser admin = site.Admin("/Admin/SystemConfig.aspx");
 			Assert.Contains("value=\"MeltaRo Shop\" name=\"txtSiteName\"", admin.Html);
 			Assert.Contains("<option selected=\"selected\" value=\"default\">default</option>", admin.Html);
 
@@ -52,7 +45,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void SystemBackupBacksUpAndRestoresTheDatabase()
 		{
-			Browser admin = Admin("/Admin/SystemBackup.aspx");
+			Browser admin = site.Admin("/Admin/SystemBackup.aspx");
 			Assert.Contains("value=\"db/backup" + DateTime.Now.ToString("yyyyMMdd") + ".cs\"", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { "txtFilePath", "" } }, "btnBackupDB");
 			Assert.Contains("The backup way must fill in", admin.Html);
@@ -75,7 +68,7 @@ namespace MeltaRo.Tests
 		{
 			string stamp = Path.Combine(site.SiteDir, "allpages.txt");
 			File.Delete(stamp);
-			Browser admin = Admin("/MyInfo.aspx");
+			Browser admin = site.Admin("/MyInfo.aspx");
 			admin.Get("/Admin/CacheViewer.aspx");
 			int resources = admin.Html.IndexOf(">Resource");
 			Assert.True(resources > 0);
@@ -92,7 +85,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void EmailShowsAndSavesATemplate()
 		{
-			Browser admin = Admin("/Admin/Email.aspx?type=1");
+			Browser admin = site.Admin("/Admin/Email.aspx?type=1");
 			Assert.Contains("Registration mail", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { "ftbContent", "Welcome [Name]" } }, "btnSave");
 			Assert.Contains("Save Success", admin.Html);
@@ -105,7 +98,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void FiltrateIPAddsAndDeletesAnAddress()
 		{
-			Browser admin = Admin("/Admin/FiltrateIP.aspx");
+			Browser admin = site.Admin("/Admin/FiltrateIP.aspx");
 			admin.PostBack(new Dictionary<string, string> { { "txtIP", " " } }, "btnSubmit");
 			Assert.Contains("IP Cannot be spatial!", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { "txtIP", "10.99.0.9" } }, "btnSubmit");
@@ -126,7 +119,7 @@ namespace MeltaRo.Tests
 			SmtpListener smtp = new SmtpListener();
 			site.Sql("UPDATE Config SET SmtpServer=?, SmtpMailbox='shop@example.com' WHERE ConfigID=1", smtp.Address);
 
-			Browser admin = Admin("/Admin/Review.aspx?type=product");
+			Browser admin = site.Admin("/Admin/Review.aspx?type=product");
 			Assert.Contains("Review kettle 9<br>Grades：4", admin.Html);
 			Assert.Contains("admin<br>buyer9@example.com", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Edit", 0));
@@ -147,7 +140,7 @@ namespace MeltaRo.Tests
 		{
 			foreach (string body in new[] { "Guest note A9", "Guest note B9", "Guest note C9" })
 				site.Sql("INSERT INTO Reviews (ProductID, MemberID, Email, Body, AddTime) VALUES (0, 0, 'guest9@example.com', ?, '2026-01-03 00:00:00')", body);
-			Browser admin = Admin("/Admin/Review.aspx?type=guest");
+			Browser admin = site.Admin("/Admin/Review.aspx?type=guest");
 			Assert.Contains("Message management", admin.Html);
 			Assert.Contains("Anonymous<br>guest9@example.com", admin.Html);
 

@@ -24,6 +24,15 @@ namespace MeltaRo.Tests
 			this.baseUrl = baseUrl;
 		}
 
+		/// <summary>Form fields from name, value pairs.</summary>
+		public static Dictionary<string, string> Fields(params string[] pairs)
+		{
+			Dictionary<string, string> fields = new Dictionary<string, string>();
+			for (int i = 0; i < pairs.Length; i += 2)
+				fields[pairs[i]] = pairs[i + 1];
+			return fields;
+		}
+
 		/// <summary>Signs a member in through Upi.aspx, then opens returnUrl.</summary>
 		public string SignIn(string name, string password, string returnUrl = "/Admin/Default.aspx")
 		{

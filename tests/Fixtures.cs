@@ -59,9 +59,23 @@ namespace MeltaRo.Tests
 			return RulesFixture.Sql(Path.Combine(SiteDir, "db/shop.db"), sql, values);
 		}
 
+		/// <summary>The first value SQL gives, as an int.</summary>
+		public int Int(string sql, params object[] values)
+		{
+			return Convert.ToInt32(Sql(sql, values));
+		}
+
 		public Browser NewBrowser()
 		{
 			return new Browser(BaseUrl);
+		}
+
+		/// <summary>A browser signed in as the seeded administrator, on url.</summary>
+		public Browser Admin(string url)
+		{
+			Browser admin = NewBrowser();
+			admin.SignIn("admin", "admin", url);
+			return admin;
 		}
 
 		public void Dispose()

@@ -26,20 +26,7 @@ namespace MeltaRo.Tests
 		{
 			site.Sql("INSERT INTO Members (Name, Password, Email, GroupId, AddDate, Birthday, LastLog) VALUES (?,?,?,?,?,?,?)",
 				name, Hash(password), name + "@example.com", group, DateTime.Now, DateTime.Now, DateTime.Now);
-			return Id("SELECT MemberID FROM Members WHERE Name=?", name);
-		}
-
-		private int Id(string sql, params object[] values)
-		{
-			return Convert.ToInt32(site.Sql(sql, values));
-		}
-
-		private static Dictionary<string, string> Fields(params string[] pairs)
-		{
-			Dictionary<string, string> fields = new Dictionary<string, string>();
-			for (int i = 0; i < pairs.Length; i += 2)
-				fields[pairs[i]] = pairs[i + 1];
-			return fields;
+			return site.Int("SELECT MemberID FROM Members WHERE Name=?", name);
 		}
 
 		/// <summary>The index among the page's Delete links of the row that shows text.</summary>
@@ -48,20 +35,13 @@ namespace MeltaRo.Tests
 			return Regex.Matches(html.Substring(0, html.IndexOf(text)), ">Delete</a>").Count;
 		}
 
-		private Browser Admin(string url)
-		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", url);
-			return admin;
-		}
-
 		[Fact]
 		public void MemberListSearchesAndPages()
 		{
 			for (int i = 1; i <= 12; i++)
 				AddMember("pagem" + i.ToString("00"));
-			Browser admin = Admin("/Admin/Member.aspx");
-			admin.PostBack(Fields("txtKeyword", "pagem"), "btnSearch");
+			Browser admin = site.Admin("/Admin/Member.aspx");
+			admin.PostBack(Browser.Fields("txtKeyword", "pagem"), "btnSearch");
 			Assert.Contains("<font color=blue>12</font>", admin.Html);
 			Assert.Contains("pagem12", admin.Html);
 			Assert.DoesNotContain("pagem02<", admin.Html);
@@ -69,9 +49,9 @@ namespace MeltaRo.Tests
 			admin.PostBack(eventTarget: admin.PostBackTarget("2"));
 			Assert.Contains("pagem01<", admin.Html);
 			Assert.DoesNotContain("pagem12", admin.Html);
-			admin.PostBack(Fields("txtPage", "1"), "btnJump");
+			admin.PostBack(Browser.Fields("txtPage", "1"), "btnJump");
 			Assert.Contains("pagem12", admin.Html);
-			admin.PostBack(Fields("txtPage", "x"), "btnJump");
+			admin.PostBack(Browser.Fields("txtPage", "x"), "btnJump");
 			Assert.Contains("Please inspect whether inputs has harms", admin.Html);
 		}
 
@@ -79,32 +59,32 @@ namespace MeltaRo.Tests
 		public void MemberListLocksUnlocksAndDeletes()
 		{
 			int one = AddMember("lockme1"), two = AddMember("lockme2"), three = AddMember("lockme3");
-			Browser admin = Admin("/Admin/Member.aspx");
-			admin.PostBack(Fields("funcID", one.ToString()), eventTarget: "ChangeMemberStatus");
-			Assert.Equal(0, Id("SELECT Status FROM Members WHERE MemberID=?", one));
+			Browser admin = site.Admin("/Admin/Member.aspx");
+			admin.PostBack(Browser.Fields("funcID", one.ToString()), eventTarget: "ChangeMemberStatus");
+			Assert.Equal(0, site.Int("SELECT Status FROM Members WHERE MemberID=?", one));
 			Assert.Contains("Locked (unlock)", admin.Html);
-			admin.PostBack(Fields("funcID", one.ToString()), eventTarget: "ChangeMemberStatus");
-			Assert.Equal(1, Id("SELECT Status FROM Members WHERE MemberID=?", one));
+			admin.PostBack(Browser.Fields("funcID", one.ToString()), eventTarget: "ChangeMemberStatus");
+			Assert.Equal(1, site.Int("SELECT Status FROM Members WHERE MemberID=?", one));
 
-			admin.PostBack(Fields("txtKeyword", "lockme"), "btnSearch");
+			admin.PostBack(Browser.Fields("txtKeyword", "lockme"), "btnSearch");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", DeleteIndexOf(admin.Html, ">lockme3<")));
-			Assert.Equal(-1, Id("SELECT Status FROM Members WHERE MemberID=?", three));
+			Assert.Equal(-1, site.Int("SELECT Status FROM Members WHERE MemberID=?", three));
 			Assert.DoesNotContain(">lockme3<", admin.Html);
-			admin.PostBack(Fields(admin.FieldName("deleteCheckbox", 0), "on", admin.FieldName("deleteCheckbox", 1), "on"), "btnDelete");
-			Assert.Equal(-2, Id("SELECT SUM(Status) FROM Members WHERE MemberID IN (?,?)", one, two));
+			admin.PostBack(Browser.Fields(admin.FieldName("deleteCheckbox", 0), "on", admin.FieldName("deleteCheckbox", 1), "on"), "btnDelete");
+			Assert.Equal(-2, site.Int("SELECT SUM(Status) FROM Members WHERE MemberID IN (?,?)", one, two));
 
-			admin.PostBack(Fields("ddlSearch", "Email", "txtKeyword", "admin@localhost"), "btnSearch");
+			admin.PostBack(Browser.Fields("ddlSearch", "Email", "txtKeyword", "admin@localhost"), "btnSearch");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
 			Assert.Contains("The Admin may not delete", admin.Html);
-			Assert.Equal(1, Id("SELECT Status FROM Members WHERE MemberID=1"));
+			Assert.Equal(1, site.Int("SELECT Status FROM Members WHERE MemberID=1"));
 		}
 
 		[Fact]
 		public void MemberAddChecksAndAddsAMemberWithAHashedPassword()
 		{
 			AddMember("takenname");
-			Browser admin = Admin("/Admin/MemberAdd.aspx");
-			Dictionary<string, string> form = Fields("txtName", "", "txtPassword", "Secret1", "txtPassword2", "Secret1",
+			Browser admin = site.Admin("/Admin/MemberAdd.aspx");
+			Dictionary<string, string> form = Browser.Fields("txtName", "", "txtPassword", "Secret1", "txtPassword2", "Secret1",
 				"txtEmail", "newbie@example.com", "txtQuestion", "pet", "txtAnswer", "cat", "txtScore", "5");
 			admin.PostBack(form, "btnSave");
 			Assert.Contains("User must fill in", admin.Html);
@@ -122,13 +102,13 @@ namespace MeltaRo.Tests
 			form["txtScore"] = "many";
 			admin.PostBack(form, "btnSave");
 			Assert.Contains("The integral fills in not correctly", admin.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM Members WHERE Name='newbie'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Members WHERE Name='newbie'"));
 
 			form["txtScore"] = "5";
 			admin.PostBack(form, "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Equal(Hash("Secret1"), site.Sql("SELECT Password FROM Members WHERE Name='newbie'"));
-			Assert.Equal(5, Id("SELECT Score FROM Members WHERE Name='newbie'"));
+			Assert.Equal(5, site.Int("SELECT Score FROM Members WHERE Name='newbie'"));
 		}
 
 		[Fact]
@@ -136,33 +116,33 @@ namespace MeltaRo.Tests
 		{
 			int id = AddMember("editme", "0", "old");
 			site.Sql("INSERT INTO MemberGroups (GroupName, Discount) VALUES ('EditGroup', '90')");
-			int group = Id("SELECT GroupID FROM MemberGroups WHERE GroupName='EditGroup'");
-			Browser admin = Admin("/Admin/MemberAdd.aspx?MemberID=" + id);
+			int group = site.Int("SELECT GroupID FROM MemberGroups WHERE GroupName='EditGroup'");
+			Browser admin = site.Admin("/Admin/MemberAdd.aspx?MemberID=" + id);
 			Assert.Contains("value=\"" + Hash("old") + "\"", admin.Html);
-			admin.PostBack(Fields("txtEmail", "edited@example.com", "ddlGroup", group.ToString(), "txtQuestion", "q", "txtAnswer", "a", "txtScore", "7"), "btnSave");
+			admin.PostBack(Browser.Fields("txtEmail", "edited@example.com", "ddlGroup", group.ToString(), "txtQuestion", "q", "txtAnswer", "a", "txtScore", "7"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Equal("edited@example.com", site.Sql("SELECT Email FROM Members WHERE MemberID=?", id));
 			Assert.Equal(group.ToString(), site.Sql("SELECT GroupId FROM Members WHERE MemberID=?", id));
 			Assert.Equal(Hash("old"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
 
-			admin.PostBack(Fields("txtPassword", "new", "txtPassword2", "new"), "btnSave");
+			admin.PostBack(Browser.Fields("txtPassword", "new", "txtPassword2", "new"), "btnSave");
 			Assert.Equal(Hash("new"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
 		}
 
 		[Fact]
 		public void MemberGroupAddAddsAndEditsGroups()
 		{
-			Browser admin = Admin("/Admin/MemberGroupAdd.aspx");
-			admin.PostBack(Fields("txtName", "Gold", "txtDiscount", "ninety"), "btnSave");
+			Browser admin = site.Admin("/Admin/MemberGroupAdd.aspx");
+			admin.PostBack(Browser.Fields("txtName", "Gold", "txtDiscount", "ninety"), "btnSave");
 			Assert.Contains("The input has harms", admin.Html);
-			admin.PostBack(Fields("txtName", "Gold", "txtDiscount", "95"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Gold", "txtDiscount", "95"), "btnSave");
 			Assert.EndsWith("/Admin/MemberGroup.aspx", admin.Url);
 			Assert.Contains(">Gold<", admin.Html);
-			int id = Id("SELECT GroupID FROM MemberGroups WHERE GroupName='Gold'");
+			int id = site.Int("SELECT GroupID FROM MemberGroups WHERE GroupName='Gold'");
 
 			admin.Get("/Admin/MemberGroupAdd.aspx?GroupID=" + id);
 			Assert.Contains("value=\"95\"", admin.Html);
-			admin.PostBack(Fields("txtName", "Platinum", "txtDiscount", "85"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Platinum", "txtDiscount", "85"), "btnSave");
 			Assert.Equal("85", site.Sql("SELECT Discount FROM MemberGroups WHERE GroupID=?", id));
 			Assert.Equal("Platinum", site.Sql("SELECT GroupName FROM MemberGroups WHERE GroupID=?", id));
 		}
@@ -173,18 +153,18 @@ namespace MeltaRo.Tests
 			site.Sql("INSERT INTO MemberGroups (GroupName, Discount) VALUES ('Silver', '98')");
 			string group = site.Sql("SELECT GroupID FROM MemberGroups WHERE GroupName='Silver'").ToString();
 			int one = AddMember("mover1"), two = AddMember("mover2", group);
-			Browser admin = Admin("/Admin/MemberGroup.aspx");
-			admin.PostBack(Fields("ddl2", group, "lb1", null, "lb2", null), eventTarget: "ddl2");
+			Browser admin = site.Admin("/Admin/MemberGroup.aspx");
+			admin.PostBack(Browser.Fields("ddl2", group, "lb1", null, "lb2", null), eventTarget: "ddl2");
 			Assert.Matches("<select[^>]*lb2[^>]*>\\s*<option value=\"" + two + "\">mover2</option>\\s*</select>", admin.Html);
 
-			admin.PostBack(Fields("lb1", one.ToString(), "lb2", null), "Button1");
+			admin.PostBack(Browser.Fields("lb1", one.ToString(), "lb2", null), "Button1");
 			Assert.Equal(group, site.Sql("SELECT GroupId FROM Members WHERE MemberID=?", one));
-			admin.PostBack(Fields("lb1", null, "lb2", two.ToString()), "Button2");
+			admin.PostBack(Browser.Fields("lb1", null, "lb2", two.ToString()), "Button2");
 			Assert.Equal("0", site.Sql("SELECT GroupId FROM Members WHERE MemberID=?", two));
 
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", DeleteIndexOf(admin.Html, ">Silver<")));
 			Assert.DoesNotContain(">Silver</a>", admin.Html);
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM MemberGroups WHERE GroupID=?", group));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM MemberGroups WHERE GroupID=?", group));
 			Assert.Equal("0", site.Sql("SELECT GroupId FROM Members WHERE MemberID=?", one));
 		}
 
@@ -192,15 +172,15 @@ namespace MeltaRo.Tests
 		public void MemberPassModifyNeedsTheAdministratorsOwnPassword()
 		{
 			int id = AddMember("forgetful", "0", "lost");
-			Browser admin = Admin("/Admin/MemberPassModify.aspx?MemberName=forgetful");
+			Browser admin = site.Admin("/Admin/MemberPassModify.aspx?MemberName=forgetful");
 			Assert.Contains("value=\"forgetful\"", admin.Html);
-			admin.PostBack(Fields("txtNewPassword", "found", "txtManagerPassword", "wrong"), "btnSubmit");
+			admin.PostBack(Browser.Fields("txtNewPassword", "found", "txtManagerPassword", "wrong"), "btnSubmit");
 			Assert.Contains("Your management password has harms, please reoperates!", admin.Html);
-			admin.PostBack(Fields("txtMemberName", "nobody-at-all", "txtNewPassword", "found", "txtManagerPassword", "admin"), "btnSubmit");
+			admin.PostBack(Browser.Fields("txtMemberName", "nobody-at-all", "txtNewPassword", "found", "txtManagerPassword", "admin"), "btnSubmit");
 			Assert.Contains("input wrong!", admin.Html);
 			Assert.Equal(Hash("lost"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
 
-			admin.PostBack(Fields("txtMemberName", "forgetful", "txtNewPassword", "found", "txtManagerPassword", "admin"), "btnSubmit");
+			admin.PostBack(Browser.Fields("txtMemberName", "forgetful", "txtNewPassword", "found", "txtManagerPassword", "admin"), "btnSubmit");
 			Assert.Contains("Save Success!", admin.Html);
 			Assert.Equal(Hash("found"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
 		}
@@ -209,18 +189,18 @@ namespace MeltaRo.Tests
 		public void AdvancePaymentAddRecordsADepositAndRaisesTheBalance()
 		{
 			int id = AddMember("saver");
-			Browser admin = Admin("/Admin/AdvancePaymentAdd.aspx");
-			admin.PostBack(Fields("txtName", "no-such-saver", "txtCost", "10"), "btnAdd");
+			Browser admin = site.Admin("/Admin/AdvancePaymentAdd.aspx");
+			admin.PostBack(Browser.Fields("txtName", "no-such-saver", "txtCost", "10"), "btnAdd");
 			Assert.Contains("This user, please have not inspected user is whether correct", admin.Html);
-			admin.PostBack(Fields("txtName", "saver", "txtCost", "ten"), "btnAdd");
+			admin.PostBack(Browser.Fields("txtName", "saver", "txtCost", "ten"), "btnAdd");
 			Assert.Contains("Makes a mistake, please inspect inputs whether correctly", admin.Html);
-			admin.PostBack(Fields("txtName", "saver", "txtCost", "100.5", "txtRemark", "bank transfer"), "btnAdd");
+			admin.PostBack(Browser.Fields("txtName", "saver", "txtCost", "100.5", "txtRemark", "bank transfer"), "btnAdd");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Contains("AdvancePayment.aspx", admin.Html);
-			admin.PostBack(Fields("txtName", "saver", "txtCost", "20.25", "txtRemark", "cash"), "btnAdd");
+			admin.PostBack(Browser.Fields("txtName", "saver", "txtCost", "20.25", "txtRemark", "cash"), "btnAdd");
 
 			Assert.Equal(120.75, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
-			Assert.Equal(2, Id("SELECT COUNT(*) FROM AdvancePayments WHERE MemberID=?", id));
+			Assert.Equal(2, site.Int("SELECT COUNT(*) FROM AdvancePayments WHERE MemberID=?", id));
 			Assert.Equal("admin", site.Sql("SELECT DoPeople FROM AdvancePayments WHERE Remark='cash' AND MemberID=?", id));
 		}
 
@@ -231,19 +211,19 @@ namespace MeltaRo.Tests
 			for (int i = 1; i <= 11; i++)
 				site.Sql("INSERT INTO AdvancePayments (MemberID, AdvancePayment, Remark, DoPeople, AddTime) VALUES (?,?,?,'admin',?)", id, i, "deposit" + i.ToString("00"), DateTime.Now);
 			site.Sql("UPDATE Members SET AdvancePayment=66 WHERE MemberID=?", id);
-			Browser admin = Admin("/Admin/AdvancePayment.aspx");
-			admin.PostBack(Fields("txtKeyword", "nobody-saves"), "btnSearch");
+			Browser admin = site.Admin("/Admin/AdvancePayment.aspx");
+			admin.PostBack(Browser.Fields("txtKeyword", "nobody-saves"), "btnSearch");
 			Assert.Contains("Not this user", admin.Html);
-			admin.PostBack(Fields("txtKeyword", "spender"), "btnSearch");
+			admin.PostBack(Browser.Fields("txtKeyword", "spender"), "btnSearch");
 			Assert.Contains("<font color=blue>11</font>", admin.Html);
 			Assert.Contains("deposit11", admin.Html);
 
-			admin.PostBack(Fields("txtPage", "2"), "btnJump");
+			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
 			Assert.Contains("deposit01", admin.Html);
 			Assert.DoesNotContain("deposit11", admin.Html);
-			admin.PostBack(Fields("txtPage", "1"), "btnJump");
+			admin.PostBack(Browser.Fields("txtPage", "1"), "btnJump");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", DeleteIndexOf(admin.Html, "deposit05")));
-			Assert.Equal(0, Id("SELECT COUNT(*) FROM AdvancePayments WHERE Remark='deposit05' AND MemberID=?", id));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM AdvancePayments WHERE Remark='deposit05' AND MemberID=?", id));
 			Assert.Equal(61, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
 		}
 
@@ -260,13 +240,13 @@ namespace MeltaRo.Tests
 			Assert.Contains("Bronze (discount 9.5)", member.Html);
 			Assert.Contains("value=\"selfcare@example.com\"", member.Html);
 
-			member.PostBack(Fields("txtEmail", "selfcare.example.com", "txtQuestion", "q", "txtAnswer", "a"), "btnRegister");
+			member.PostBack(Browser.Fields("txtEmail", "selfcare.example.com", "txtQuestion", "q", "txtAnswer", "a"), "btnRegister");
 			Assert.Contains("The e-mail address is not correct", member.Html);
-			member.PostBack(Fields("txtEmail", "me@example.org", "txtQuestion", "", "txtAnswer", "a"), "btnRegister");
+			member.PostBack(Browser.Fields("txtEmail", "me@example.org", "txtQuestion", "", "txtAnswer", "a"), "btnRegister");
 			Assert.Contains("The question and the answer must be filled in", member.Html);
 			Assert.Equal("selfcare@example.com", site.Sql("SELECT Email FROM Members WHERE MemberID=?", id));
 
-			member.PostBack(Fields("txtEmail", "me@example.org", "txtQuestion", "town", "txtAnswer", "Lyon", "txtQQ", "12345", "txtICQ", "678", "txtMSN", "me@msn.example"), "btnRegister");
+			member.PostBack(Browser.Fields("txtEmail", "me@example.org", "txtQuestion", "town", "txtAnswer", "Lyon", "txtQQ", "12345", "txtICQ", "678", "txtMSN", "me@msn.example"), "btnRegister");
 			Assert.Contains("Your request has been completed", member.Html);
 			Assert.Contains("this.location = \"/MyInfo.aspx\"", member.Html);
 			Assert.Equal("me@example.org|town|Lyon|12345|678|me@msn.example",
@@ -281,7 +261,7 @@ namespace MeltaRo.Tests
 			int id = AddMember("collector");
 			site.Sql("INSERT INTO Products (Name, MemberPrice, AddTime) VALUES ('Favourite teapot', 12.5, ?)", DateTime.Now);
 			site.Sql("INSERT INTO Products (Name, MemberPrice, AddTime) VALUES ('Favourite cup', 3, ?)", DateTime.Now);
-			int teapot = Id("SELECT ProductID FROM Products WHERE Name='Favourite teapot'");
+			int teapot = site.Int("SELECT ProductID FROM Products WHERE Name='Favourite teapot'");
 			site.Sql("INSERT INTO Favorites (MemberID, ProductID, AddTime) SELECT ?, ProductID, ? FROM Products WHERE Name LIKE 'Favourite %'", id, DateTime.Now);
 			Browser member = site.NewBrowser();
 			member.SignIn("collector", "pw", "/MyFavorite.aspx");
@@ -307,7 +287,7 @@ namespace MeltaRo.Tests
 			Assert.EndsWith("/MyFavorite.aspx", member.Url);
 			Assert.DoesNotContain("Favourite teapot", member.Html);
 			Assert.Contains("Favourite cup", member.Html);
-			Assert.Equal(1, Id("SELECT COUNT(*) FROM Favorites WHERE MemberID=?", id));
+			Assert.Equal(1, site.Int("SELECT COUNT(*) FROM Favorites WHERE MemberID=?", id));
 		}
 
 		[Fact]

@@ -17,19 +17,6 @@ namespace MeltaRo.Tests
 			this.site = site;
 		}
 
-		private static Dictionary<string, string> Fields(params string[] pairs)
-		{
-			Dictionary<string, string> fields = new Dictionary<string, string>();
-			for (int i = 0; i < pairs.Length; i += 2)
-				fields[pairs[i]] = pairs[i + 1];
-			return fields;
-		}
-
-		private int Int(string sql, params object[] values)
-		{
-			return Convert.ToInt32(site.Sql(sql, values));
-		}
-
 		/// <summary>The index of the grid row that holds text, counting rows by a mark that each row has before it.</summary>
 		private static int Row(string html, string text, string mark)
 		{
@@ -39,13 +26,13 @@ namespace MeltaRo.Tests
 		private int NewsCategory(string name)
 		{
 			site.Sql("INSERT INTO NewsCategory (CategoryName, Sort) VALUES (?, 99)", name);
-			return Int("SELECT CategoryID FROM NewsCategory WHERE CategoryName=?", name);
+			return site.Int("SELECT CategoryID FROM NewsCategory WHERE CategoryName=?", name);
 		}
 
 		private int ArticleCategory(string name, int type)
 		{
 			site.Sql("INSERT INTO ArticleCategory (CategoryName, Type, Sort) VALUES (?, ?, 99)", name, type);
-			return Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName=?", name);
+			return site.Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName=?", name);
 		}
 
 		[Fact]
@@ -57,7 +44,7 @@ namespace MeltaRo.Tests
 			site.Sql("INSERT INTO News (Title, CategoryID, AddTime) VALUES ('nl-elsewhere', 1, '2026-01-01 00:00:00')");
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/News.aspx");
-			admin.PostBack(Fields("txtKeyword", "nl-", "ddlCategory", cat.ToString(), "txtPageSize", "2"), "btnSearch");
+			admin.PostBack(Browser.Fields("txtKeyword", "nl-", "ddlCategory", cat.ToString(), "txtPageSize", "2"), "btnSearch");
 			Assert.Contains("News.aspx?keyword=nl-&CatID=" + cat + "&PageSize=2", admin.Url);
 			Assert.Contains("News total：<font color=blue>3</font>", admin.Html);
 			Assert.Contains("nl-three", admin.Html);
@@ -77,10 +64,10 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/News.aspx?keyword=nd-");
 			// newest first: nd-three, nd-two, nd-one
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM News WHERE Title='nd-three'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-three'"));
 			Assert.DoesNotContain("nd-three", admin.Html);
-			admin.PostBack(Fields(admin.FieldName("chkItem", 0), "on", admin.FieldName("chkItem", 1), "on"), "btnDelete");
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM News WHERE Title LIKE 'nd-%'"));
+			admin.PostBack(Browser.Fields(admin.FieldName("chkItem", 0), "on", admin.FieldName("chkItem", 1), "on"), "btnDelete");
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title LIKE 'nd-%'"));
 		}
 
 		[Fact]
@@ -89,13 +76,13 @@ namespace MeltaRo.Tests
 			int cat = NewsCategory("na-cat");
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/NewsAdd.aspx");
-			admin.PostBack(Fields("txtTitle", " "), "btnSave");
+			admin.PostBack(Browser.Fields("txtTitle", " "), "btnSave");
 			Assert.Contains("Please input the article title", admin.Html);
-			admin.PostBack(Fields("txtTitle", "na-title", "txtKeys", "na-keys", "ddlNewsCategories", cat.ToString(), "cbxIsTop", "on",
+			admin.PostBack(Browser.Fields("txtTitle", "na-title", "txtKeys", "na-keys", "ddlNewsCategories", cat.ToString(), "cbxIsTop", "on",
 				"txtAuthor", "na-author", "txtFrom", "na-from", "ftbContent", "<p>na body</p>"), "btnSave",
 				files: new Dictionary<string, byte[]> { { "File1", new byte[] { 1, 2, 3 } } });
 			Assert.Contains("Save Success", admin.Html);
-			int id = Int("SELECT ArticleID FROM News WHERE Title='na-title'");
+			int id = site.Int("SELECT ArticleID FROM News WHERE Title='na-title'");
 			Assert.Equal("na-cat|na-keys|na-author|na-from|<p>na body</p>|1|0|admin",
 				site.Sql("SELECT CategoryName||'|'||Keys||'|'||Writer||'|'||ArticleFrom||'|'||Content||'|'||IsTop||'|'||IsBest||'|'||Editor FROM News WHERE ArticleID=?", id));
 			string image = (string)site.Sql("SELECT images FROM News WHERE ArticleID=?", id);
@@ -105,7 +92,7 @@ namespace MeltaRo.Tests
 			admin.Get("/Admin/NewsAdd.aspx?NewsID=" + id);
 			Assert.Contains("value=\"na-author\"", admin.Html);
 			// a browser posts the empty file field too
-			admin.PostBack(Fields("txtTitle", "na-edited", "cbxIsTop", null, "cbxIsBest", "on"), "btnSave",
+			admin.PostBack(Browser.Fields("txtTitle", "na-edited", "cbxIsTop", null, "cbxIsBest", "on"), "btnSave",
 				files: new Dictionary<string, byte[]> { { "File1", new byte[0] } });
 			Assert.Equal("na-edited|0|1|" + image, site.Sql("SELECT Title||'|'||IsTop||'|'||IsBest||'|'||images FROM News WHERE ArticleID=?", id));
 		}
@@ -115,26 +102,26 @@ namespace MeltaRo.Tests
 		{
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/NewsCategory.aspx?Action=Add");
-			admin.PostBack(Fields("txtCategoryName", "nc-parent", "txtCategoryDesc", "nc-readme"), "btnSave");
+			admin.PostBack(Browser.Fields("txtCategoryName", "nc-parent", "txtCategoryDesc", "nc-readme"), "btnSave");
 			Assert.Contains("Operation Successfully", admin.Html);
-			int parent = Int("SELECT CategoryID FROM NewsCategory WHERE CategoryName='nc-parent'");
+			int parent = site.Int("SELECT CategoryID FROM NewsCategory WHERE CategoryName='nc-parent'");
 			admin.Get("/Admin/NewsCategory.aspx?Action=Add&CategoryID=" + parent);
 			Assert.Matches("selected=\"selected\" value=\"" + parent + "\"", admin.Html);
-			admin.PostBack(Fields("txtCategoryName", "nc-child", "cbxActive", null), "btnSave");
+			admin.PostBack(Browser.Fields("txtCategoryName", "nc-child", "cbxActive", null), "btnSave");
 			Assert.Equal(parent + "|1|0", site.Sql("SELECT ParentID||'|'||Depth||'|'||IsActive FROM NewsCategory WHERE CategoryName='nc-child'"));
 
 			admin.Get("/Admin/NewsCategory.aspx?Action=Manage");
 			Assert.True(admin.Html.IndexOf("value=\"nc-parent\"") < admin.Html.IndexOf("value=\"nc-child\""));
 			string parentRow = Regex.Match(admin.Html, "value=\"nc-parent\" name=\"([^\"]*)categoryName\"").Groups[1].Value;
 			string childRow = Regex.Match(admin.Html, "value=\"nc-child\" name=\"([^\"]*)categoryName\"").Groups[1].Value;
-			admin.PostBack(Fields(parentRow + "txtSort", "0", childRow + "categoryName", "nc-renamed", childRow + "isActive", "on"), "btnModifyUp");
+			admin.PostBack(Browser.Fields(parentRow + "txtSort", "0", childRow + "categoryName", "nc-renamed", childRow + "isActive", "on"), "btnModifyUp");
 			Assert.Equal("0", site.Sql("SELECT Sort||'' FROM NewsCategory WHERE CategoryID=?", parent));
 			Assert.Equal("1", site.Sql("SELECT IsActive||'' FROM NewsCategory WHERE CategoryName='nc-renamed'"));
 			// the list shows the new order
 			Assert.True(admin.Html.IndexOf("value=\"nc-parent\"") < admin.Html.IndexOf("value=\"Shop news\""));
 
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(admin.Html, "value=\"nc-parent\"", "chkItem\"")));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM NewsCategory WHERE CategoryName IN ('nc-parent', 'nc-renamed')"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM NewsCategory WHERE CategoryName IN ('nc-parent', 'nc-renamed')"));
 		}
 
 		[Fact]
@@ -144,14 +131,14 @@ namespace MeltaRo.Tests
 			site.Sql("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i+1 FROM n WHERE i<21) INSERT INTO Articles (Title, ArticleCategoryID, AddTime) SELECT 'al-' || i, ?, '2026-01-01 00:00:00' FROM n", cat);
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/Article.aspx");
-			admin.PostBack(Fields("txtKeyword", "al-", "ddlCategory", cat.ToString()), "btnSearch");
+			admin.PostBack(Browser.Fields("txtKeyword", "al-", "ddlCategory", cat.ToString()), "btnSearch");
 			Assert.Contains(">al-21<", admin.Html);
 			Assert.DoesNotContain(">al-1<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("2"));
 			Assert.Contains(">al-1<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Articles WHERE Title='al-1'"));
-			Assert.Equal(20, Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE Title='al-1'"));
+			Assert.Equal(20, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
 		}
 
 		[Fact]
@@ -162,16 +149,16 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/ArticleAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("The article title must fill in", admin.Html);
-			admin.PostBack(Fields("txtName", "aa-title"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "aa-title"), "btnSave");
 			Assert.Contains("Please first chooses the article category", admin.Html);
-			admin.PostBack(Fields("txtName", "aa-title", "ddlCategory", cat.ToString(), "ftbContent", "aa body"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "aa-title", "ddlCategory", cat.ToString(), "ftbContent", "aa body"), "btnSave");
 			Assert.Contains("Save Success!", admin.Html);
-			Assert.Equal(1, Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
-			int id = Int("SELECT ArticleID FROM Articles WHERE Title='aa-title' AND Content='aa body' AND ArticleCategoryID=?", cat);
+			Assert.Equal(1, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
+			int id = site.Int("SELECT ArticleID FROM Articles WHERE Title='aa-title' AND Content='aa body' AND ArticleCategoryID=?", cat);
 
 			admin.Get("/Admin/ArticleAdd.aspx?ArticleID=" + id);
 			Assert.Contains("Article edition", admin.Html);
-			admin.PostBack(Fields("txtName", "aa-edited"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "aa-edited"), "btnSave");
 			Assert.Equal("aa-edited|aa body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
 		}
 
@@ -182,12 +169,12 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/ArticleCategoryAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("Classified must fill in", admin.Html);
-			admin.PostBack(Fields("txtName", "ac-cat", "ynNewWindow", "1", "ftbAD", "<IMG height=5 src=a.gif>"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ac-cat", "ynNewWindow", "1", "ftbAD", "<IMG height=5 src=a.gif>"), "btnSave");
 			Assert.Contains("Add Successfully!", admin.Html);
-			int cat = Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='ac-cat' AND Type=3 AND NewWindow=1 AND CategoryAD='<IMG align=left height=5 src=a.gif>'");
+			int cat = site.Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='ac-cat' AND Type=3 AND NewWindow=1 AND CategoryAD='<IMG align=left height=5 src=a.gif>'");
 
 			admin.Get("/Admin/ArticleCategoryAdd.aspx?CategoryID=" + cat);
-			admin.PostBack(Fields("txtName", "ac-renamed", "txtUrl", "http://example.com/"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ac-renamed", "txtUrl", "http://example.com/"), "btnSave");
 			Assert.Contains("Save Success!", admin.Html);
 			Assert.Equal("http://example.com/", site.Sql("SELECT Url FROM ArticleCategory WHERE CategoryName='ac-renamed'"));
 
@@ -196,7 +183,7 @@ namespace MeltaRo.Tests
 			Assert.Contains(">ac-renamed<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(admin.Html, ">ac-renamed<", "CategoryID=")));
 			Assert.DoesNotContain(">ac-renamed<", admin.Html);
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Articles WHERE ArticleCategoryID=?", cat));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE ArticleCategoryID=?", cat));
 		}
 
 		[Fact]
@@ -205,18 +192,18 @@ namespace MeltaRo.Tests
 			int cat = ArticleCategory("ha-cat", 4);
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/HelpAdd.aspx");
-			admin.PostBack(Fields("txtName", "ha-title"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-title"), "btnSave");
 			Assert.Contains("Please first chooses the help category", admin.Html);
-			admin.PostBack(Fields("txtName", "ha-title", "ddlCategory", cat.ToString(), "ftbContent", "ha body"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-title", "ddlCategory", cat.ToString(), "ftbContent", "ha body"), "btnSave");
 			Assert.Contains("Save Success!", admin.Html);
-			Assert.Equal(1, Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
-			int id = Int("SELECT ArticleID FROM Articles WHERE Title='ha-title' AND ArticleCategoryID=?", cat);
+			Assert.Equal(1, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
+			int id = site.Int("SELECT ArticleID FROM Articles WHERE Title='ha-title' AND ArticleCategoryID=?", cat);
 
 			admin.Get("/Admin/HelpAdd.aspx?ArticleID=" + id);
 			Assert.Contains("Help information editor", admin.Html);
-			admin.PostBack(Fields("txtName", "ha-edited", "ddlCategory", "0"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", "0"), "btnSave");
 			Assert.Contains("Please choose the category", admin.Html);
-			admin.PostBack(Fields("txtName", "ha-edited", "ddlCategory", cat.ToString(), "ftbContent", "ha new body"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", cat.ToString(), "ftbContent", "ha new body"), "btnSave");
 			Assert.Equal("ha-edited|ha new body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
 		}
 
@@ -228,12 +215,12 @@ namespace MeltaRo.Tests
 			site.Sql("UPDATE ArticleCategory SET Number=2 WHERE ArticleCategoryID=?", cat);
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/Help.aspx");
-			admin.PostBack(Fields("txtKeyword", "hl-sec", "ddlCategory", cat.ToString()), "btnSearch");
+			admin.PostBack(Browser.Fields("txtKeyword", "hl-sec", "ddlCategory", cat.ToString()), "btnSearch");
 			Assert.Contains(">hl-second<", admin.Html);
 			Assert.DoesNotContain(">hl-first<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Articles WHERE Title='hl-second'"));
-			Assert.Equal(1, Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE Title='hl-second'"));
+			Assert.Equal(1, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
 		}
 
 		[Fact]
@@ -243,18 +230,18 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/HelpCategoryAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("Classified must fill in", admin.Html);
-			admin.PostBack(Fields("txtName", "hc-first"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "hc-first"), "btnSave");
 			admin.Get("/Admin/HelpCategoryAdd.aspx");
-			admin.PostBack(Fields("txtName", "hc-second", "ynNewWindow", "1"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "hc-second", "ynNewWindow", "1"), "btnSave");
 			Assert.Contains("Save Success!", admin.Html);
-			int first = Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='hc-first' AND Type=4");
-			int second = Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='hc-second' AND Type=4 AND NewWindow=1");
-			Assert.Equal(1, Int("SELECT (SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?) - (SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?)", second, first));
+			int first = site.Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='hc-first' AND Type=4");
+			int second = site.Int("SELECT ArticleCategoryID FROM ArticleCategory WHERE CategoryName='hc-second' AND Type=4 AND NewWindow=1");
+			Assert.Equal(1, site.Int("SELECT (SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?) - (SELECT Sort FROM ArticleCategory WHERE ArticleCategoryID=?)", second, first));
 
 			admin.Get("/Admin/HelpCategoryAdd.aspx?CategoryID=" + first);
 			Assert.Contains("Help category editor", admin.Html);
-			admin.PostBack(Fields("txtName", "hc-renamed"), "btnSave");
-			Assert.Equal(1, Int("SELECT COUNT(*) FROM ArticleCategory WHERE ArticleCategoryID=? AND CategoryName='hc-renamed'", first));
+			admin.PostBack(Browser.Fields("txtName", "hc-renamed"), "btnSave");
+			Assert.Equal(1, site.Int("SELECT COUNT(*) FROM ArticleCategory WHERE ArticleCategoryID=? AND CategoryName='hc-renamed'", first));
 
 			admin.Get("/Admin/HelpCategory.aspx");
 			string html = admin.Html;
@@ -267,7 +254,7 @@ namespace MeltaRo.Tests
 			site.Sql("INSERT INTO Articles (Title, ArticleCategoryID, AddTime) VALUES ('hc-article', ?, '2026-01-01 00:00:00')", second);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(html, ">hc-second<", "HelpCategoryAdd.aspx?")));
 			Assert.DoesNotContain(">hc-second<", admin.Html);
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Articles WHERE Title='hc-article'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE Title='hc-article'"));
 		}
 	}
 }

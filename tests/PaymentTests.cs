@@ -16,14 +16,6 @@ namespace MeltaRo.Tests
 			this.site = site;
 		}
 
-		private static Dictionary<string, string> Fields(params string[] pairs)
-		{
-			Dictionary<string, string> fields = new Dictionary<string, string>();
-			for (int i = 0; i < pairs.Length; i += 2)
-				fields[pairs[i]] = pairs[i + 1];
-			return fields;
-		}
-
 		/// <summary>The grid row (0 = first) whose link names id, e.g. "PaymentID=7'".</summary>
 		private static int Row(string html, string link)
 		{
@@ -40,15 +32,15 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/Payment.aspx?Action=Add");
 			admin.PostBack(button: "btnSave");
 			Assert.Contains("Please choose pays the connection", admin.Html);
-			admin.PostBack(Fields("ddlInterface", "2"), eventTarget: "ddlInterface");
+			admin.PostBack(Browser.Fields("ddlInterface", "2"), eventTarget: "ddlInterface");
 			Assert.Contains("name=\"txtUserID\"", admin.Html);
 			admin.PostBack(button: "btnSave");
 			Assert.Contains("The payment name must provide", admin.Html);
-			admin.PostBack(Fields("txtName", "O6 AliPay"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "O6 AliPay"), "btnSave");
 			Assert.Contains("User ID  must provide", admin.Html);
-			admin.PostBack(Fields("txtName", "O6 AliPay", "txtUserID", "2088"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "O6 AliPay", "txtUserID", "2088"), "btnSave");
 			Assert.Contains("The private key must provide", admin.Html);
-			admin.PostBack(Fields("txtName", "O6 AliPay", "txtUserID", "2088", "txtPrivateKey", "secret", "cblSupportCoins$0", "CNY", "ddlAliPaySetting", "alipay_2.gif"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "O6 AliPay", "txtUserID", "2088", "txtPrivateKey", "secret", "cblSupportCoins$0", "CNY", "ddlAliPaySetting", "alipay_2.gif"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			int id = Convert.ToInt32(site.Sql("SELECT PaymentID FROM Payment WHERE Name='O6 AliPay'"));
 			Assert.Equal("2|2088|secret|CNY", site.Sql("SELECT InterfaceID||'|'||UserID||'|'||PrivateKey||'|'||SupportCoins FROM Payment WHERE PaymentID=?", id));
@@ -57,10 +49,10 @@ namespace MeltaRo.Tests
 			admin.Get("/Admin/Payment.aspx?Action=Modify&PaymentID=" + id);
 			Assert.Contains("value=\"O6 AliPay\"", admin.Html);
 			Assert.Matches("selected=\"selected\" value=\"alipay_2.gif\"", admin.Html);
-			admin.PostBack(Fields("ddlInterface", "4"), eventTarget: "ddlInterface");
-			admin.PostBack(Fields("txtName", "O6 PayPal", "txtEmail", ""), "btnSave");
+			admin.PostBack(Browser.Fields("ddlInterface", "4"), eventTarget: "ddlInterface");
+			admin.PostBack(Browser.Fields("txtName", "O6 PayPal", "txtEmail", ""), "btnSave");
 			Assert.Contains("The Email account number must provide", admin.Html);
-			admin.PostBack(Fields("txtName", "O6 PayPal", "txtEmail", "shop@example.com", "cblSupportCoins$1", "USD"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "O6 PayPal", "txtEmail", "shop@example.com", "cblSupportCoins$1", "USD"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Equal("O6 PayPal|4|shop@example.com|USD", site.Sql("SELECT Name||'|'||InterfaceID||'|'||UserID||'|'||SupportCoins FROM Payment WHERE PaymentID=?", id));
 
@@ -76,17 +68,17 @@ namespace MeltaRo.Tests
 		{
 			Browser admin = site.NewBrowser();
 			admin.SignIn("admin", "admin", "/Admin/Currency.aspx?Action=Add");
-			admin.PostBack(Fields("ddlName", "JPY"), eventTarget: "ddlName");
+			admin.PostBack(Browser.Fields("ddlName", "JPY"), eventTarget: "ddlName");
 			Assert.Contains("value=\"J.￥\"", admin.Html);
-			admin.PostBack(Fields("txtCode", ""), "btnSave");
+			admin.PostBack(Browser.Fields("txtCode", ""), "btnSave");
 			Assert.Contains("The currency code must provide", admin.Html);
-			admin.PostBack(Fields("txtCode", "JPY", "txtSign", ""), "btnSave");
+			admin.PostBack(Browser.Fields("txtCode", "JPY", "txtSign", ""), "btnSave");
 			Assert.Contains("The monetary symbol must fill in", admin.Html);
-			admin.PostBack(Fields("txtCode", "JPY", "txtSign", "J.￥"), "btnSave");
+			admin.PostBack(Browser.Fields("txtCode", "JPY", "txtSign", "J.￥"), "btnSave");
 			Assert.Contains("The current exchange rate must fill in", admin.Html);
-			admin.PostBack(Fields("txtRate", "cheap"), "btnSave");
+			admin.PostBack(Browser.Fields("txtRate", "cheap"), "btnSave");
 			Assert.Contains("The exchange rate must be the legitimate value", admin.Html);
-			admin.PostBack(Fields("txtRate", "0.05"), "btnSave");
+			admin.PostBack(Browser.Fields("txtRate", "0.05"), "btnSave");
 			Assert.Contains("Success preservation currency information", admin.Html);
 			int jpy = Convert.ToInt32(site.Sql("SELECT CurrencyID FROM Currency WHERE Code='JPY'"));
 			int cny = Convert.ToInt32(site.Sql("SELECT CurrencyID FROM Currency WHERE Code='CNY'"));
@@ -95,14 +87,14 @@ namespace MeltaRo.Tests
 			// JPY becomes the default; the default may not be deleted
 			admin.Get("/Admin/Currency.aspx?Action=Modify&CID=" + jpy);
 			Assert.Contains("value=\"0.05\"", admin.Html);
-			admin.PostBack(Fields("txtRate", "0.048", "cbxDefault", "on"), "btnSave");
+			admin.PostBack(Browser.Fields("txtRate", "0.048", "cbxDefault", "on"), "btnSave");
 			Assert.Equal("0.048|1|0", site.Sql("SELECT a.Rate||'|'||a.IsDefault||'|'||b.IsDefault FROM Currency a, Currency b WHERE a.CurrencyID=? AND b.CurrencyID=?", jpy, cny));
 			admin.Get("/Admin/Currency.aspx?Action=Manage");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(admin.Html, jpy.ToString())));
 			Assert.Contains("The default currency may not be deleted", admin.Html);
 
 			admin.Get("/Admin/Currency.aspx?Action=Modify&CID=" + cny);
-			admin.PostBack(Fields("cbxDefault", "on"), "btnSave");
+			admin.PostBack(Browser.Fields("cbxDefault", "on"), "btnSave");
 			admin.Get("/Admin/Currency.aspx?Action=Manage");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(admin.Html, jpy.ToString())));
 			Assert.Contains("Your request has been completed", admin.Html);
@@ -124,7 +116,7 @@ namespace MeltaRo.Tests
 			admin.SignIn("admin", "admin", "/Admin/OrderNumberRule.aspx");
 			Assert.Contains("value=\"{Area}{Time}{Number}\"", admin.Html);
 			Assert.Contains("value=\"yymmdd\"", admin.Html);
-			admin.PostBack(Fields("txtOrderNumberRule", "MR{Time}{Number}", "txtTimeFormat", "yyyyMMdd", "txtOrderNum", "8"), "btnSave");
+			admin.PostBack(Browser.Fields("txtOrderNumberRule", "MR{Time}{Number}", "txtTimeFormat", "yyyyMMdd", "txtOrderNum", "8"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Equal("MR{Time}{Number}|yyyyMMdd|8", site.Sql("SELECT OrderNumberRule FROM Config WHERE ConfigID=1"));
 			admin.Get("/Admin/OrderNumberRule.aspx");

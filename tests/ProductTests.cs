@@ -19,23 +19,11 @@ namespace MeltaRo.Tests
 			this.site = site;
 		}
 
-		private Browser Admin(string page)
-		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", page);
-			return admin;
-		}
-
-		private int Int(string sql, params object[] values)
-		{
-			return Convert.ToInt32(site.Sql(sql, values));
-		}
-
 		private int AddCategory(Browser admin, string name, int parentID)
 		{
 			admin.Get("/Admin/CategoryAdd.aspx");
 			admin.PostBack(new Dictionary<string, string> { { "txtName", name }, { "ddlCategory", parentID.ToString() } }, "btnSave");
-			return Int("SELECT CategoryID FROM Category WHERE Name=?", name);
+			return site.Int("SELECT CategoryID FROM Category WHERE Name=?", name);
 		}
 
 		/// <summary>Products straight into the database: prefix + 1..count, in one category, the last added listed first.</summary>
@@ -43,7 +31,7 @@ namespace MeltaRo.Tests
 		{
 			for (int i = 1; i <= count; i++)
 			{
-				int id = Int("INSERT INTO Products (Name, Unit, MarketPrice, MemberPrice, AddTime, Sort) VALUES (?, 'one', 20, 15.5, '2099-01-01 00:00:00', (SELECT IFNULL(MAX(Sort),0)+1 FROM Products)); SELECT last_insert_rowid()", prefix + i);
+				int id = site.Int("INSERT INTO Products (Name, Unit, MarketPrice, MemberPrice, AddTime, Sort) VALUES (?, 'one', 20, 15.5, '2099-01-01 00:00:00', (SELECT IFNULL(MAX(Sort),0)+1 FROM Products)); SELECT last_insert_rowid()", prefix + i);
 				site.Sql("INSERT INTO CatProduct (CategoryID, ProductID) VALUES (?, ?)", categoryID, id);
 			}
 		}
@@ -61,14 +49,14 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void CategoryAddAddsAndEditsCategoriesAndRefusesBadInput()
 		{
-			Browser admin = Admin("/Admin/CategoryAdd.aspx");
+			Browser admin = site.Admin("/Admin/CategoryAdd.aspx");
 			admin.PostBack(new Dictionary<string, string> { { "txtName", "" } }, "btnSave");
 			Assert.Contains("Classified must fill in", admin.Html);
 
 			admin.PostBack(new Dictionary<string, string> { { "txtName", "cat-shoes" }, { "txtProductPageSize", "8" }, { "ynInBar", "1" }, { "ynInNav", "0" },
 				{ "cblProductFields$0", "1" }, { "cblProductFields$1", "2" }, { "ftbLogo", "<b>Shoes</b>" }, { "ftbAD", "<i>Sale</i>" }, { "ftbTopAD", "<u>Top</u>" } }, "btnSave");
 			Assert.Contains("Save Success", admin.Html);
-			int shoes = Int("SELECT CategoryID FROM Category WHERE Name='cat-shoes'");
+			int shoes = site.Int("SELECT CategoryID FROM Category WHERE Name='cat-shoes'");
 			Assert.Equal("1|2", site.Sql("SELECT CustomField FROM Category WHERE CategoryID=?", shoes));
 			Assert.Equal("8|1|0|<b>Shoes</b>|<i>Sale</i>|<u>Top</u>", site.Sql("SELECT ProductPageSize||'|'||InBar||'|'||InNav||'|'||Logo||'|'||ProductAd||'|'||HeadAd FROM Category WHERE CategoryID=?", shoes));
 			int boots = AddCategory(admin, "cat-boots", shoes);
@@ -79,7 +67,7 @@ namespace MeltaRo.Tests
 			Assert.Matches("checked=\"checked\" value=\"2\"|value=\"2\" checked=\"checked\"|checked[^>]*value=\"2\"", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { "ddlCategory", boots.ToString() } }, "btnSave");
 			Assert.Contains("Cannot choose category oneself by and its the subclass", admin.Html);
-			Assert.Equal(0, Int("SELECT ParentID FROM Category WHERE CategoryID=?", shoes));
+			Assert.Equal(0, site.Int("SELECT ParentID FROM Category WHERE CategoryID=?", shoes));
 
 			admin.Get("/Admin/CategoryAdd.aspx?CategoryID=" + boots);
 			admin.PostBack(new Dictionary<string, string> { { "txtName", "cat-boots2" }, { "ddlCategory", "0" }, { "cblProductFields$0", "1" } }, "btnSave");
@@ -90,7 +78,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void CategoryListShowsTheTreeAndDeleteResortsTheSiblings()
 		{
-			Browser admin = Admin("/Admin/Category.aspx");
+			Browser admin = site.Admin("/Admin/Category.aspx");
 			int top = AddCategory(admin, "tree-top", 0);
 			int a = AddCategory(admin, "tree-a", top), b = AddCategory(admin, "tree-b", top), c = AddCategory(admin, "tree-c", top);
 			AddCategory(admin, "tree-b1", b);
@@ -101,9 +89,9 @@ namespace MeltaRo.Tests
 			int index = Array.FindIndex(rows, r => r.Contains("├tree-b<")) - 2;
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", index));
 			Assert.DoesNotContain("tree-b", admin.Html);
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Category WHERE Name LIKE 'tree-b%'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Category WHERE Name LIKE 'tree-b%'"));
 			Assert.Equal("1,2", site.Sql("SELECT GROUP_CONCAT(Sort) FROM (SELECT Sort FROM Category WHERE CategoryID IN (?, ?) ORDER BY Sort)", a, c));
-			Assert.Equal(2, Int("SELECT Sort FROM Category WHERE CategoryID=?", c));
+			Assert.Equal(2, site.Int("SELECT Sort FROM Category WHERE CategoryID=?", c));
 		}
 			private static Dictionary<string, byte[]> Files(byte[] big, byte[] related)
 		{
@@ -113,11 +101,11 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void ProductAddChecksItsFieldsAndAddsAProductWithPictures()
 		{
-			Browser admin = Admin("/Admin/CategoryAdd.aspx");
+			Browser admin = site.Admin("/Admin/CategoryAdd.aspx");
 			admin.PostBack(new Dictionary<string, string> { { "txtName", "add-cat" }, { "cblProductFields$0", "1" }, { "cblProductFields$1", "2" } }, "btnSave");
-			int category = Int("SELECT CategoryID FROM Category WHERE Name='add-cat'");
+			int category = site.Int("SELECT CategoryID FROM Category WHERE Name='add-cat'");
 			InsertProducts("add-related", 1, category);
-			int related = Int("SELECT ProductID FROM Products WHERE Name='add-related1'");
+			int related = site.Int("SELECT ProductID FROM Products WHERE Name='add-related1'");
 
 			admin.Get("/Admin/ProductAdd.aspx");
 			Dictionary<string, string> fields = new Dictionary<string, string> { { "txtName", "" }, { "txtUnit", "pair" }, { "txtMarketPrice", "12.5" }, { "txtMemberPrice", "10" } };
@@ -148,7 +136,7 @@ namespace MeltaRo.Tests
 			admin.PostBack(fields, "btnSave", files: Files(Jpeg(200, 100), Jpeg(30, 30)));
 			Assert.Contains("Save Success", admin.Html);
 
-			int id = Int("SELECT ProductID FROM Products WHERE Name='add-boot'");
+			int id = site.Int("SELECT ProductID FROM Products WHERE Name='add-boot'");
 			Assert.Equal(category + "|" + category + "||1|Blue|2|XXL|12.5|10|7|1|<p>Warm boots</p>|" + related,
 				site.Sql("SELECT (SELECT GROUP_CONCAT(CategoryID) FROM CatProduct WHERE ProductID=?)||'|'||CategoryIDs||'|'||CustomFieldValues||'|'||MarketPrice||'|'||MemberPrice||'|'||Storage||'|'||IsCommend||'|'||Description||'|'||RelatedProductIDs FROM Products WHERE ProductID=?", id, id));
 			string upload = Path.Combine(site.SiteDir, "Upload");
@@ -161,10 +149,10 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void ProductAddEditsAProductAndDeletesOneDescriptionPicture()
 		{
-			Browser admin = Admin("/Admin/Product.aspx");
+			Browser admin = site.Admin("/Admin/Product.aspx");
 			int category = AddCategory(admin, "edit-cat", 0);
 			InsertProducts("edit-item", 1, category);
-			int id = Int("SELECT ProductID FROM Products WHERE Name='edit-item1'");
+			int id = site.Int("SELECT ProductID FROM Products WHERE Name='edit-item1'");
 			string pictures = Path.Combine(site.SiteDir, "Upload", "relatedImgs");
 			File.WriteAllBytes(Path.Combine(pictures, "edit-one.jpg"), Jpeg(10, 10));
 			File.WriteAllBytes(Path.Combine(pictures, "edit-two.jpg"), Jpeg(10, 10));
@@ -187,9 +175,9 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void ProductAddRefusesProductsPastTheFreeEditionLimit()
 		{
-			Browser admin = Admin("/Admin/Product.aspx");
+			Browser admin = site.Admin("/Admin/Product.aspx");
 			int category = AddCategory(admin, "limit-cat", 0);
-			int free = MeltaRo.Utility.ConfigDB.FreeEditionProductNum - Int("SELECT COUNT(*) FROM Products WHERE Status>=0");
+			int free = MeltaRo.Utility.ConfigDB.FreeEditionProductNum - site.Int("SELECT COUNT(*) FROM Products WHERE Status>=0");
 			try
 			{
 				InsertProducts("limit-filler", free, category);
@@ -197,7 +185,7 @@ namespace MeltaRo.Tests
 				admin.PostBack(new Dictionary<string, string> { { "txtName", "limit-extra" }, { "txtUnit", "one" }, { "txtMarketPrice", "1" }, { "txtMemberPrice", "1" }, { "lbxCategories", category.ToString() } },
 					"btnSave", files: Files(new byte[0], new byte[0]));
 				Assert.Contains("You use are the free edition, are most only can increase" + MeltaRo.Utility.ConfigDB.FreeEditionProductNum + "Products", admin.Html);
-				Assert.Equal(0, Int("SELECT COUNT(*) FROM Products WHERE Name='limit-extra'"));
+				Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Products WHERE Name='limit-extra'"));
 			}
 			finally
 			{
@@ -207,13 +195,13 @@ namespace MeltaRo.Tests
 			[Fact]
 		public void ProductListSearchesPagesSavesPricesAndDeletes()
 		{
-			Browser admin = Admin("/Admin/Product.aspx");
+			Browser admin = site.Admin("/Admin/Product.aspx");
 			int category = AddCategory(admin, "plist-cat", 0);
 			InsertProducts("plist-", 12, category);
 			InsertProducts("plist-elsewhere", 1, AddCategory(admin, "plist-other", 0));
 			try
 			{
-				int last = Int("SELECT ProductID FROM Products WHERE Name='plist-1'");
+				int last = site.Int("SELECT ProductID FROM Products WHERE Name='plist-1'");
 				site.Sql("INSERT INTO ShoppingCart (CartID, ProductID) VALUES ('plist-cart', ?)", last);
 				site.Sql("INSERT INTO Favorites (MemberID, ProductID) VALUES (1, ?)", last);
 				admin.Get("/Admin/Product.aspx");
@@ -230,11 +218,11 @@ namespace MeltaRo.Tests
 				Assert.Equal("33.5|30", site.Sql("SELECT MarketPrice||'|'||MemberPrice FROM Products WHERE Name='plist-2'"));
 
 				admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 1));
-				Assert.Equal(-1, Int("SELECT Status FROM Products WHERE ProductID=?", last));
-				Assert.Equal(0, Int("SELECT (SELECT COUNT(*) FROM ShoppingCart WHERE ProductID=?)+(SELECT COUNT(*) FROM Favorites WHERE ProductID=?)", last, last));
+				Assert.Equal(-1, site.Int("SELECT Status FROM Products WHERE ProductID=?", last));
+				Assert.Equal(0, site.Int("SELECT (SELECT COUNT(*) FROM ShoppingCart WHERE ProductID=?)+(SELECT COUNT(*) FROM Favorites WHERE ProductID=?)", last, last));
 				admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
-				Assert.Equal(-1, Int("SELECT Status FROM Products WHERE Name='plist-2'"));
-				Assert.Equal(10, Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'plist-[0-9]*' AND Status=1"));
+				Assert.Equal(-1, site.Int("SELECT Status FROM Products WHERE Name='plist-2'"));
+				Assert.Equal(10, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'plist-[0-9]*' AND Status=1"));
 			}
 			finally
 			{
@@ -247,7 +235,7 @@ namespace MeltaRo.Tests
 		{
 			for (int i = 1; i <= 12; i++)
 				site.Sql("INSERT INTO SoftInfo (SoftName, CategoryID, IsCommend, AddTime) VALUES (?, 3, 0, '2026-01-01')", "soft-t" + i);
-			Browser admin = Admin("/Admin/Software.aspx");
+			Browser admin = site.Admin("/Admin/Software.aspx");
 			Assert.Contains("Label printer driver", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { "txtKeyword", "soft-t" }, { "ddlCategory", "2" }, { "txtPageSize", "5" } }, "btnSearch");
 			Assert.Contains("Software total：<font color=blue>12</font>，Altogether<font color=blue>3</font>Page", admin.Html);
@@ -257,22 +245,22 @@ namespace MeltaRo.Tests
 			Assert.Contains("<td>soft-t2</td>", admin.Html);
 			Assert.Contains("<td>soft-t1</td>", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t2'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t2'"));
 			admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t1'"));
-			Assert.Equal(10, Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName LIKE 'soft-t%'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t1'"));
+			Assert.Equal(10, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName LIKE 'soft-t%'"));
 		}
 
 		[Fact]
 		public void SamplePageAddsTenProductsToEveryCategory()
 		{
-			int category = AddCategory(Admin("/Admin/Product.aspx"), "sample-cat", 0);
-			int categories = Int("SELECT COUNT(*) FROM Category");
+			int category = AddCategory(site.Admin("/Admin/Product.aspx"), "sample-cat", 0);
+			int categories = site.Int("SELECT COUNT(*) FROM Category");
 			try
 			{
 				site.NewBrowser().Get("/2.aspx");
-				Assert.Equal(10 * categories, Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'ProductName*_*'"));
-				Assert.Equal(10, Int("SELECT COUNT(*) FROM Products p INNER JOIN CatProduct c ON p.ProductID=c.ProductID WHERE c.CategoryID=? AND p.Name GLOB ?", category, "ProductName" + category + "_*"));
+				Assert.Equal(10 * categories, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'ProductName*_*'"));
+				Assert.Equal(10, site.Int("SELECT COUNT(*) FROM Products p INNER JOIN CatProduct c ON p.ProductID=c.ProductID WHERE c.CategoryID=? AND p.Name GLOB ?", category, "ProductName" + category + "_*"));
 			}
 			finally
 			{
@@ -295,7 +283,7 @@ namespace MeltaRo.Tests
 				{
 					Browser visitor = site.NewBrowser();
 					visitor.Get("/" + lists[i] + ".aspx");
-					int count = Int("SELECT COUNT(*) FROM Products WHERE Status=1 AND " + flags[i]);
+					int count = site.Int("SELECT COUNT(*) FROM Products WHERE Status=1 AND " + flags[i]);
 					Assert.Contains("<b>" + (count + 1) / 2 + "</b> Pages,<b>" + count + "</b> Products", visitor.Html);
 					Assert.Matches("store-3<br />\\s*Market price: ￥20.00<br />\\s*Member price: ￥15.50", visitor.Html);
 					Assert.Contains("store-2<br />", visitor.Html);

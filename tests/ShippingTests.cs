@@ -14,48 +14,28 @@ namespace MeltaRo.Tests
 			this.site = site;
 		}
 
-		private Browser Admin(string url)
-		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", url);
-			return admin;
-		}
-
-		private int Int(string sql, params object[] values)
-		{
-			return Convert.ToInt32(site.Sql(sql, values));
-		}
-
-		private static Dictionary<string, string> Fields(params string[] pairs)
-		{
-			Dictionary<string, string> fields = new Dictionary<string, string>();
-			for (int i = 0; i < pairs.Length; i += 2)
-				fields[pairs[i]] = pairs[i + 1];
-			return fields;
-		}
-
 		[Fact]
 		public void ShippingAddsAndModifiesAMethodAfterCheckingIt()
 		{
-			Browser admin = Admin("/Admin/Shipping.aspx?Action=Add");
-			admin.PostBack(Fields("txtName", "", "txtPrice", "5"), "btnSave");
+			Browser admin = site.Admin("/Admin/Shipping.aspx?Action=Add");
+			admin.PostBack(Browser.Fields("txtName", "", "txtPrice", "5"), "btnSave");
 			Assert.Contains("The payment name must provide", admin.Html);
-			admin.PostBack(Fields("txtName", "Ship-add", "txtPrice", ""), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Ship-add", "txtPrice", ""), "btnSave");
 			Assert.Contains("Tacitly approves the price to have to provide", admin.Html);
-			admin.PostBack(Fields("txtName", "Ship-add", "txtPrice", "10+x"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Ship-add", "txtPrice", "10+x"), "btnSave");
 			Assert.Contains("The input formula has harms, please reinputs", admin.Html);
-			admin.PostBack(Fields("txtName", "Ship-add", "txtPrice", "C(W/2)"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Ship-add", "txtPrice", "C(W/2)"), "btnSave");
 			Assert.Contains("Uses the Access edition not to be able to use the ceil function", admin.Html);
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Shipping WHERE Name='Ship-add'"));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Shipping WHERE Name='Ship-add'"));
 
-			admin.PostBack(Fields("txtName", "Ship-add", "txtPrice", "10+W*2", "txtDescription", "by post"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Ship-add", "txtPrice", "10+W*2", "txtDescription", "by post"), "btnSave");
 			Assert.Contains("The success preservation matches delivers the way", admin.Html);
-			int id = Int("SELECT ShippingID FROM Shipping WHERE Name='Ship-add'");
+			int id = site.Int("SELECT ShippingID FROM Shipping WHERE Name='Ship-add'");
 			Assert.Equal("10+W*2", site.Sql("SELECT Price FROM Shipping WHERE ShippingID=?", id));
 
 			admin.Get("/Admin/Shipping.aspx?Action=Modify&ShippingID=" + id);
 			Assert.Contains("value=\"10+W*2\"", admin.Html);
-			admin.PostBack(Fields("txtName", "Ship-modified", "txtPrice", "8+[W-1]*3"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Ship-modified", "txtPrice", "8+[W-1]*3"), "btnSave");
 			Assert.Equal("8+[W-1]*3", site.Sql("SELECT Price FROM Shipping WHERE ShippingID=?", id));
 			Assert.Contains("<td>Ship-modified</td>", admin.Get("/Admin/Shipping.aspx?Action=Manage"));
 		}
@@ -64,34 +44,34 @@ namespace MeltaRo.Tests
 		public void ShippingDeletesAMethod()
 		{
 			site.Sql("INSERT INTO Shipping (Name, Price) VALUES ('Ship-gone', '5')");
-			int id = Int("SELECT ShippingID FROM Shipping WHERE Name='Ship-gone'");
-			Browser admin = Admin("/Admin/Shipping.aspx?Action=Manage");
-			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Int("SELECT COUNT(*) FROM Shipping WHERE ShippingID<?", id)));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM Shipping WHERE ShippingID=?", id));
+			int id = site.Int("SELECT ShippingID FROM Shipping WHERE Name='Ship-gone'");
+			Browser admin = site.Admin("/Admin/Shipping.aspx?Action=Manage");
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", site.Int("SELECT COUNT(*) FROM Shipping WHERE ShippingID<?", id)));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Shipping WHERE ShippingID=?", id));
 			Assert.DoesNotContain("Ship-gone", admin.Html);
 		}
 
 		[Fact]
 		public void ShippingCountsTheFormula()
 		{
-			Browser admin = Admin("/Admin/Shipping.aspx?Action=Add");
-			admin.PostBack(Fields("txtPrice", "{10+[W-1]*5}/(Q*2)", "txtWeight", "3", "txtTotalPrice", "100", "txtQuantity", "4"), "btnCount");
+			Browser admin = site.Admin("/Admin/Shipping.aspx?Action=Add");
+			admin.PostBack(Browser.Fields("txtPrice", "{10+[W-1]*5}/(Q*2)", "txtWeight", "3", "txtTotalPrice", "100", "txtQuantity", "4"), "btnCount");
 			Assert.Contains("The computed result is：2.5", admin.Html);
 		}
 
 		[Fact]
 		public void ShippingAreaBuildsTheTreeModifiesAndDeletes()
 		{
-			Browser admin = Admin("/Admin/ShippingArea.aspx?Action=Add");
-			admin.PostBack(Fields("txtName", ""), "btnSave");
+			Browser admin = site.Admin("/Admin/ShippingArea.aspx?Action=Add");
+			admin.PostBack(Browser.Fields("txtName", ""), "btnSave");
 			Assert.Contains("The local name must fill in", admin.Html);
-			admin.PostBack(Fields("txtName", "Area-top", "txtCode", "T1"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Area-top", "txtCode", "T1"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
-			int top = Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-top'");
+			int top = site.Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-top'");
 			admin.Get("/Admin/ShippingArea.aspx?Action=Add");
-			admin.PostBack(Fields("txtName", "Area-sub", "ddlArea", top.ToString()), "btnSave");
-			int sub = Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-sub'");
-			Assert.Equal(top, Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", sub));
+			admin.PostBack(Browser.Fields("txtName", "Area-sub", "ddlArea", top.ToString()), "btnSave");
+			int sub = site.Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-sub'");
+			Assert.Equal(top, site.Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", sub));
 
 			string list = admin.Get("/Admin/ShippingArea.aspx?Action=Manage");
 			Assert.Matches("<td>Area-top</td><td>T1</td>[\\s\\S]*?</tr>\\s*<tr[^>]*>\\s*<td>　├Area-sub</td>", list);
@@ -100,19 +80,19 @@ namespace MeltaRo.Tests
 			admin.Get("/Admin/ShippingArea.aspx?Action=Modify&ShippingAreaID=" + top);
 			Assert.Contains("only can take level of areas", admin.Html);
 			Assert.Matches("<select[^>]*disabled", admin.Html);
-			admin.PostBack(Fields("txtName", "Area-top2", "ddlArea", null), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "Area-top2", "ddlArea", null), "btnSave");
 			Assert.Equal("Area-top2", site.Sql("SELECT Name FROM ShippingArea WHERE ShippingAreaID=?", top));
-			Assert.Equal(0, Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", top));
+			Assert.Equal(0, site.Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", top));
 			site.Sql("INSERT INTO ShippingArea (Name, ParentID) VALUES ('Area-lone', 0)");
-			int lone = Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-lone'");
+			int lone = site.Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name='Area-lone'");
 			admin.Get("/Admin/ShippingArea.aspx?Action=Modify&ShippingAreaID=" + lone);
-			admin.PostBack(Fields("ddlArea", lone.ToString()), "btnSave");
+			admin.PostBack(Browser.Fields("ddlArea", lone.ToString()), "btnSave");
 			Assert.Contains("Cannot take own sub- area, please rechoose！", admin.Html);
-			Assert.Equal(0, Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", lone));
+			Assert.Equal(0, site.Int("SELECT ParentID FROM ShippingArea WHERE ShippingAreaID=?", lone));
 
 			admin.Get("/Admin/ShippingArea.aspx?Action=Manage");
-			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Int("SELECT COUNT(*) FROM ShippingArea WHERE ShippingAreaID<?", lone)));
-			Assert.Equal(0, Int("SELECT COUNT(*) FROM ShippingArea WHERE ShippingAreaID=?", lone));
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", site.Int("SELECT COUNT(*) FROM ShippingArea WHERE ShippingAreaID<?", lone)));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM ShippingArea WHERE ShippingAreaID=?", lone));
 			Assert.DoesNotContain("Area-lone", admin.Html);
 			Assert.Contains("Area-top2", admin.Html);
 		}
@@ -121,31 +101,31 @@ namespace MeltaRo.Tests
 		{
 			site.Sql("INSERT INTO Shipping (Name, Price) VALUES (?, '20')", name);
 			site.Sql("INSERT INTO ShippingArea (Name, ParentID) VALUES (?, 0)", name + "-top");
-			int top = Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name=?", name + "-top");
+			int top = site.Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name=?", name + "-top");
 			site.Sql("INSERT INTO ShippingArea (Name, ParentID) VALUES (?, ?)", name + "-sub", top);
-			return new int[] { Int("SELECT ShippingID FROM Shipping WHERE Name=?", name), top, Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name=?", name + "-sub") };
+			return new int[] { site.Int("SELECT ShippingID FROM Shipping WHERE Name=?", name), top, site.Int("SELECT ShippingAreaID FROM ShippingArea WHERE Name=?", name + "-sub") };
 		}
 
 		[Fact]
 		public void ShippingPriceSetsTheFormulasOfAnAreaAndItsSubAreas()
 		{
 			int[] ids = PriceSetUp("Price-ems");
-			Browser admin = Admin("/Admin/ShippingPrice.aspx");
-			admin.PostBack(Fields("ddlArea", ids[1].ToString()), "btnSet");
+			Browser admin = site.Admin("/Admin/ShippingPrice.aspx");
+			admin.PostBack(Browser.Fields("ddlArea", ids[1].ToString()), "btnSet");
 			Assert.Contains("Please choose Matches delivers the region and matches delivers the way！", admin.Html);
 
-			admin.PostBack(Fields("ddlArea", ids[1].ToString(), "ddlShipping", ids[0].ToString()), "btnSet");
+			admin.PostBack(Browser.Fields("ddlArea", ids[1].ToString(), "ddlShipping", ids[0].ToString()), "btnSet");
 			Assert.Contains("<td>Price-ems-top</td>", admin.Html);
 			Assert.Contains("<td>Price-ems-top->Price-ems-sub</td>", admin.Html);
 			Assert.Contains("value=\"20\"", admin.Html);
 
-			admin.PostBack(Fields(admin.FieldName("txtExpression", 0), "10+W", admin.FieldName("txtExpression", 1), "5+x"), "btnSave");
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 0), "10+W", admin.FieldName("txtExpression", 1), "5+x"), "btnSave");
 			Assert.Contains("Save Success", admin.Html);
 			Assert.Contains("5+x</font>Does not conform to the requirement", admin.Html);
 			Assert.Equal("10+W", site.Sql("SELECT Expression FROM ShippingPrice WHERE ShippingAreaID=? AND ShippingID=?", ids[1], ids[0]));
 			Assert.Null(site.Sql("SELECT Expression FROM ShippingPrice WHERE ShippingAreaID=? AND ShippingID=?", ids[2], ids[0]));
 
-			admin.PostBack(Fields(admin.FieldName("txtExpression", 1), "Q*3"), eventTarget: admin.PostBackTarget("Save", 1));
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 1), "Q*3"), eventTarget: admin.PostBackTarget("Save", 1));
 			Assert.Equal("Q*3", site.Sql("SELECT Expression FROM ShippingPrice WHERE ShippingAreaID=? AND ShippingID=?", ids[2], ids[0]));
 		}
 
@@ -154,10 +134,10 @@ namespace MeltaRo.Tests
 		{
 			int[] ids = PriceSetUp("Test-ems");
 			site.Sql("INSERT INTO ShippingPrice (ShippingAreaID, ShippingID, Expression) VALUES (?, ?, '(W+P)/Q')", ids[2], ids[0]);
-			Browser admin = Admin("/Admin/PriceTest.aspx");
-			admin.PostBack(Fields("ddlTopAreas", ids[1].ToString()), eventTarget: "ddlTopAreas");
+			Browser admin = site.Admin("/Admin/PriceTest.aspx");
+			admin.PostBack(Browser.Fields("ddlTopAreas", ids[1].ToString()), eventTarget: "ddlTopAreas");
 			Assert.Contains("value=\"" + ids[2] + "\">Test-ems-sub</option>", admin.Html);
-			admin.PostBack(Fields("txtWeight", "2", "txtPrice", "8", "txtQuantity", "4"), "btnTest");
+			admin.PostBack(Browser.Fields("txtWeight", "2", "txtPrice", "8", "txtQuantity", "4"), "btnTest");
 			Assert.Contains("<tr><td>Test-ems</td><td>2.5</td></tr>", admin.Html);
 		}
 
