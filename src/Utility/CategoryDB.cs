@@ -72,14 +72,10 @@ namespace MeltaRo.Utility
 			return category;
 		}
 
-		/// <summary>
-		/// Every category, [0] = CategoryID. The rows are read from a copy in the connection's
-		/// temporary store, so the open reader holds no lock on the shop database: 2.aspx adds
-		/// products while it reads them.
-		/// </summary>
+		/// <summary>Every category, [0] = CategoryID.</summary>
 		public OleDbDataReader GetCategories()
 		{
-			return DbHelper.ExecuteReader("CREATE TEMP TABLE CategoryList AS SELECT CategoryID, Name, ParentID FROM Category ORDER BY CategoryID; SELECT * FROM CategoryList");
+			return DbHelper.ExecuteReader("SELECT CategoryID, Name, ParentID FROM Category ORDER BY CategoryID");
 		}
 
 		/// <summary>
