@@ -42,8 +42,7 @@ namespace MeltaRo.Tests
 			foreach (string title in new[] { "nl-one", "nl-two", "nl-three" })
 				site.Sql("INSERT INTO News (Title, CategoryID, CategoryName, AddTime) VALUES (?, ?, 'nl-cat', '2026-01-01 00:00:00')", title, cat);
 			site.Sql("INSERT INTO News (Title, CategoryID, AddTime) VALUES ('nl-elsewhere', 1, '2026-01-01 00:00:00')");
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/News.aspx");
+			Browser admin = site.Admin("/Admin/News.aspx");
 			admin.PostBack(Browser.Fields("txtKeyword", "nl-", "ddlCategory", cat.ToString(), "txtPageSize", "2"), "btnSearch");
 			Assert.Contains("News.aspx?keyword=nl-&CatID=" + cat + "&PageSize=2", admin.Url);
 			Assert.Contains("News total：<font color=blue>3</font>", admin.Html);
@@ -60,8 +59,7 @@ namespace MeltaRo.Tests
 		{
 			foreach (string title in new[] { "nd-one", "nd-two", "nd-three" })
 				site.Sql("INSERT INTO News (Title, CategoryID, AddTime) VALUES (?, 1, '2026-01-01 00:00:00')", title);
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/News.aspx?keyword=nd-");
+			Browser admin = site.Admin("/Admin/News.aspx?keyword=nd-");
 			// newest first: nd-three, nd-two, nd-one
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-three'"));
@@ -74,8 +72,7 @@ namespace MeltaRo.Tests
 		public void NewsAddAddsAndEditsANewsItem()
 		{
 			int cat = NewsCategory("na-cat");
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/NewsAdd.aspx");
+			Browser admin = site.Admin("/Admin/NewsAdd.aspx");
 			admin.PostBack(Browser.Fields("txtTitle", " "), "btnSave");
 			Assert.Contains("Please input the article title", admin.Html);
 			admin.PostBack(Browser.Fields("txtTitle", "na-title", "txtKeys", "na-keys", "ddlNewsCategories", cat.ToString(), "cbxIsTop", "on",
@@ -100,8 +97,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void NewsCategoriesAreAddedRenamedResortedActivatedAndDeleted()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/NewsCategory.aspx?Action=Add");
+			Browser admin = site.Admin("/Admin/NewsCategory.aspx?Action=Add");
 			admin.PostBack(Browser.Fields("txtCategoryName", "nc-parent", "txtCategoryDesc", "nc-readme"), "btnSave");
 			Assert.Contains("Operation Successfully", admin.Html);
 			int parent = site.Int("SELECT CategoryID FROM NewsCategory WHERE CategoryName='nc-parent'");
@@ -129,8 +125,7 @@ namespace MeltaRo.Tests
 		{
 			int cat = ArticleCategory("al-cat", 3);
 			site.Sql("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i+1 FROM n WHERE i<21) INSERT INTO Articles (Title, ArticleCategoryID, AddTime) SELECT 'al-' || i, ?, '2026-01-01 00:00:00' FROM n", cat);
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/Article.aspx");
+			Browser admin = site.Admin("/Admin/Article.aspx");
 			admin.PostBack(Browser.Fields("txtKeyword", "al-", "ddlCategory", cat.ToString()), "btnSearch");
 			Assert.Contains(">al-21<", admin.Html);
 			Assert.DoesNotContain(">al-1<", admin.Html);
@@ -145,8 +140,7 @@ namespace MeltaRo.Tests
 		public void ArticleAddAddsAndEditsAnArticle()
 		{
 			int cat = ArticleCategory("aa-cat", 3);
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/ArticleAdd.aspx");
+			Browser admin = site.Admin("/Admin/ArticleAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("The article title must fill in", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "aa-title"), "btnSave");
@@ -165,8 +159,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void ArticleCategoriesAreAddedEditedAndDeletedWithTheirArticles()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/ArticleCategoryAdd.aspx");
+			Browser admin = site.Admin("/Admin/ArticleCategoryAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("Classified must fill in", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "ac-cat", "ynNewWindow", "1", "ftbAD", "<IMG height=5 src=a.gif>"), "btnSave");
@@ -190,8 +183,7 @@ namespace MeltaRo.Tests
 		public void HelpAddAddsAndEditsAndTheCategoryCountFollows()
 		{
 			int cat = ArticleCategory("ha-cat", 4);
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/HelpAdd.aspx");
+			Browser admin = site.Admin("/Admin/HelpAdd.aspx");
 			admin.PostBack(Browser.Fields("txtName", "ha-title"), "btnSave");
 			Assert.Contains("Please first chooses the help category", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "ha-title", "ddlCategory", cat.ToString(), "ftbContent", "ha body"), "btnSave");
@@ -213,8 +205,7 @@ namespace MeltaRo.Tests
 			int cat = ArticleCategory("hl-cat", 4);
 			site.Sql("INSERT INTO Articles (Title, ArticleCategoryID, AddTime) VALUES ('hl-first', ?, '2026-01-01 00:00:00'), ('hl-second', ?, '2026-01-01 00:00:00')", cat, cat);
 			site.Sql("UPDATE ArticleCategory SET Number=2 WHERE ArticleCategoryID=?", cat);
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/Help.aspx");
+			Browser admin = site.Admin("/Admin/Help.aspx");
 			admin.PostBack(Browser.Fields("txtKeyword", "hl-sec", "ddlCategory", cat.ToString()), "btnSearch");
 			Assert.Contains(">hl-second<", admin.Html);
 			Assert.DoesNotContain(">hl-first<", admin.Html);
@@ -226,8 +217,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void HelpCategoriesAreAddedEditedListedInOrderAndDeleted()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/HelpCategoryAdd.aspx");
+			Browser admin = site.Admin("/Admin/HelpCategoryAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("Classified must fill in", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "hc-first"), "btnSave");

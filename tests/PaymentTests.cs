@@ -28,8 +28,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void PaymentAddsEditsAndDeletesPaymentMethods()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/Payment.aspx?Action=Add");
+			Browser admin = site.Admin("/Admin/Payment.aspx?Action=Add");
 			admin.PostBack(button: "btnSave");
 			Assert.Contains("Please choose pays the connection", admin.Html);
 			admin.PostBack(Browser.Fields("ddlInterface", "2"), eventTarget: "ddlInterface");
@@ -66,8 +65,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void CurrencyAddsEditsAndDeletesCurrencies()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/Currency.aspx?Action=Add");
+			Browser admin = site.Admin("/Admin/Currency.aspx?Action=Add");
 			admin.PostBack(Browser.Fields("ddlName", "JPY"), eventTarget: "ddlName");
 			Assert.Contains("value=\"J.￥\"", admin.Html);
 			admin.PostBack(Browser.Fields("txtCode", ""), "btnSave");
@@ -112,8 +110,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void OrderNumberRuleShowsAndSavesTheRule()
 		{
-			Browser admin = site.NewBrowser();
-			admin.SignIn("admin", "admin", "/Admin/OrderNumberRule.aspx");
+			Browser admin = site.Admin("/Admin/OrderNumberRule.aspx");
 			Assert.Contains("value=\"{Area}{Time}{Number}\"", admin.Html);
 			Assert.Contains("value=\"yymmdd\"", admin.Html);
 			admin.PostBack(Browser.Fields("txtOrderNumberRule", "MR{Time}{Number}", "txtTimeFormat", "yyyyMMdd", "txtOrderNum", "8"), "btnSave");
