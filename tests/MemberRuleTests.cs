@@ -101,6 +101,10 @@ namespace MeltaRo.Tests
 			Assert.True(members.MemberEmailExist("uniquerule@example.com"));
 			Assert.False(members.MemberEmailExist("uniquerule@example.com", id));
 			Assert.True(members.MemberEmailExist("uniquerule@example.com", 1));
+			// as under Access, names and addresses compare without regard to case
+			Assert.True(members.MemberNameExist("UniqueRule"));
+			Assert.True(members.MemberEmailExist("UNIQUERULE@example.com"));
+			Assert.Equal(id, members.MemberLogin("UNIQUERULE", "pw"));
 		}
 	}
 }
