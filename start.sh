@@ -39,6 +39,10 @@ http {
 	server {
 		listen 127.0.0.1:$PORT;
 		root $SITE;
+		# the code links pictures as upload/...; they are kept in the one Upload/ folder
+		location /upload/ {
+			alias $SITE/Upload/;
+		}
 		location / {
 			fastcgi_pass 127.0.0.1:$FCGI_PORT;
 			include /etc/nginx/fastcgi_params;

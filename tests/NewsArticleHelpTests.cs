@@ -85,6 +85,11 @@ namespace MeltaRo.Tests
 			string image = (string)site.Sql("SELECT images FROM News WHERE ArticleID=?", id);
 			Assert.EndsWith("upload.jpg", image);
 			Assert.True(File.Exists(Path.Combine(site.SiteDir, "Upload/uploadfiles", image)));
+			// WebUtils.GetNewsImage links the picture as upload/uploadfiles/<picture>
+			Browser visitor = site.NewBrowser();
+			visitor.Get("/upload/uploadfiles/" + image);
+			Assert.Equal(200, visitor.Status);
+			Assert.Equal("\u0001\u0002\u0003", visitor.Html);
 
 			admin.Get("/Admin/NewsAdd.aspx?NewsID=" + id);
 			Assert.Contains("value=\"na-author\"", admin.Html);
@@ -107,14 +112,14 @@ namespace MeltaRo.Tests
 			Assert.Equal(parent + "|1|0", site.Sql("SELECT ParentID||'|'||Depth||'|'||IsActive FROM NewsCategory WHERE CategoryName='nc-child'"));
 
 			admin.Get("/Admin/NewsCategory.aspx?Action=Manage");
-			Assert.True(admin.Html.IndexOf("value=\"nc-parent\"") < admin.Html.IndexOf("value=\"nc-child\""));
+			Assert.Matches("value=\"nc-parent\"[\\s\\S]*value=\"nc-child\"", admin.Html);
 			string parentRow = Regex.Match(admin.Html, "value=\"nc-parent\" name=\"([^\"]*)categoryName\"").Groups[1].Value;
 			string childRow = Regex.Match(admin.Html, "value=\"nc-child\" name=\"([^\"]*)categoryName\"").Groups[1].Value;
 			admin.PostBack(Browser.Fields(parentRow + "txtSort", "0", childRow + "categoryName", "nc-renamed", childRow + "isActive", "on"), "btnModifyUp");
 			Assert.Equal("0", site.Sql("SELECT Sort||'' FROM NewsCategory WHERE CategoryID=?", parent));
 			Assert.Equal("1", site.Sql("SELECT IsActive||'' FROM NewsCategory WHERE CategoryName='nc-renamed'"));
 			// the list shows the new order
-			Assert.True(admin.Html.IndexOf("value=\"nc-parent\"") < admin.Html.IndexOf("value=\"Shop news\""));
+			Assert.Matches("value=\"nc-parent\"[\\s\\S]*value=\"Shop news\"", admin.Html);
 
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", Row(admin.Html, "value=\"nc-parent\"", "chkItem\"")));
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM NewsCategory WHERE CategoryName IN ('nc-parent', 'nc-renamed')"));
@@ -235,7 +240,7 @@ namespace MeltaRo.Tests
 
 			admin.Get("/Admin/HelpCategory.aspx");
 			string html = admin.Html;
-			Assert.True(html.IndexOf(">hc-renamed<") < html.IndexOf(">hc-second<"));
+			Assert.Matches(">hc-renamed<[\\s\\S]*>hc-second<", html);
 			// the last category can't move down; the links go to Actions.aspx
 			Assert.Contains("CategoryID=" + second + "&amp;Type=D' style='visibility:hidden'", html);
 			Assert.Contains("CategoryID=" + first + "&amp;Type=D' style='visibility:visible'", html);

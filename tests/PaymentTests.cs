@@ -48,6 +48,10 @@ namespace MeltaRo.Tests
 			admin.Get("/Admin/Payment.aspx?Action=Modify&PaymentID=" + id);
 			Assert.Contains("value=\"O6 AliPay\"", admin.Html);
 			Assert.Matches("selected=\"selected\" value=\"alipay_2.gif\"", admin.Html);
+			Assert.Contains("src=\"../upload/alipay_buttons/alipay_2.gif\"", admin.Html);
+			Browser visitor = site.NewBrowser();
+			visitor.Get("/upload/alipay_buttons/alipay_2.gif");
+			Assert.Equal(200, visitor.Status);
 			admin.PostBack(Browser.Fields("ddlInterface", "4"), eventTarget: "ddlInterface");
 			admin.PostBack(Browser.Fields("txtName", "O6 PayPal", "txtEmail", ""), "btnSave");
 			Assert.Contains("The Email account number must provide", admin.Html);
