@@ -69,12 +69,19 @@ namespace MeltaRo.Tests
 		{
 			int member;
 			Browser buyer = Member("o6-buyer2", out member);
-			string html = buyer.Get("/CheckoutSucc.aspx?OrderID=" + Order("O6-AP", member, Payment("AliPay", 2, "p1", "k1"), 99m, 0m));
+			int order = Order("O6-AP", member, Payment("AliPay", 2, "p1", "k1"), 99m, 0m);
+			string html = buyer.Get("/CheckoutSucc.aspx?OrderID=" + order);
 			string url = Regex.Match(html, "action=(https://www.alipay.com/[^>]*)>").Groups[1].Value;
-			Assert.Equal(new OnlinePayments().GetAliPayUrl("p1", "k1", "0001", "订单：O6-AP的费用", "订单：O6-AP的费用", "O6-AP", "99.00", "0.00", "0.00",
-				int.Parse(Regex.Match(url, "extra_common_param=(\\d+)").Groups[1].Value)), url);
+			// the order's own values, in the gateway's sorted order, signed with the partner's key
+			string subject = "订单：O6-AP的费用";
+			string signed = "_input_charset=utf-8&body=" + subject + "&discount=0.00&extra_common_param=" + order + "&logistics_fee=0.00&logistics_payment=SELLER_PAY"
+				+ "&logistics_type=EXPRESS&out_trade_no=O6-AP&partner=p1&payment_type=0001&price=99.00&quantity=1&seller_id=p1&service=trade_create_by_buyer&subject=" + subject;
+			Assert.Contains("&extra_common_param=" + order + "&", url);
+			Assert.Contains("&out_trade_no=O6-AP&", url);
+			Assert.Contains("&price=99.00&", url);
+			Assert.EndsWith("&sign=" + MD5Util.getMD5(signed + "k1").ToLower() + "&sign_type=MD5", url);
 
-			int order = Order("O6-CB", member, Payment("ChinaBank", 3, "m1", "key1"), 88.80m, 8.80m);
+			order = Order("O6-CB", member, Payment("ChinaBank", 3, "m1", "key1"), 88.80m, 8.80m);
 			html = buyer.Get("/CheckoutSucc.aspx?OrderID=" + order);
 			Assert.Contains("action=https://pay3.chinabank.com.cn/PayGate", html);
 			Assert.Equal("80.00", Field(html, "v_amount"));
@@ -206,6 +213,7 @@ namespace MeltaRo.Tests
 			string today = DateTime.Today.ToString("yyyy-MM-dd"), day = DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd");
 			admin.SignIn("admin", "admin", "/Admin/SaleState.aspx");
 			decimal count = label("lblOrderCount"), total = label("lblSellTotal");
+			Assert.Matches("id=\"lblSellTotal\"><b>￥[0-9,]+\\.[0-9]{2}</b>", admin.Html);
 			mode("1");
 			decimal daySales = point(day);
 			mode("2");
