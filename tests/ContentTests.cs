@@ -64,7 +64,7 @@ namespace MeltaRo.Tests
 			admin.PostBack(Browser.Fields("txtKeyword", " b8s "), "btnSearch");
 			Assert.DoesNotContain("Closed b8t", admin.Html);
 			// the newest first
-			Assert.True(admin.Html.IndexOf("Sale b8s two") < admin.Html.IndexOf("Sale b8s one"));
+			Assert.Matches("Sale b8s two[\\s\\S]*Sale b8s one", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
 			Assert.DoesNotContain("Sale b8s two", admin.Html);
 			Assert.Contains("Sale b8s one", admin.Html);
@@ -172,7 +172,7 @@ namespace MeltaRo.Tests
 			int one = site.Int("SELECT LinkID FROM Link WHERE Name='Applicant l8p one'");
 			int two = site.Int("SELECT LinkID FROM Link WHERE Name='Applicant l8p two'");
 			Browser admin = site.Admin("/Admin/Link.aspx?type=nopass");
-			Assert.True(admin.Html.IndexOf("Applicant l8p one") < admin.Html.IndexOf("Applicant l8p two"));
+			Assert.Matches("Applicant l8p one[\\s\\S]*Applicant l8p two", admin.Html);
 			// the last link awaiting approval can't go further down; approving goes through Actions.aspx
 			Assert.Contains("visibility:hidden' href='Actions.aspx?Action=ChangeLinkSort&amp;LinkID=" + two + "&amp;Type=D&amp;passType=nopass'", admin.Html);
 			Assert.Contains("visibility:visible' href='Actions.aspx?Action=ChangeLinkSort&amp;LinkID=" + one + "&amp;Type=D&amp;passType=nopass'", admin.Html);

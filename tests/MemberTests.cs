@@ -196,7 +196,7 @@ namespace MeltaRo.Tests
 			Assert.Contains("Makes a mistake, please inspect inputs whether correctly", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "saver", "txtCost", "100.5", "txtRemark", "bank transfer"), "btnAdd");
 			Assert.Contains("Save Success", admin.Html);
-			Assert.Contains("AdvancePayment.aspx", admin.Html);
+			Assert.Contains("this.location = \"AdvancePayment.aspx\"", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "saver", "txtCost", "20.25", "txtRemark", "cash"), "btnAdd");
 
 			Assert.Equal(120.75, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
@@ -284,7 +284,7 @@ namespace MeltaRo.Tests
 			}
 			member.Get("/MyFavorite.aspx");
 			member.PostBack(eventTarget: member.PostBackTarget("Delete", DeleteIndexOf(member.Html, "Favourite teapot")));
-			Assert.EndsWith("/MyFavorite.aspx", member.Url);
+			Assert.Equal(site.BaseUrl + "MyFavorite.aspx", member.Url);
 			Assert.DoesNotContain("Favourite teapot", member.Html);
 			Assert.Contains("Favourite cup", member.Html);
 			Assert.Equal(1, site.Int("SELECT COUNT(*) FROM Favorites WHERE MemberID=?", id));

@@ -114,13 +114,13 @@ namespace MeltaRo.Tests
 			int pictured = Convert.ToInt32(db.Sql("SELECT ArticleID FROM News WHERE Title='g-pictured'"));
 
 			string latest = WebUtils.GetNews(cat, 0, 0, "dot.gif", "", "");
-			Assert.True(latest.IndexOf(">g-top<") < latest.IndexOf(">g-pictured<") && latest.IndexOf(">g-pictured<") < latest.IndexOf(">g-plain<"));
+			Assert.Matches(">g-top<[\\s\\S]*>g-pictured<[\\s\\S]*>g-plain<", latest);
 			Assert.Contains("<tr><td><img src='images/dot.gif'> <a href='NewsShow.aspx?NewsID=" + pictured + "' title='g-pictured'>g-pictured</a></td></tr>", latest);
 
 			string byHits = WebUtils.GetNews(cat, 2, 3, "dot.gif", "Hits", "desc");
 			Assert.Contains(">g-t...<", byHits);
 			Assert.Contains(">g-p...<", byHits);
-			Assert.True(byHits.IndexOf("g-top") < byHits.IndexOf("g-plain"));
+			Assert.Matches("g-top[\\s\\S]*g-plain", byHits);
 			Assert.DoesNotContain("g-pictured", byHits);
 
 			// an order that is not a plain column falls back to the latest first

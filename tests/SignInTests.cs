@@ -37,13 +37,15 @@ namespace MeltaRo.Tests
 			Assert.EndsWith("/templates.aspx", browser.Url);
 
 			browser.Get(Upi("loginuser", "upiuser", "&pass=secret"));
+			browser.Get("/Admin/left.aspx");
+			Assert.Equal(200, browser.Status);
 			browser.Get(Upi("modifyinfo", "upiuser", "&pass=x&question=colour&answer=blue&email=new@example.com&sex=1"));
 			Assert.Equal("new@example.com", site.Sql("SELECT Email FROM Members WHERE Name='upiuser'"));
 			browser.Get(Upi("updatepass", "upiuser", "&pass=" + new MeltaRoMD5().MD5Encrypt("changed", 16) + "&question=q2&answer=a2"));
 			Assert.Equal("q2", site.Sql("SELECT Question FROM Members WHERE Name='upiuser'"));
 			Browser other = site.NewBrowser();
 			other.SignIn("upiuser", "changed", "/templates.aspx");
-			Assert.NotNull(other.Get("/Admin/left.aspx"));
+			other.Get("/Admin/left.aspx");
 			Assert.Equal(200, other.Status);
 
 			browser.Get(Upi("deleteuser", "upiuser", ""));
