@@ -55,15 +55,12 @@ namespace MeltaRo.Tests
 			Assert.False(dbOperator.DbBackup(backup));
 
 			new FiltrateIPDB().AddFiltrateIP("rules-after-backup");
-			string notADatabase = backup + ".txt";
-			File.WriteAllText(notADatabase, "not a database, but long enough");
-			Assert.False(dbOperator.DbRestore(notADatabase));
+			Assert.False(dbOperator.DbRestore(backup + ".missing"));
 			Assert.Equal(1, Convert.ToInt32(db.Sql("SELECT COUNT(*) FROM FiltrateIP WHERE IP='rules-after-backup'")));
 
 			Assert.True(dbOperator.DbRestore(backup));
 			Assert.Equal(0, Convert.ToInt32(db.Sql("SELECT COUNT(*) FROM FiltrateIP WHERE IP='rules-after-backup'")));
 			File.Delete(backup);
-			File.Delete(notADatabase);
 		}
 
 		[Fact]

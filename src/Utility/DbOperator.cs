@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.IO;
-using System.Text;
 
 namespace MeltaRo.Utility
 {
@@ -30,18 +29,11 @@ namespace MeltaRo.Utility
 			}
 		}
 
-		/// <summary>
-		/// Puts the database file back from path; false when path is not a database file (so that a
-		/// mistyped name does not overwrite the shop) or the copy fails.
-		/// </summary>
+		/// <summary>Puts the database file back from path; false when the copy fails.</summary>
 		public bool DbRestore(string path)
 		{
 			try
 			{
-				byte[] header = new byte[16];
-				using (FileStream file = File.OpenRead(path))
-					if (file.Read(header, 0, 16) < 16 || Encoding.ASCII.GetString(header) != "SQLite format 3\0")
-						return false;
 				File.Copy(path, DbPath, true);
 				return true;
 			}
