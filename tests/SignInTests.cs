@@ -136,6 +136,39 @@ namespace MeltaRo.Tests
 		}
 
 		[Fact]
+		public void PowersAreMatchedWholeAndADenialEndsThePage()
+		{
+			Browser admin = site.NewBrowser();
+			AddMember(admin, "helper3", "pw");
+			site.Sql("INSERT INTO Admins (MemberID, Flag, Power) SELECT MemberID, 1, 'HelpCategory|ArticleCategory|AdvancePayment|' FROM Members WHERE Name='helper3'");
+			int adminID = Convert.ToInt32(site.Sql("SELECT a.AdminID FROM Admins a INNER JOIN Members m ON a.MemberID=m.MemberID WHERE m.Name='helper3'"));
+			Browser helper = site.NewBrowser();
+			helper.SignIn("helper3", "pw", "/Admin/HelpCategory.aspx");
+			Assert.Contains("<form", helper.Html);
+			foreach (string page in new string[] { "Help.aspx", "HelpAdd.aspx", "Article.aspx", "ArticleAdd.aspx", "Payment.aspx?Action=Manage", "AD.aspx" })
+			{
+				helper.Get("/Admin/" + page);
+				Assert.Contains("jurisdiction", helper.Html);
+				Assert.DoesNotContain("<form", helper.Html);
+			}
+			string menu = helper.Get("/Admin/left.aspx");
+			Assert.Contains("HelpCategory.aspx", menu);
+			Assert.DoesNotContain("\"Help.aspx", menu);
+			Assert.DoesNotContain("\"Payment.aspx", menu);
+			admin.SignIn("admin", "admin", "/Admin/ManagerPower.aspx?AdminID=" + adminID);
+			Assert.Matches("id=\"cbxHelpCategory\"[^>]*checked", admin.Html);
+			Assert.DoesNotMatch("id=\"cbxHelp\"[^>]*checked", admin.Html);
+			Assert.DoesNotMatch("id=\"cbxArticle\"[^>]*checked", admin.Html);
+
+			site.Sql("UPDATE Admins SET Power='HelpCategory|' WHERE AdminID=?", adminID);
+			foreach (string page in new string[] { "AdvancePayment.aspx", "AdvancePaymentAdd.aspx" })
+			{
+				helper.Get("/Admin/" + page);
+				Assert.DoesNotContain("<form", helper.Html);
+			}
+		}
+
+		[Fact]
 		public void PlainPagesRender()
 		{
 			Browser browser = site.NewBrowser();

@@ -37,6 +37,7 @@ namespace MeltaRo.WebUI.Admin
             {
                 Response.Write(WebUtils.ShowMsg("You do not have this jurisdiction, please to Administrator application"));
                 Response.Write(WebUtils.Redirect("Main.aspx"));
+                Response.End();
             }
             if (!IsPostBack)
             {

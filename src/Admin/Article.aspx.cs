@@ -20,10 +20,11 @@ namespace MeltaRo.WebUI.Admin
         private void Page_Load(object sender, System.EventArgs e)
         {
             AdminDB adminDB = new AdminDB();
-            if (adminDB.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Article") < 0)
+            if (("|" + adminDB.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power + "|").IndexOf("|Article|") < 0)
             {
                 Response.Write(WebUtils.ShowMsg("You do not have this jurisdiction, please to Administrator application"));
                 Response.Write(WebUtils.Redirect("Main.aspx"));
+                Response.End();
             }
             if (!IsPostBack)
             {

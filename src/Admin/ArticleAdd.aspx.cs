@@ -32,9 +32,7 @@ namespace MeltaRo.WebUI.Admin {
             // before.
             ftbContent.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "../upload/uploadfiles";
 			AdminDB admin_db = new AdminDB();
-			// Power is matched as a substring, so any permission string containing "Article"
-			// passes, including "ArticleCategory".
-			if(admin_db.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Article") < 0) {
+			if(("|" + admin_db.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power + "|").IndexOf("|Article|") < 0) {
 				// 没有此权限，返回
 				Response.Write(WebUtils.ShowMsg("You do not have this jurisdiction, please to Administrator application"));
 				Response.Write(WebUtils.Redirect("Main.aspx"));

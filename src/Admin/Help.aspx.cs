@@ -24,8 +24,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 						//Check the manager authority
 			AdminDB db = new AdminDB();
-			// Matching "Help" by substring also lets a "HelpCategory" power open this page.
-			if (db.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Help") < 0)
+			if (("|" + db.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power + "|").IndexOf("|Help|") < 0)
 			{
 				Response.Write(WebUtils.ShowMsg("You do not have this jurisdiction, please to Administrator application"));
 				Response.Write(WebUtils.Redirect("Main.aspx"));		

@@ -120,7 +120,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 			if(Request.QueryString["AdminID"]!=null)
 			{
-				if(currentAdmin.Power.IndexOf(power)>=0)
+				if(("|" + currentAdmin.Power + "|").IndexOf("|" + power + "|")>=0)
 					return true;
 				else
 					return false;

@@ -36,9 +36,9 @@ namespace MeltaRo.WebUI.Admin
 			// InitAliPaySetting reads it.
 			config=settingInfo.GetConfigDetails(1);
 			AdminDB adminApply=new AdminDB();
-			// Substring match on the Power string; Response.End stops the page when "Payment" is
+			// Power holds "|"-separated names, matched whole; Response.End stops the page when "Payment" is
 			// absent.
-			if(adminApply.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("Payment")<0)
+			if(("|" + adminApply.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power + "|").IndexOf("|Payment|")<0)
 			{
 				this.Response.Write(WebUtils.ShowMsg("You do not hava jurisdiction，Please to Administartor application"));
 				this.Response.Write(WebUtils.Redirect("Main.aspx"));
