@@ -162,6 +162,8 @@ namespace MeltaRo.Tests
 			Assert.Equal(0, site.Int("SELECT Home FROM Link WHERE LinkID=?", id));
 			Assert.Equal(1, site.Int("SELECT Passed FROM Link WHERE LinkID=?", id));
 			Assert.Equal(sort, site.Int("SELECT Sort FROM Link WHERE LinkID=?", id));
+			admin.PostBack(Browser.Fields("txtUrl", "http://friends.example/?a=1&b=2", "txtLogo", "http://friends.example/o'brien.gif"), "btnSave");
+			Assert.Contains("<a href='http://friends.example/?a=1&amp;b=2' target=_blank><img src='http://friends.example/o&#39;brien.gif'", admin.Get("/Admin/Link.aspx?type=pass"));
 		}
 
 		[Fact]

@@ -56,7 +56,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 			string returnStr="";
 			if(logo!="")
-				returnStr="<a href='"+url+"' target=_blank><img src='"+logo+"' border='0'></a>";
+				returnStr="<a href='"+HttpUtility.HtmlEncode(url)+"' target=_blank><img src='"+HttpUtility.HtmlEncode(logo)+"' border='0'></a>";
 			return returnStr;
 		}
 
