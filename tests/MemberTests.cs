@@ -51,6 +51,14 @@ namespace MeltaRo.Tests
 			Assert.DoesNotContain("pagem12", admin.Html);
 			admin.PostBack(Browser.Fields("txtPage", "1"), "btnJump");
 			Assert.Contains("pagem12", admin.Html);
+			// deleting the last page's rows, one way or the other, shows the page before
+			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
+			admin.PostBack(Browser.Fields(admin.FieldName("deleteCheckbox", 0), "on", admin.FieldName("deleteCheckbox", 1), "on"), "btnDelete");
+			Assert.Contains("pagem03<", admin.Html);
+			AddMember("pagem13");
+			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
+			Assert.Contains("pagem13<", admin.Html);
 			admin.PostBack(Browser.Fields("txtPage", "x"), "btnJump");
 			Assert.Contains("Please inspect whether inputs has harms", admin.Html);
 		}
@@ -221,10 +229,13 @@ namespace MeltaRo.Tests
 			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
 			Assert.Contains("deposit01", admin.Html);
 			Assert.DoesNotContain("deposit11", admin.Html);
+			// deleting the last page's only row shows the page before
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
+			Assert.Contains("deposit02", admin.Html);
 			admin.PostBack(Browser.Fields("txtPage", "1"), "btnJump");
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", DeleteIndexOf(admin.Html, "deposit05")));
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM AdvancePayments WHERE Remark='deposit05' AND MemberID=?", id));
-			Assert.Equal(61, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
+			Assert.Equal(60, Convert.ToDouble(site.Sql("SELECT AdvancePayment FROM Members WHERE MemberID=?", id)));
 		}
 
 		[Fact]

@@ -96,6 +96,8 @@ namespace MeltaRo.WebUI.Admin
             memberDB.UpdateMemberAdvancePayment(ad.MemberID, -ad.AdvancePayment);
             //删除预存款
             payment.DeleteAdvancePayment(id);
+            if (dgList.Items.Count == 1 && dgList.CurrentPageIndex > 0)
+                dgList.CurrentPageIndex--;
             Bind();
         }
 

@@ -141,6 +141,8 @@ namespace MeltaRo.WebUI.Admin
 			if (id!=1)
 			{
 				memberDB.UpdateMemberStatus(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()),-1);
+				if (dgList.Items.Count==1 && dgList.CurrentPageIndex>0)
+					dgList.CurrentPageIndex--;
 				Bind();
 			}
 			else
@@ -189,6 +191,8 @@ namespace MeltaRo.WebUI.Admin
 					memberDB.UpdateMemberStatus(int.Parse(dgList.DataKeys[i].ToString()),-1);
 				}
 			}
+			if (delNumber==dgList.Items.Count && dgList.CurrentPageIndex>0)
+				dgList.CurrentPageIndex--;
 			if (delNumber!=0)
 				Bind();
 			else
