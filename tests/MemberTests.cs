@@ -135,6 +135,16 @@ namespace MeltaRo.Tests
 
 			admin.PostBack(Browser.Fields("txtPassword", "new", "txtPassword2", "new"), "btnSave");
 			Assert.Equal(Hash("new"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
+
+			admin.PostBack(Browser.Fields("txtScore", "many"), "btnSave");
+			Assert.Contains("The integral fills in not correctly", admin.Html);
+			admin.PostBack(Browser.Fields("txtScore", "7", "txtPassword", "Newer", "txtPassword2", "other"), "btnSave");
+			Assert.Contains("The password fills in not correctly", admin.Html);
+			admin.PostBack(Browser.Fields("txtPassword", "", "txtPassword2", ""), "btnSave");
+			Assert.Contains("The password fills in not correctly", admin.Html);
+			Assert.Equal(Hash("new"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
+			admin.PostBack(Browser.Fields("txtPassword", "Newer", "txtPassword2", "Newer"), "btnSave");
+			Assert.Equal(Hash("Newer"), site.Sql("SELECT Password FROM Members WHERE MemberID=?", id));
 		}
 
 		[Fact]

@@ -135,9 +135,21 @@ namespace MeltaRo.WebUI.Admin
 					Response.Write(WebUtils.ShowMsg("User has been used, please rechooses"));
 				else if (memberDB.MemberEmailExist(txtEmail.Text.Trim(),int.Parse(Request.QueryString["MemberID"])) && member.Email.ToLower()!=txtEmail.Text.Trim().ToLower())
 					Response.Write(WebUtils.ShowMsg("The electronic mail address has been used, please rechooses"));
+				else if(txtPassword.Text=="" || txtPassword.Text!=txtPassword2.Text)
+					Response.Write(WebUtils.ShowMsg("The password fills in not correctly"));
 				else
 				{
-					string password=txtPassword.Text.Trim().ToLower();
+					try
+					{
+						int score=int.Parse(txtScore.Text.Trim());
+					}
+					catch
+					{
+						Response.Write(WebUtils.ShowMsg("The integral fills in not correctly"));
+						return;
+					}
+
+					string password=txtPassword.Text.Trim();
 					if (txtPassword.Text.Trim().ToLower()!=member.Password.Trim().ToLower())
 					{
 						memberDB.UpdateMember(int.Parse(Request.QueryString["MemberID"]),txtName.Text.Trim(),password,txtEmail.Text.Trim(),cbxHideEmail.Checked,ddlGroup.SelectedItem.Value,member.Remarks,member.AddDate,txtQQ.Text.Trim(),txtICQ.Text.Trim(),txtMSN.Text.Trim(),txtQuestion.Text.Trim(),txtAnswer.Text.Trim(),member.Sex,member.Birthday,member.Realname,member.LastLog,member.LogTimes,member.Photo,member.Introduction,int.Parse(txtScore.Text.Trim()),member.AdvancePayment,member.Status);
