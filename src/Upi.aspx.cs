@@ -89,7 +89,8 @@ namespace MeltaRo.WebUI{
 					WebUtils.ShowMsg(Request.QueryString["errmsg"].ToString());
 				}
 			}
-			Response.Redirect(Request.QueryString["returnUrl"].ToString());
+			if (Request.QueryString["returnUrl"] != null)
+				Response.Redirect(Request.QueryString["returnUrl"].ToString());
 		}
 
 		public string GetResourceString(string str)

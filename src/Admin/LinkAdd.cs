@@ -83,7 +83,10 @@ namespace MeltaRo.WebUI.Admin
 				}
 				ConfigDB configDB=new ConfigDB();
 
-                Response.Write(WebUtils.ShowMsg("Save Success!"));
+				if(retVal>0)
+					Response.Write(WebUtils.ShowMsg("Save Success!"));
+				else
+					Response.Write(WebUtils.ShowMsg("Save failed!"));
 			}
 		}
 		private void btnCancel_Click(object sender, System.EventArgs e)

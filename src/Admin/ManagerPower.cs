@@ -220,6 +220,8 @@ namespace MeltaRo.WebUI.Admin
 			cbxProductAdd.Checked=
 			cbxManager.Checked=
 			cbxMemberManage.Checked=
+			cbxMemberGroup.Checked=
+			cbxAdvancePayment.Checked=
 			cbxCurrency.Checked=
 			cbxPayment.Checked=
 			cbxShipping.Checked=
