@@ -127,6 +127,12 @@ namespace MeltaRo.Tests
 
 			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 1), "Q*3"), eventTarget: admin.PostBackTarget("Save", 1));
 			Assert.Equal("Q*3", site.Sql("SELECT Expression FROM ShippingPrice WHERE ShippingAreaID=? AND ShippingID=?", ids[2], ids[0]));
+			// a row's own save checks the formula; a formula with C (no ceil on Access) leaves the later rows saved
+			Func<object> saved = () => site.Sql("SELECT group_concat(Expression, '|') FROM (SELECT Expression FROM ShippingPrice WHERE ShippingID=? ORDER BY ShippingAreaID)", ids[0]);
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 1), "5+x"), eventTarget: admin.PostBackTarget("Save", 1));
+			Assert.Equal("10+W|Q*3", saved());
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 0), "C(W)", admin.FieldName("txtExpression", 1), "Q*4"), "btnSave");
+			Assert.Equal("10+W|Q*4", saved());
 		}
 
 		[Fact]

@@ -189,13 +189,12 @@ namespace MeltaRo.WebUI.Admin
 				TextBox txtExpression = (TextBox)dgShippingPrice.Items[i].FindControl("txtExpression");
 				if( CheckExpression( txtExpression.Text ) )
 				{
-                    // On any DbType other than SqlServer, any "c" or "C" in the formula stops the
-                    // whole loop. Rows after it are neither checked nor saved, yet "Save Success"
-                    // is still written.
+                    // On any DbType other than SqlServer, a formula with "c" or "C" is not saved;
+                    // the rows after it are still checked and saved.
                     if ( ConfigurationSettings.AppSettings["DbType"].Trim() != "SqlServer" && txtExpression.Text.ToLower().IndexOf("c")>=0 )
                     {
                         Response.Write("Uses the Access edition not to be able to use ceil greatly to take theintegral function");                      
-                        break;
+                        continue;
                     }
                     priceDB.UpdateShippingPrice( areaID,shippingID,txtExpression.Text );
 				}
@@ -221,7 +220,7 @@ namespace MeltaRo.WebUI.Admin
 		}
 
 		/// <summary>
-		/// Saves a single row directly with no CheckExpression call, unlike the bulk save.
+		/// Saves a single row, checked by CheckExpression as in the bulk save.
 		/// </summary>
 		private void dgShippingPrice_EditCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
 		{
@@ -233,7 +232,10 @@ namespace MeltaRo.WebUI.Admin
 
 			ShippingPriceDB priceDB = new ShippingPriceDB();
 			TextBox txtExpression = (TextBox)dgShippingPrice.Items[e.Item.ItemIndex].FindControl("txtExpression");
-			priceDB.UpdateShippingPrice( areaID,shippingID,txtExpression.Text );
+			if( CheckExpression( txtExpression.Text ) )
+				priceDB.UpdateShippingPrice( areaID,shippingID,txtExpression.Text );
+			else
+				Response.Write("Formula<font color=red>" + Server.HtmlEncode(txtExpression.Text) +"</font>Does not conform to the requirement, this recording has not  renewed<br>" );
 		}
 	}
 }
