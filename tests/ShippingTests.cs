@@ -57,6 +57,10 @@ namespace MeltaRo.Tests
 			Browser admin = site.Admin("/Admin/Shipping.aspx?Action=Add");
 			admin.PostBack(Browser.Fields("txtPrice", "{10+[W-1]*5}/(Q*2)", "txtWeight", "3", "txtTotalPrice", "100", "txtQuantity", "4"), "btnCount");
 			Assert.Contains("The computed result is：2.5", admin.Html);
+			admin.PostBack(Browser.Fields("txtWeight", ""), "btnCount");
+			Assert.Contains("must be numbers", admin.Html);
+			admin.PostBack(Browser.Fields("txtPrice", "10+", "txtWeight", "3"), "btnCount");
+			Assert.Contains("The input formula has harms, please reinputs", admin.Html);
 		}
 
 		[Fact]

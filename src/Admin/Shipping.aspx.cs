@@ -147,7 +147,7 @@ namespace MeltaRo.WebUI.Admin
 							Response.Write(WebUtils.Redirect("Shipping.aspx?Action=Manage"));
 						}
 						else
-							Response.Write(result.ToString());
+							Response.Write(WebUtils.ShowMsg("The way of delivery was not saved"));
 
 					}
 
@@ -156,13 +156,23 @@ namespace MeltaRo.WebUI.Admin
 
 		/// <summary>
 		/// Test calculation with the entered weight, order total and quantity; input that does not
-		/// parse as a number throws before the formula is checked.
+		/// parse as a number, or a formula that is not well formed, gives a message.
 		/// </summary>
 		private void btnCount_Click(object sender, System.EventArgs e)
 		{
-			decimal weigth = decimal.Parse(txtWeight.Text.Trim());
-			decimal price = decimal.Parse(txtTotalPrice.Text.Trim());
-			int quantity = int.Parse(txtQuantity.Text.Trim());
+			decimal weigth, price;
+			int quantity;
+			try
+			{
+				weigth = decimal.Parse(txtWeight.Text.Trim());
+				price = decimal.Parse(txtTotalPrice.Text.Trim());
+				quantity = int.Parse(txtQuantity.Text.Trim());
+			}
+			catch
+			{
+				Response.Write(WebUtils.ShowMsg("The weight, the total price and the quantity must be numbers"));
+				return;
+			}
 			string priceExpression =txtPrice.Text.Trim();
 			//匹配运费公式
 			Regex regex = new Regex(@"^(^[\]\[\}\{\)\(0-9WwPpQqCc\+-\/\*]*)+$");
@@ -174,7 +184,14 @@ namespace MeltaRo.WebUI.Admin
 			else
 			{
 				ShippingPriceDB calPrice = new ShippingPriceDB();
-				Response.Write(WebUtils.ShowMsg("The computed result is："+calPrice.CountExpression(weigth,price,quantity,priceExpression)));
+				try
+				{
+					Response.Write(WebUtils.ShowMsg("The computed result is："+calPrice.CountExpression(weigth,price,quantity,priceExpression)));
+				}
+				catch(FormatException)
+				{
+					Response.Write(WebUtils.ShowMsg("The input formula has harms, please reinputs"));
+				}
 			}
 						
 		}
