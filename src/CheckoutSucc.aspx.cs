@@ -75,7 +75,7 @@ namespace MeltaRo.WebUI
                         case 2://支付宝
                             //利用支付宝接口组织支付地址
                             OnlinePayments onlinePayments = new OnlinePayments();
-                            string payUrlAliPay = onlinePayments.GetAliPayUrl(payment.UserID, payment.PrivateKey, "0001", "订单：" + order.OrderNo + "的费用", "订单：" + order.OrderNo + "的费用", order.OrderNo.ToString(), order.TotalPrice.ToString("0.00"), "0.00", "0.00", orderID);
+                            string payUrlAliPay = onlinePayments.GetAliPayUrl(payment.UserID, payment.PrivateKey, "0001", "订单：" + order.OrderNo + "的费用", "订单：" + order.OrderNo + "的费用", order.OrderNo.ToString(), (order.TotalPrice - order.AdvancePayment).ToString("0.00"), "0.00", "0.00", orderID);
                             ltrPayment.Text = "<form id=frmPay name=frmPay method=post action=" + payUrlAliPay + "></form>";
                             break;
 
@@ -84,8 +84,8 @@ namespace MeltaRo.WebUI
                             DateTime dt=DateTime.Now;
                             string mUrl1=dt.ToString("yyyyMMdd",System.Globalization.DateTimeFormatInfo.InvariantInfo);
                             string mUrl2=dt.ToString("HHmmss",System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string v_oid=mUrl1+"-"+v_mid+"-"+mUrl2;
-                            string v_url="http://"+Request.Url.ToString().Replace("http://","").Split('/')[0].ToString()+"/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
+                            string v_oid=mUrl1+"-"+v_mid+"-"+mUrl2+"-"+order.OrderID.ToString();
+                            string v_url=Request.Url.GetLeftPart(UriPartial.Authority)+"/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
                             string v_amount=string.Format("{0:f}", (order.TotalPrice-order.AdvancePayment));
                             string v_moneytype="0";
                             string v_md5str=v_amount+v_moneytype+v_oid+v_mid+v_url+payment.PrivateKey;
@@ -110,8 +110,8 @@ namespace MeltaRo.WebUI
                             strURL = strURL + "<input type=hidden name=item_name value=orderNo:" + order.OrderNo + ">";
                             strURL = strURL + "<input type=hidden name=quantity value=1>";
                             strURL = strURL + "<input type=hidden name=amount value=" + v_amount2 + ">";
-                            strURL = strURL + "<input type=hidden name=return value=http://" + Request.Url.ToString().Replace("http://", "").Split('/')[0].ToString() + "/OrderComplete.aspx?orderID=" + order.OrderID + ">";
-                            strURL = strURL + "<input type=hidden name=cancel_return value=http://" + Request.Url.ToString().Replace("http://", "").Split('/')[0].ToString() + "/default.aspx>";
+                            strURL = strURL + "<input type=hidden name=return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/OrderComplete.aspx?orderID=" + order.OrderID + ">";
+                            strURL = strURL + "<input type=hidden name=cancel_return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/default.aspx>";
                             strURL = strURL + "<input type=hidden name=first_name value='" + HttpUtility.HtmlAttributeEncode(order.BuyerName) + "'>";
                             strURL = strURL + "<input type=hidden name=address1 value='" + HttpUtility.HtmlAttributeEncode(order.BuyerAddress) + "'>";
                             strURL = strURL + "</form>";
@@ -123,8 +123,8 @@ namespace MeltaRo.WebUI
                             DateTime B2Cdt = DateTime.Now;
                             string mB2CUrl1 = B2Cdt.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                             string mB2CUrl2 = B2Cdt.ToString("HHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string v_B2Coid = mB2CUrl1 + "-" + v_B2Cmid + "-" + mB2CUrl2;
-                            string v_B2Curl = "http://" + Request.Url.ToString().Replace("http://", "").Split('/')[0].ToString() + "/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
+                            string v_B2Coid = mB2CUrl1 + "-" + v_B2Cmid + "-" + mB2CUrl2 + "-" + order.OrderID.ToString();
+                            string v_B2Curl = Request.Url.GetLeftPart(UriPartial.Authority) + "/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
                             string v_B2Camount = string.Format("{0:f}", (order.TotalPrice - order.AdvancePayment));
                             string v_B2Cmoneytype = "0";
                             string v_B2Cmd5str = v_B2Camount + v_B2Cmoneytype + v_B2Coid + v_B2Cmid + v_B2Curl + payment.PrivateKey;
@@ -149,7 +149,7 @@ namespace MeltaRo.WebUI
                             string amount = string.Format("{0:f}", (order.TotalPrice - order.AdvancePayment));
                             string currency = "1";
                             string isSupportDES = "2";
-                            string merchant_url = "http://" + Request.Url.ToString().Replace("http://", "").Split('/')[0].ToString() + "/BillReceive.aspx";
+                            string merchant_url = Request.Url.GetLeftPart(UriPartial.Authority) + "/BillReceive.aspx";
                             string pname = HttpUtility.UrlEncode(order.BuyerName, System.Text.Encoding.GetEncoding("GB2312"));
                             string commodity_info = "";
                             string merchant_param = "";
@@ -265,6 +265,12 @@ namespace MeltaRo.WebUI
             OrderDB orderDB = new OrderDB();
             int orderID = int.Parse(Request.QueryString["OrderID"]);
             order = orderDB.GetOrderDetails(orderID);
+            if (WebUtils.CurrentUser == null || order.MemberID != WebUtils.CurrentUser.MemberID)
+            {
+                Response.Write(MeltaRo.Utility.WebUtils.ShowMsg(GetResourcestring("MsgPleaseSignInFirst")));
+                Response.Write(MeltaRo.Utility.WebUtils.CloseWindow());
+                return;
+            }
 
             CartItem cartItem = new CartItem();
             cartItem.ItemName = "OrderNo:" + order.OrderNo;

@@ -54,7 +54,7 @@ namespace MeltaRo.WebUI
             try
             {
                     status=int.Parse(v_pstatus);
-                    if (md5Valid==false || !MatchesOrderAmount(v_amount)) status=-1;
+                    if (md5Valid==false || !MatchesOrderAmount(v_amount) || v_oid == null || !v_oid.EndsWith("-" + orderID)) status=-1;
             }
             catch
             {}

@@ -69,7 +69,7 @@ namespace MeltaRo.Tests
 		{
 			int member;
 			Browser buyer = Member("o6-buyer2", out member);
-			int order = Order("O6-AP", member, Payment("AliPay", 2, "p1", "k1"), 99m, 0m);
+			int order = Order("O6-AP", member, Payment("AliPay", 2, "p1", "k1"), 120m, 21m);
 			string html = buyer.Get("/CheckoutSucc.aspx?OrderID=" + order);
 			string url = Regex.Match(html, "action=(https://www.alipay.com/[^>]*)>").Groups[1].Value;
 			// the order's own values, in the gateway's sorted order, signed with the partner's key
@@ -86,6 +86,7 @@ namespace MeltaRo.Tests
 			Assert.Contains("action=https://pay3.chinabank.com.cn/PayGate", html);
 			Assert.Equal("80.00", Field(html, "v_amount"));
 			Assert.EndsWith("/ChinaBankReceive.aspx?OrderID=" + order, Field(html, "v_url"));
+			Assert.EndsWith("-" + order, Field(html, "v_oid"));
 			Assert.Equal(MD5Util.getMD5("80.000" + Field(html, "v_oid") + "m1" + Field(html, "v_url") + "key1"), Field(html, "v_md5info"));
 
 			html = buyer.Get("/CheckoutSucc.aspx?OrderID=" + Order("O6-CI", member, Payment("ChinaBank intl", 6, "m2", "key2"), 60m, 0m));
@@ -133,15 +134,30 @@ namespace MeltaRo.Tests
 			Assert.Contains("name=\"amount_1\" value=\"25.00\"", cart);
 			Assert.Contains("name=\"custom\" value=\"" + order + "\"", cart);
 			Assert.Contains("name=\"first_name\" value=\"Li Lei\"", cart);
+
+			// no cart once signed out, nor for another member's order
+			buyer.Get("/CheckoutSucc.aspx?OrderID=" + order);
+			Browser visitor = site.NewBrowser();
+			visitor.Url = buyer.Url;
+			visitor.Html = buyer.Html;
+			Assert.DoesNotContain("frmPayPalCart", visitor.PostBack(button: "UploadCompleteCartButton1"));
+			Assert.Equal(200, visitor.Status);
+			buyer.Html = buyer.Html.Replace("OrderID=" + order + "\"", "OrderID=" + Order("O6-THEIRS", 1, 1, 30m, 0m) + "\"");
+			Assert.DoesNotContain("frmPayPalCart", buyer.PostBack(button: "UploadCompleteCartButton1"));
 		}
 
 		[Fact]
 		public void ChinaBankReceiveMarksAnOrderPaidOnlyWithItsSignature()
 		{
-			int order = Order("O6-RCV", 1, Payment("ChinaBank rcv", 3, "m3", "key3"), 88.80m, 8.80m);
+			int payment = Payment("ChinaBank rcv", 3, "m3", "key3");
+			int order = Order("O6-RCV", 1, payment, 88.80m, 8.80m);
+			// first a notice signed for another order of the same amount
+			string oid = "T-" + Order("O6-RCV2", 1, payment, 88.80m, 8.80m);
 			Browser bank = site.NewBrowser();
 			Func<string, string, string, string> receive = (status, amount, sign) => bank.Get("/ChinaBankReceive.aspx?OrderID=" + order
-				+ "&v_oid=T1&v_pstatus=" + status + "&v_amount=" + amount + "&v_moneytype=0&v_md5str=" + (sign ?? MD5Util.getMD5("T1" + status + amount + "0key3")));
+				+ "&v_oid=" + oid + "&v_pstatus=" + status + "&v_amount=" + amount + "&v_moneytype=0&v_md5str=" + (sign ?? MD5Util.getMD5(oid + status + amount + "0key3")));
+			Assert.Contains("MD5校验码错误！", receive("20", "80.00", null));
+			oid = "T-" + order;
 
 			Assert.Contains("MD5校验码错误！", receive("20", "80.00", MD5Util.getMD5("T12080.000wrong")));
 			Assert.Contains("MD5校验码错误！", receive("20", "88.80", null));
@@ -150,7 +166,7 @@ namespace MeltaRo.Tests
 
 			Assert.Contains("支付成功!", receive("20", "80.00", null));
 			Assert.Equal(2, Convert.ToInt32(site.Sql("SELECT PayStatus FROM Orders WHERE OrderID=?", order)));
-			Assert.Contains("本次在线交易号:T1", (string)site.Sql("SELECT Memo FROM Orders WHERE OrderID=?", order));
+			Assert.Contains("本次在线交易号:" + oid + ",", (string)site.Sql("SELECT Memo FROM Orders WHERE OrderID=?", order));
 		}
 
 		[Fact]
