@@ -243,8 +243,12 @@ namespace MeltaRo.Tests
 			Assert.Equal(total + 12.50m, label("lblSellTotal"));
 			Assert.Contains("<th colspan=\"2\">OrderAnalysis</th>", admin.Html);
 			Assert.Equal(count + 1, point(today));
+			// one point a day, today's too, in the bars and the spline
+			Func<int> todays = () => Regex.Matches(admin.Html, "<td>" + today + "</td>").Count;
+			Assert.Equal(2, todays());
 			mode("1");
 			Assert.Contains("<th colspan=\"2\">SellAnalysis</th>", admin.Html);
+			Assert.Equal(2, todays());
 			Assert.Equal(daySales + 7.25m, point(day));
 			mode("2");
 			Assert.Contains("<th colspan=\"2\">TimeAnalysis</th>", admin.Html);

@@ -70,9 +70,9 @@ namespace MeltaRo.WebUI.Admin
 			//设置图的Ｘ轴顯示的值為　小时
 			Chart1.ChartAreas["Default"].AxisX.LabelStyle.Format = "HH";
 			//设置柱状图颜色
-			Chart1.Series["OrderAnalysis"].Color = System.Drawing.Color.DarkCyan;
+			Chart1.Series["TimeAnalysis"].Color = System.Drawing.Color.DarkCyan;
 			//设置Ｘ轴在每个小时显示一次
-			SetAxisInterval2(Chart1.ChartAreas["Default"].AxisX2, 1, DateTimeIntervalType.Hours); 
+			SetAxisInterval2(Chart1.ChartAreas["Default"].AxisX, 1, DateTimeIntervalType.Hours); 
 
 			//  图　横線顯示的是　日期
 			Chart1.ChartAreas["Default"].AxisX.LabelStyle.FontAngle = 24;
@@ -123,9 +123,9 @@ namespace MeltaRo.WebUI.Admin
 			ChartType.ShadowOffset = 2;
 			ChartType.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
 
-			// Runs while at least one whole day remains, so about 31 points; d counts down from 30
-			// to 0 and is passed as the day offset for the count.
-			while((EndTime-StartTime).Days >= 0)
+			// Runs until StartTime passes EndTime, so 31 points; d counts down from 30 to 0 and
+			// is passed as the day offset for the count.
+			while((EndTime-StartTime).TotalDays >= 0)
 			{
 				//计算出这段时间的天数
 				int d = (EndTime-StartTime).Days;
@@ -168,7 +168,7 @@ namespace MeltaRo.WebUI.Admin
 
 			// Same 30-day walk as the order chart, with the day offset d selecting the sales
 			// total.
-			while((EndTime-StartTime).Days >= 0)
+			while((EndTime-StartTime).TotalDays >= 0)
 			{
 				//计算出这段时间的天数
 				int d= (EndTime-StartTime).Days;
