@@ -128,12 +128,12 @@ namespace MeltaRo.WebUI.Admin
 				else
 				{
 					//如果没有输入汇率,则检查所输入的值是否合法
-					float temp;
+					decimal temp;
 					try
 					{
-						// This parse only validates the rate. The value actually stored comes from
-						// Decimal.Parse below, and both use the server's current culture.
-						temp = float.Parse(txtRate.Text.Trim());
+						// This parse only validates the rate, as Decimal.Parse below reads it for
+						// storing; both use the server's current culture.
+						temp = Decimal.Parse(txtRate.Text.Trim());
 					}
 					catch
 					{

@@ -36,8 +36,8 @@ namespace MeltaRo.WebUI.Admin
 				// The stored rule is "pattern|time format|number length", e.g.
 				// "{Area}{Time}{Number}|yymmdd|6" fills the three boxes in that order.
 				string[] orderRuleArray=orderRule.Split('|');
-				// With fewer than three parts the defaults are written back to storage, but the
-				// boxes stay empty on this request.
+				// With fewer than three parts the defaults are written back to storage and shown
+				// in the boxes.
 				if(orderRuleArray.Length>2)
 				{
 					this.txtOrderNumberRule.Text=orderRuleArray[0].ToString();
@@ -48,6 +48,9 @@ namespace MeltaRo.WebUI.Admin
 				{
 					//规则数据不对，使用缺省值
 					configApply.UpdateOrderNumberRule(1,"{Area}{Time}{Number}","yymmdd",6);
+					this.txtOrderNumberRule.Text="{Area}{Time}{Number}";
+					this.txtTimeFormat.Text="yymmdd";
+					this.txtOrderNum.Text="6";
 				}
 
 			}

@@ -131,6 +131,9 @@ namespace MeltaRo.WebUI.Admin
 				case "5":	//贝宝支付
 					name="贝宝支付";
 					break;
+				case "6":	//网银在线
+					name="Net silver on-line international payment";
+					break;
 				case "7":	//快钱支付
 					name="快钱支付";
 					break;
