@@ -43,12 +43,18 @@ namespace MeltaRo.WebUI
 			OleDbDataReader reader = shippingArea.GetTopShippingAreas();
 
 			dListParent.Items.Clear();
-			while(reader.Read())
+			try
 			{
-				ListItem li = new ListItem(reader.GetString(1),reader.GetInt32(0).ToString());
-				dListParent.Items.Add(li);
+				while(reader.Read())
+				{
+					ListItem li = new ListItem(reader.GetString(1),reader.GetInt32(0).ToString());
+					dListParent.Items.Add(li);
+				}
 			}
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 		}
 		private void BindChild(int parentID)
 		{

@@ -53,6 +53,8 @@ namespace MeltaRo.WebUI {
                         BindAnonymousOrderList();
                 }
                 catch {
+                    if (WebUtils.CurrentUser == null)
+                        throw;
                     BindOrderList();
                 }
         }

@@ -137,26 +137,32 @@ namespace MeltaRo.WebUI.Admin
 		{
 			ShippingAreaDB areaDB = new ShippingAreaDB();
 			OleDbDataReader reader = areaDB.GetSubAreas(parentID);
-			while( reader.Read() )
+			try
 			{
-				DataRow dataRow = dtAreas.NewRow();
-                dataRow[0] = reader.GetInt32(0);
-                // Column 3 is read as the parent ID. Only rows with 0 are shown without the "├"
-                // indent, so only two visual levels exist.
-                if (reader.GetInt32(3) == 0)  //省份标题
-                    dataRow[1] = reader.GetString(1);
-                else
-                    dataRow[1] = "　├" + reader.GetString(1);
-				// GetValue(2).ToString() is used because the code column may be NULL. GetString
-				// would throw on NULL, while this gives an empty string.
-				dataRow[2] = reader.GetValue(2).ToString();;
-                dataRow[3] = reader.GetString(4);
-				dtAreas.Rows.Add(dataRow);
+				while( reader.Read() )
+				{
+					DataRow dataRow = dtAreas.NewRow();
+                    dataRow[0] = reader.GetInt32(0);
+                    // Column 3 is read as the parent ID. Only rows with 0 are shown without the "├"
+                    // indent, so only two visual levels exist.
+                    if (reader.GetInt32(3) == 0)  //省份标题
+                        dataRow[1] = reader.GetString(1);
+                    else
+                        dataRow[1] = "　├" + reader.GetString(1);
+					// GetValue(2).ToString() is used because the code column may be NULL. GetString
+					// would throw on NULL, while this gives an empty string.
+					dataRow[2] = reader.GetValue(2).ToString();;
+                    dataRow[3] = reader.GetString(4);
+					dtAreas.Rows.Add(dataRow);
 
-				//累加调用，得到下级地区  
-				BindSubAreasToDataTable( reader.GetInt32(0), dtAreas);
+					//累加调用，得到下级地区  
+					BindSubAreasToDataTable( reader.GetInt32(0), dtAreas);
+				}
 			}
-			reader.Close();
+			finally
+			{
+				reader.Close();
+			}
 		}
 
 		#region Web 窗体设计器生成的代码
