@@ -149,6 +149,8 @@ namespace MeltaRo.Tests
 			Assert.Contains("value=\"" + ids[2] + "\">Test-ems-sub</option>", admin.Html);
 			admin.PostBack(Browser.Fields("txtWeight", "2", "txtPrice", "8", "txtQuantity", "4"), "btnTest");
 			Assert.Contains("<tr><td>Test-ems</td><td>2.5</td></tr>", admin.Html);
+			admin.PostBack(Browser.Fields("txtWeight", ""), "btnTest");
+			Assert.Contains("<tr><td>Test-ems</td><td><font color=red>The weight", admin.Html);
 		}
 
 		[Fact]

@@ -59,7 +59,14 @@ namespace MeltaRo.WebUI.Admin
 			int shippingAreaID=ddlSubAreas.Items.Count>0?int.Parse(ddlSubAreas.SelectedValue):int.Parse(ddlTopAreas.SelectedValue);
 			ShippingPriceDB shippingPriceDB=new ShippingPriceDB();
 			string expression=shippingPriceDB.GetShippingPriceExpression(shippingAreaID,shippingID);
-			return shippingPriceDB.CountExpression(decimal.Parse(txtWeight.Text.Trim()),decimal.Parse(txtPrice.Text.Trim()),int.Parse(txtQuantity.Text.Trim()),expression);
+			try
+			{
+				return shippingPriceDB.CountExpression(decimal.Parse(txtWeight.Text.Trim()),decimal.Parse(txtPrice.Text.Trim()),int.Parse(txtQuantity.Text.Trim()),expression);
+			}
+			catch(FormatException)
+			{
+				return "<font color=red>The weight, the total price and the quantity must be numbers, and the formula well formed</font>";
+			}
 		}
 
 		#region Web 窗体设计器生成的代码
