@@ -57,6 +57,10 @@ namespace MeltaRo.Tests
 			Browser admin = site.Admin("/Admin/Shipping.aspx?Action=Add");
 			admin.PostBack(Browser.Fields("txtPrice", "{10+[W-1]*5}/(Q*2)", "txtWeight", "3", "txtTotalPrice", "100", "txtQuantity", "4"), "btnCount");
 			Assert.Contains("The computed result is：2.5", admin.Html);
+			admin.PostBack(Browser.Fields("txtWeight", ""), "btnCount");
+			Assert.Contains("must be numbers", admin.Html);
+			admin.PostBack(Browser.Fields("txtPrice", "10+", "txtWeight", "3"), "btnCount");
+			Assert.Contains("The input formula has harms, please reinputs", admin.Html);
 		}
 
 		[Fact]
@@ -127,6 +131,12 @@ namespace MeltaRo.Tests
 
 			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 1), "Q*3"), eventTarget: admin.PostBackTarget("Save", 1));
 			Assert.Equal("Q*3", site.Sql("SELECT Expression FROM ShippingPrice WHERE ShippingAreaID=? AND ShippingID=?", ids[2], ids[0]));
+			// a row's own save checks the formula; a formula with C (no ceil on Access) leaves the later rows saved
+			Func<object> saved = () => site.Sql("SELECT group_concat(Expression, '|') FROM (SELECT Expression FROM ShippingPrice WHERE ShippingID=? ORDER BY ShippingAreaID)", ids[0]);
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 1), "5+x"), eventTarget: admin.PostBackTarget("Save", 1));
+			Assert.Equal("10+W|Q*3", saved());
+			admin.PostBack(Browser.Fields(admin.FieldName("txtExpression", 0), "C(W)", admin.FieldName("txtExpression", 1), "Q*4"), "btnSave");
+			Assert.Equal("10+W|Q*4", saved());
 		}
 
 		[Fact]
@@ -139,6 +149,8 @@ namespace MeltaRo.Tests
 			Assert.Contains("value=\"" + ids[2] + "\">Test-ems-sub</option>", admin.Html);
 			admin.PostBack(Browser.Fields("txtWeight", "2", "txtPrice", "8", "txtQuantity", "4"), "btnTest");
 			Assert.Contains("<tr><td>Test-ems</td><td>2.5</td></tr>", admin.Html);
+			admin.PostBack(Browser.Fields("txtWeight", ""), "btnTest");
+			Assert.Contains("<tr><td>Test-ems</td><td><font color=red>The weight", admin.Html);
 		}
 
 		[Fact]
