@@ -50,7 +50,7 @@ namespace MeltaRo.Tests
 		/// Posts the last page's form back: its own fields, changed by fields; button is the name of the
 		/// clicked submit button; eventTarget a link button or grid command (__doPostBack).
 		/// </summary>
-		public string PostBack(Dictionary<string, string> fields = null, string button = null, string eventTarget = null, string eventArgument = "", Dictionary<string, byte[]> files = null)
+		public string PostBack(Dictionary<string, string> fields = null, string button = null, string eventTarget = null, string eventArgument = "", Dictionary<string, byte[]> files = null, string fileName = "upload.jpg")
 		{
 			Dictionary<string, string> form = FormFields(Html);
 			if (eventTarget != null)
@@ -71,7 +71,7 @@ namespace MeltaRo.Tests
 			request.Method = "POST";
 			if (files != null)
 			{
-				// multipart/form-data, each file under its field name with the name "upload.jpg"
+				// multipart/form-data, each file under its field name with the name fileName
 				string boundary = "----MeltaRoTest" + Guid.NewGuid().ToString("N");
 				request.ContentType = "multipart/form-data; boundary=" + boundary;
 				MemoryStream data = new MemoryStream();
@@ -79,7 +79,7 @@ namespace MeltaRo.Tests
 					Write(data, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + field.Key + "\"\r\n\r\n" + field.Value + "\r\n");
 				foreach (KeyValuePair<string, byte[]> file in files)
 				{
-					Write(data, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + file.Key + "\"; filename=\"upload.jpg\"\r\nContent-Type: image/jpeg\r\n\r\n");
+					Write(data, "--" + boundary + "\r\nContent-Disposition: form-data; name=\"" + file.Key + "\"; filename=\"" + fileName + "\"\r\nContent-Type: image/jpeg\r\n\r\n");
 					data.Write(file.Value, 0, file.Value.Length);
 					Write(data, "\r\n");
 				}

@@ -93,6 +93,10 @@ namespace MeltaRo.Tests
 
 			admin.Get("/Admin/NewsAdd.aspx?NewsID=" + id);
 			Assert.Contains("value=\"na-author\"", admin.Html);
+			// only a picture is kept
+			admin.PostBack(null, "btnSave", files: new Dictionary<string, byte[]> { { "File1", new byte[] { 1, 2, 3 } } }, fileName: "na.aspx");
+			Assert.Contains("The picture format is not correct", admin.Html);
+			Assert.Empty(Directory.GetFiles(Path.Combine(site.SiteDir, "Upload/uploadfiles"), "*na.aspx"));
 			// a browser posts the empty file field too
 			admin.PostBack(Browser.Fields("txtTitle", "na-edited", "cbxIsTop", null, "cbxIsBest", "on"), "btnSave",
 				files: new Dictionary<string, byte[]> { { "File1", new byte[0] } });

@@ -78,6 +78,11 @@ namespace MeltaRo.WebUI.Admin
                 HttpPostedFile file = this.File1.PostedFile;
                 if (file.ContentLength > 0)
                 {
+                    if (!SimplexRegex.IsMatch(Path.GetExtension(file.FileName), "^\\.(?i:jpg|jpeg|gif|png|bmp)$"))
+                    {
+                        base.Response.Write(WebUtils.ShowMsg("The picture format is not correct"));
+                        return;
+                    }
                     images = DateTime.Now.ToString("yyMMddhhmmss") + Path.GetFileName(file.FileName);
                     this.File1.PostedFile.SaveAs(base.Server.MapPath("../" + this.config.Path + "Upload/uploadfiles/") + images);
                 }
