@@ -151,6 +151,20 @@ namespace MeltaRo.Tests
 			Assert.Contains("Please choose the message to carry on the deletion operatoin again", admin.Html);
 			admin.PostBack(new Dictionary<string, string> { { admin.FieldName("deleteCheckbox", 0), "on" }, { admin.FieldName("deleteCheckbox", 1), "on" } }, "btnDelete");
 			Assert.Equal(0, Convert.ToInt32(site.Sql("SELECT COUNT(*) FROM Reviews WHERE Body LIKE 'Guest note %9'")));
+
+			// emptying the last page (20 a page) by either delete shows the page before
+			int extra = 22 - Convert.ToInt32(site.Sql("SELECT COUNT(*) FROM Reviews WHERE ProductID=0"));
+			site.Sql("WITH RECURSIVE n(i) AS (SELECT 1 UNION ALL SELECT i+1 FROM n WHERE i<?) INSERT INTO Reviews (ProductID, Body) SELECT 0, 'Guest page 9' FROM n", extra);
+			admin.Get("/Admin/Review.aspx?type=guest");
+			admin.PostBack(eventTarget: admin.PostBackTarget("&gt;"));
+			admin.PostBack(new Dictionary<string, string> { { admin.FieldName("deleteCheckbox", 0), "on" }, { admin.FieldName("deleteCheckbox", 1), "on" } }, "btnDelete");
+			Assert.Contains("Guest page 9", admin.Html);
+			site.Sql("INSERT INTO Reviews (ProductID, Body) VALUES (0, 'Guest page 9')");
+			admin.Get("/Admin/Review.aspx?type=guest");
+			admin.PostBack(eventTarget: admin.PostBackTarget("&gt;"));
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
+			Assert.Contains("Guest page 9", admin.Html);
+			site.Sql("DELETE FROM Reviews WHERE Body='Guest page 9'");
 		}
 
 		/// <summary>

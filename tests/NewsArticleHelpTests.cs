@@ -57,14 +57,20 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void NewsListDeletesOneOrTheCheckedItems()
 		{
-			foreach (string title in new[] { "nd-one", "nd-two", "nd-three" })
+			foreach (string title in new[] { "nd-one", "nd-two", "nd-three", "nd-four", "nd-five" })
 				site.Sql("INSERT INTO News (Title, CategoryID, AddTime) VALUES (?, 1, '2026-01-01 00:00:00')", title);
-			Browser admin = site.Admin("/Admin/News.aspx?keyword=nd-");
-			// newest first: nd-three, nd-two, nd-one
+			Browser admin = site.Admin("/Admin/News.aspx?keyword=nd-&PageSize=2");
+			// newest first: nd-five, nd-four | nd-three, nd-two | nd-one; emptying the last page shows the one before
+			admin.PostBack(eventTarget: admin.PostBackTarget("3"));
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
-			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-three'"));
-			Assert.DoesNotContain("nd-three", admin.Html);
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-one'"));
+			Assert.Contains("nd-two", admin.Html);
 			admin.PostBack(Browser.Fields(admin.FieldName("chkItem", 0), "on", admin.FieldName("chkItem", 1), "on"), "btnDelete");
+			Assert.Contains("nd-five", admin.Html);
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-five'"));
+			Assert.DoesNotContain("nd-five", admin.Html);
+			admin.PostBack(Browser.Fields(admin.FieldName("chkItem", 0), "on"), "btnDelete");
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title LIKE 'nd-%'"));
 		}
 

@@ -50,13 +50,19 @@ namespace MeltaRo.WebUI.Admin
         {
             NewsDB nDB = new NewsDB();
             NewsCategoryDB catDB = new NewsCategoryDB();
+            int count = 0;
             for (int i = 0; i < this.dgNewsList.Items.Count; i++)
             {
                 CheckBox cb = (CheckBox) this.dgNewsList.Items[i].FindControl("chkItem");
                 if (cb.Checked)
                 {
                     nDB.DeleteNews(int.Parse(this.dgNewsList.DataKeys[i].ToString()));
+                    count++;
                 }
+            }
+            if ((count == this.dgNewsList.Items.Count) && (this.dgNewsList.CurrentPageIndex > 0))
+            {
+                this.dgNewsList.CurrentPageIndex--;
             }
             this.SearchNews();
         }
@@ -76,7 +82,7 @@ namespace MeltaRo.WebUI.Admin
 
         private void btnSearch_Click(object sender, EventArgs e)
         {
-            base.Response.Redirect("News.aspx?keyword=" + this.txtKeyword.Text.Trim() + "&CatID=" + this.ddlCategory.SelectedValue + "&PageSize=" + this.txtPageSize.Text);
+            base.Response.Redirect("News.aspx?keyword=" + base.Server.UrlEncode(this.txtKeyword.Text.Trim()) + "&CatID=" + this.ddlCategory.SelectedValue + "&PageSize=" + this.txtPageSize.Text);
         }
 
         private void dgNewsList_DeleteCommand(object source, DataGridCommandEventArgs e)
@@ -84,6 +90,10 @@ namespace MeltaRo.WebUI.Admin
             NewsDB nDB = new NewsDB();
             NewsCategoryDB catDB = new NewsCategoryDB();
             nDB.DeleteNews(int.Parse(this.dgNewsList.DataKeys[e.Item.ItemIndex].ToString()));
+            if ((this.dgNewsList.Items.Count == 1) && (this.dgNewsList.CurrentPageIndex > 0))
+            {
+                this.dgNewsList.CurrentPageIndex--;
+            }
             this.SearchNews();
         }
 

@@ -185,6 +185,8 @@ namespace MeltaRo.WebUI.Admin
 			int reviewId=int.Parse(dgReviews.DataKeys[e.Item.ItemIndex].ToString());
 			ReviewDB review = new ReviewDB();
 			review.DeleteReview(reviewId);
+			if(dgReviews.Items.Count==1 && dgReviews.CurrentPageIndex>0)
+				dgReviews.CurrentPageIndex--;
 			BindReviews();
 		}
 
@@ -214,6 +216,8 @@ namespace MeltaRo.WebUI.Admin
 			}
 				// Rebinds only when something was deleted; otherwise the user is told to pick a
 				// message.
+				if(count==dgReviews.Items.Count && dgReviews.CurrentPageIndex>0)
+					dgReviews.CurrentPageIndex--;
 				if(count!=0)
 					BindReviews();
 				else
