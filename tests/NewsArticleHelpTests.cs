@@ -148,13 +148,14 @@ namespace MeltaRo.Tests
 			Assert.Contains(">al-1<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE Title='al-1'"));
+			Assert.Contains(">al-2<", admin.Html);
 			Assert.Equal(20, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
 		}
 
 		[Fact]
 		public void ArticleAddAddsAndEditsAnArticle()
 		{
-			int cat = ArticleCategory("aa-cat", 3);
+			int cat = ArticleCategory("aa-cat", 3), other = ArticleCategory("aa-other", 3);
 			Browser admin = site.Admin("/Admin/ArticleAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("The article title must fill in", admin.Html);
@@ -167,8 +168,9 @@ namespace MeltaRo.Tests
 
 			admin.Get("/Admin/ArticleAdd.aspx?ArticleID=" + id);
 			Assert.Contains("Article edition", admin.Html);
-			admin.PostBack(Browser.Fields("txtName", "aa-edited"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "aa-edited", "ddlCategory", other.ToString()), "btnSave");
 			Assert.Equal("aa-edited|aa body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
+			Assert.Equal("0|1", site.Sql("SELECT GROUP_CONCAT(Number, '|') FROM (SELECT Number FROM ArticleCategory WHERE ArticleCategoryID IN (?, ?) ORDER BY ArticleCategoryID)", cat, other));
 		}
 
 		[Fact]
@@ -197,7 +199,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void HelpAddAddsAndEditsAndTheCategoryCountFollows()
 		{
-			int cat = ArticleCategory("ha-cat", 4);
+			int cat = ArticleCategory("ha-cat", 4), other = ArticleCategory("ha-other", 4);
 			Browser admin = site.Admin("/Admin/HelpAdd.aspx");
 			admin.PostBack(Browser.Fields("txtName", "ha-title"), "btnSave");
 			Assert.Contains("Please first chooses the help category", admin.Html);
@@ -210,8 +212,9 @@ namespace MeltaRo.Tests
 			Assert.Contains("Help information editor", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", "0"), "btnSave");
 			Assert.Contains("Please choose the category", admin.Html);
-			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", cat.ToString(), "ftbContent", "ha new body"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", other.ToString(), "ftbContent", "ha new body"), "btnSave");
 			Assert.Equal("ha-edited|ha new body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
+			Assert.Equal("0|1", site.Sql("SELECT GROUP_CONCAT(Number, '|') FROM (SELECT Number FROM ArticleCategory WHERE ArticleCategoryID IN (?, ?) ORDER BY ArticleCategoryID)", cat, other));
 		}
 
 		[Fact]

@@ -95,6 +95,8 @@ namespace MeltaRo.WebUI.Admin
             this.articleDB.DeleteArticle(int.Parse(this.dgList.DataKeys[e.Item.ItemIndex].ToString()));
             ArticleDetails addetail = articleDB.GetArticleDetails(int.Parse(this.dgList.DataKeys[e.Item.ItemIndex].ToString()));
             articleDB.ResetAllCategory();
+            if (this.dgList.Items.Count == 1 && this.dgList.CurrentPageIndex > 0)
+                this.dgList.CurrentPageIndex--;
             this.Bind();
         }
 

@@ -98,7 +98,7 @@ namespace MeltaRo.WebUI.Admin {
 
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			if(this.txtName.Text=="")
+			if(this.txtName.Text.Trim()=="")
 				Response.Write(WebUtils.ShowMsg("The article title must fill in"));
 			else {
 				if (Request.QueryString["ArticleID"]==null) {
@@ -108,8 +108,6 @@ namespace MeltaRo.WebUI.Admin {
 					else {
 						// New articles are stamped with the server's local time.
 						int articleID = articleDB.AddArticle(this.txtName.Text.Trim(), this.ftbContent.Text, int.Parse(this.ddlCategory.SelectedItem.Value), DateTime.Now);
-						// Only the add path calls ResetAllCategory; the edit path leaves the
-						// categories as they are.
 						articleDB.ResetAllCategory();
 						Response.Write(WebUtils.ShowMsg("Save Success!"));
 					}
@@ -124,6 +122,7 @@ namespace MeltaRo.WebUI.Admin {
 						MeltaRo.Utility.ArticleDetails article = articleDB.GetArticleDetails(int.Parse(Request.QueryString["ArticleID"]));
 						// The title is saved untrimmed here, while the add path trims it.
 						articleDB.UpdateArticle(int.Parse(Request.QueryString["ArticleID"]), this.txtName.Text, this.ftbContent.Text, int.Parse(this.ddlCategory.SelectedItem.Value), article.AddTime);
+						articleDB.ResetAllCategory();
 						Response.Write(WebUtils.ShowMsg("Save Success!"));
 					}
 				}

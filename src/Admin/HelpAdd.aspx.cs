@@ -94,9 +94,7 @@ namespace MeltaRo.WebUI.Admin
 	
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			// The title is checked untrimmed, so whitespace passes here but is saved as empty on
-			// add.
-			if(txtName.Text=="")
+			if(txtName.Text.Trim()=="")
 			{
 				Response.Write(WebUtils.ShowMsg("The article title must fill in"));
 				return;
@@ -128,9 +126,10 @@ namespace MeltaRo.WebUI.Admin
 				}
 
 				ArticleDetails mydemateil=articleDB.GetArticleDetails(Int32.Parse(Request.QueryString["ArticleID"]));
-				// Changing the category on edit does not move the count from the old category to
-				// the new one. The original AddTime is kept.
+				// The count moves from the old category to the chosen one. The original AddTime is kept.
 				articleDB.UpdateArticle(Int32.Parse(Request.QueryString["ArticleID"]),txtName.Text,ftbContent.Text,Int32.Parse(ddlCategory.SelectedItem.Value),mydemateil.AddTime);
+				articleCategoryDB.UpdateArticleCategoryNumber(mydemateil.ArticleCategoryID,-1);
+				articleCategoryDB.UpdateArticleCategoryNumber(Int32.Parse(ddlCategory.SelectedItem.Value),1);
 				Response.Write(WebUtils.ShowMsg("Save Success!"));
 			}
 		}
