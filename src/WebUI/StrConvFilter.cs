@@ -63,11 +63,14 @@ namespace WebUI
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			// Only a content type of exactly text/html is converted; other bytes go to sink
-			// unchanged. Each Write chunk is decoded on its own with the response charset.
+			// unchanged. The chunks are decoded with the response charset by one decoder, which
+			// keeps a character split between two writes for the next one.
 			if (HttpContext.Current.Response.ContentType == "text/html")
 			{
 				Encoding enc = Encoding.GetEncoding(HttpContext.Current.Response.Charset);
-				string s = enc.GetString(buffer, offset, count);
+				if (_decoder == null) _decoder = enc.GetDecoder();
+				char[] chars = new char[_decoder.GetCharCount(buffer, offset, count)];
+				string s = new string(chars, 0, _decoder.GetChars(buffer, offset, count, chars, 0));
 
                 VbStrConv c = _isGB ? VbStrConv.SimplifiedChinese : VbStrConv.TraditionalChinese;
                 s = Microsoft.VisualBasic.Strings.StrConv(s, c, 2052);
@@ -85,6 +88,7 @@ namespace WebUI
 		private Stream _sink;
 		private long _position;
 		private bool _isGB;
+		private Decoder _decoder;
 	}
 
 	
