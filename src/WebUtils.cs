@@ -188,7 +188,7 @@ namespace MeltaRo.Utility
 				DataTable t =news.SearchNews("" ,categoryID ,topNumber,condition).Tables[0];
 				for(int i=0;i<t.Rows.Count;i++)
 				{
-					html = html + ((image=="<tr><td>")?" ":"<tr><td><img src='images/" +image+"'> " );
+					html = html + ((image=="")?"<tr><td>":"<tr><td><img src='images/" +image+"'> " );
 					string aa = t.Rows[i][1].ToString();
 					if((tlen!=0) && (aa.Length>tlen))
 						aa = t.Rows[i][1].ToString().Remove(tlen,(t.Rows[i][1].ToString().Length-tlen)) + "...";					

@@ -109,32 +109,32 @@ namespace MeltaRo.WebUI.Admin
                     case 7:
                         int productStatus = int.Parse(Request.QueryString["Status"].Trim()) == 0 ? 1 : 0;
                         productDB.ChangeProductStatus(int.Parse(Request.QueryString["pid"].Trim()), productStatus);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 8:
                         int IsForSale = int.Parse(Request.QueryString["IsForSale"].Trim()) == 0 ? 1 : 0;
                         productDB.ChangeProductIsForSale(int.Parse(Request.QueryString["pid"].Trim()), IsForSale);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 9:
                         int isCommend = Request.QueryString["IsCommend"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductCommend(int.Parse(Request.QueryString["PID"].Trim()), isCommend);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 10:
                         int isSpecial = Request.QueryString["IsSpecial"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductSpecial(int.Parse(Request.QueryString["PID"].Trim()), isSpecial);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 11:
                         int isHot = Request.QueryString["IsHot"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductHot(int.Parse(Request.QueryString["PID"].Trim()), isHot);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 12:
                         int isVirtual = Request.QueryString["IsVirtual"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductVirtual(int.Parse(Request.QueryString["PID"].Trim()), isVirtual);
-                        Response.Redirect("Product.aspx?keyword=" + Request.QueryString["Keyword"] + "&CatID=" + Request.QueryString["CatID"]);
+                        Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
                     case 13:
                         PaymentDB paymentDB = new PaymentDB();

@@ -61,10 +61,16 @@ namespace MeltaRo.WebUI.Admin
 			OleDbDataReader dr;
 			dr=myFiltrateIP.GetFiltrateIPs();
 			dgList.DataSource = dr;
-			dgList.DataBind();
-			// The reader is closed before the hover loop; the grid rows already exist once
-			// DataBind has run.
-			dr.Close();
+			// The reader is closed before the hover loop, also when DataBind throws; the grid
+			// rows already exist once DataBind has run.
+			try
+			{
+				dgList.DataBind();
+			}
+			finally
+			{
+				dr.Close();
+			}
 			for (int i = 0; i < dgList.Items.Count; i++)
 			{
 				dgList.Items[i].Attributes.Add("onMouseOver","this.style.backgroundColor='#EDF6FF'");

@@ -62,7 +62,7 @@ namespace MeltaRo.WebUI.Admin
 		/// </summary>
 		public string GetScore(string score)
 		{
-			if(Request.QueryString["type"]=="guest")
+			if(Request.QueryString["type"]!="product")
 				return "";
 			else if(score=="0")
 				return "<br>Grades：None";
@@ -175,7 +175,10 @@ namespace MeltaRo.WebUI.Admin
 					string strEmailContents =emailInfo.Centent.Replace("[Review]",txtBody.Text.Trim()).Replace("[Reply]",txtReply.Text.Trim());
 					WebUtils.SendEMail(reviewInfo.Email,"Comes from" + config.SiteName + "Message feedback",strEmailContents);
 				}
-				catch{}
+				catch
+				{
+					Response.Write(WebUtils.ShowMsg("The reply e-mail could not be sent"));
+				}
 			}
 			dgReviews.EditItemIndex=-1;
 			BindReviews();

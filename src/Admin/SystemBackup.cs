@@ -64,7 +64,15 @@ namespace MeltaRo.WebUI.Admin
                 else if (System.Configuration.ConfigurationSettings.AppSettings["DbType"].Trim().ToLower() == "access")
                 {
                     string originalFilepath = System.AppDomain.CurrentDomain.BaseDirectory + System.Configuration.ConfigurationSettings.AppSettings["MDBpath"];
-                    System.IO.File.Copy(originalFilepath, filepath);
+                    try
+                    {
+                        System.IO.File.Copy(originalFilepath, filepath);
+                    }
+                    catch
+                    {
+                        Response.Write("The backup database appears the mistake, please inspect the databaseand the Web procedure whether do move on the identical server");
+                        return;
+                    }
                     Response.Write("<font color=red>The database backup is successful, welcome to corresponding positiondownloading</font>");
                 }
             }
