@@ -70,7 +70,7 @@ namespace MeltaRo.WebUI.Admin {
 
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
-			if(this.txtName.Text=="")
+			if(this.txtName.Text.Trim()=="")
 				Response.Write(WebUtils.ShowMsg("Classified must fill in"));
 			else {
 				if(Request.QueryString["CategoryID"]!=null) {

@@ -76,7 +76,7 @@ namespace MeltaRo.WebUI.Admin
 		private void btnSave_Click(object sender, System.EventArgs e)
 		{
 			//Check whether fills in the classified
-			if(txtName.Text=="")
+			if(txtName.Text.Trim()=="")
 			{
 				Response.Write(WebUtils.ShowMsg("Classified must fill in"));
 				return;
