@@ -57,14 +57,20 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void NewsListDeletesOneOrTheCheckedItems()
 		{
-			foreach (string title in new[] { "nd-one", "nd-two", "nd-three" })
+			foreach (string title in new[] { "nd-one", "nd-two", "nd-three", "nd-four", "nd-five" })
 				site.Sql("INSERT INTO News (Title, CategoryID, AddTime) VALUES (?, 1, '2026-01-01 00:00:00')", title);
-			Browser admin = site.Admin("/Admin/News.aspx?keyword=nd-");
-			// newest first: nd-three, nd-two, nd-one
+			Browser admin = site.Admin("/Admin/News.aspx?keyword=nd-&PageSize=2");
+			// newest first: nd-five, nd-four | nd-three, nd-two | nd-one; emptying the last page shows the one before
+			admin.PostBack(eventTarget: admin.PostBackTarget("3"));
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
-			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-three'"));
-			Assert.DoesNotContain("nd-three", admin.Html);
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-one'"));
+			Assert.Contains("nd-two", admin.Html);
 			admin.PostBack(Browser.Fields(admin.FieldName("chkItem", 0), "on", admin.FieldName("chkItem", 1), "on"), "btnDelete");
+			Assert.Contains("nd-five", admin.Html);
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
+			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title='nd-five'"));
+			Assert.DoesNotContain("nd-five", admin.Html);
+			admin.PostBack(Browser.Fields(admin.FieldName("chkItem", 0), "on"), "btnDelete");
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM News WHERE Title LIKE 'nd-%'"));
 		}
 
@@ -93,6 +99,10 @@ namespace MeltaRo.Tests
 
 			admin.Get("/Admin/NewsAdd.aspx?NewsID=" + id);
 			Assert.Contains("value=\"na-author\"", admin.Html);
+			// only a picture is kept
+			admin.PostBack(null, "btnSave", files: new Dictionary<string, byte[]> { { "File1", new byte[] { 1, 2, 3 } } }, fileName: "na.aspx");
+			Assert.Contains("The picture format is not correct", admin.Html);
+			Assert.Empty(Directory.GetFiles(Path.Combine(site.SiteDir, "Upload/uploadfiles"), "*na.aspx"));
 			// a browser posts the empty file field too
 			admin.PostBack(Browser.Fields("txtTitle", "na-edited", "cbxIsTop", null, "cbxIsBest", "on"), "btnSave",
 				files: new Dictionary<string, byte[]> { { "File1", new byte[0] } });
@@ -138,13 +148,14 @@ namespace MeltaRo.Tests
 			Assert.Contains(">al-1<", admin.Html);
 			admin.PostBack(eventTarget: admin.PostBackTarget("Delete"));
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Articles WHERE Title='al-1'"));
+			Assert.Contains(">al-2<", admin.Html);
 			Assert.Equal(20, site.Int("SELECT Number FROM ArticleCategory WHERE ArticleCategoryID=?", cat));
 		}
 
 		[Fact]
 		public void ArticleAddAddsAndEditsAnArticle()
 		{
-			int cat = ArticleCategory("aa-cat", 3);
+			int cat = ArticleCategory("aa-cat", 3), other = ArticleCategory("aa-other", 3);
 			Browser admin = site.Admin("/Admin/ArticleAdd.aspx");
 			admin.PostBack(null, "btnSave");
 			Assert.Contains("The article title must fill in", admin.Html);
@@ -157,8 +168,9 @@ namespace MeltaRo.Tests
 
 			admin.Get("/Admin/ArticleAdd.aspx?ArticleID=" + id);
 			Assert.Contains("Article edition", admin.Html);
-			admin.PostBack(Browser.Fields("txtName", "aa-edited"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "aa-edited", "ddlCategory", other.ToString()), "btnSave");
 			Assert.Equal("aa-edited|aa body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
+			Assert.Equal("0|1", site.Sql("SELECT GROUP_CONCAT(Number, '|') FROM (SELECT Number FROM ArticleCategory WHERE ArticleCategoryID IN (?, ?) ORDER BY ArticleCategoryID)", cat, other));
 		}
 
 		[Fact]
@@ -187,7 +199,7 @@ namespace MeltaRo.Tests
 		[Fact]
 		public void HelpAddAddsAndEditsAndTheCategoryCountFollows()
 		{
-			int cat = ArticleCategory("ha-cat", 4);
+			int cat = ArticleCategory("ha-cat", 4), other = ArticleCategory("ha-other", 4);
 			Browser admin = site.Admin("/Admin/HelpAdd.aspx");
 			admin.PostBack(Browser.Fields("txtName", "ha-title"), "btnSave");
 			Assert.Contains("Please first chooses the help category", admin.Html);
@@ -200,8 +212,9 @@ namespace MeltaRo.Tests
 			Assert.Contains("Help information editor", admin.Html);
 			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", "0"), "btnSave");
 			Assert.Contains("Please choose the category", admin.Html);
-			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", cat.ToString(), "ftbContent", "ha new body"), "btnSave");
+			admin.PostBack(Browser.Fields("txtName", "ha-edited", "ddlCategory", other.ToString(), "ftbContent", "ha new body"), "btnSave");
 			Assert.Equal("ha-edited|ha new body", site.Sql("SELECT Title||'|'||Content FROM Articles WHERE ArticleID=?", id));
+			Assert.Equal("0|1", site.Sql("SELECT GROUP_CONCAT(Number, '|') FROM (SELECT Number FROM ArticleCategory WHERE ArticleCategoryID IN (?, ?) ORDER BY ArticleCategoryID)", cat, other));
 		}
 
 		[Fact]
