@@ -106,9 +106,7 @@ namespace MeltaRo.WebUI
                 objPds.AllowPaging = true;
                 objPds.PageSize = pageSize;
                 int curpage;
-                if (Request.QueryString["Page"] != null)
-                    curpage = int.Parse(Request.QueryString["Page"].Trim());
-                else
+                if (!int.TryParse(Request.QueryString["Page"], out curpage) || curpage < 1)
                     curpage = 1;
                 objPds.CurrentPageIndex = curpage - 1;
                 lblTotalPage.Text = "<b>" + GetTotalPage(dt.Rows.Count, pageSize) + "</b> Pages," + "<b>" + dt.Rows.Count.ToString() + "</b> Products";

@@ -71,9 +71,7 @@ namespace MeltaRo.WebUI {
                     PageSize = productPageSize
                 };
                 int num;
-                if (Request.QueryString["Page"] != null)
-                    num = int.Parse(Request.QueryString["Page"].Trim());
-                else
+                if (!int.TryParse(Request.QueryString["Page"], out num) || num < 1)
                     num = 1;
                 pagedDataSource.CurrentPageIndex = num - 1;
                 lblTotalPage.Text = "<b>" + GetTotalPage(dataTable.Rows.Count, productPageSize) +

@@ -100,11 +100,10 @@ namespace MeltaRo.WebUI
 				pds.PageSize=pagesize;
 				
 				int cpnum;
-				// Page is 1-based in the URL and defaults to 1, while CurrentPageIndex is 0-based.
-				// The key is read case-insensitively, which lets btnGo_Click send "page".
-				if(Request.QueryString["Page"]!=null)
-					cpnum=int.Parse(Request.QueryString["Page"].Trim());
-				else
+				// Page is 1-based in the URL and is 1 when missing, not a number or below 1, while
+				// CurrentPageIndex is 0-based. The key is read case-insensitively, which lets
+				// btnGo_Click send "page".
+				if(!int.TryParse(Request.QueryString["Page"],out cpnum) || cpnum<1)
 					cpnum=1;
 
 				pds.CurrentPageIndex=cpnum-1;

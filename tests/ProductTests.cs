@@ -298,6 +298,15 @@ namespace MeltaRo.Tests
 					visitor.PostBack(new Dictionary<string, string> { { "txtGOPage", "1" } }, "btnGo");
 					Assert.EndsWith("/" + lists[i] + ".aspx?page=1", visitor.Url);
 					Assert.Contains("store-3<br />", visitor.Html);
+
+					// a page that is no number or below 1, also from the go-to-page box, is the first page
+					foreach (string page in new[] { "x", "0", "-1" })
+					{
+						visitor.Get("/" + lists[i] + ".aspx?Page=" + page);
+						Assert.Contains("store-3<br />", visitor.Html);
+					}
+					visitor.PostBack(Browser.Fields("txtGOPage", "x"), "btnGo");
+					Assert.Contains("store-3<br />", visitor.Html);
 				}
 			}
 			finally
