@@ -76,6 +76,22 @@ namespace MeltaRo.Tests
 		}
 
 		[Fact]
+		public void CategoryAddEditorsTakeTheGalleryFromTheSiteSettings()
+		{
+			site.Sql("UPDATE Config SET Path='shop/'");
+			try
+			{
+				Browser admin = site.Admin("/Admin/CategoryAdd.aspx");
+				byte[] state = Convert.FromBase64String(admin.Html.Split(new[] { "id=\"__VIEWSTATE\" value=\"" }, 0)[1].Split('"')[0]);
+				Assert.Contains("shop/../upload/uploadfiles", System.Text.Encoding.UTF8.GetString(state));
+			}
+			finally
+			{
+				site.Sql("UPDATE Config SET Path=''");
+			}
+		}
+
+		[Fact]
 		public void CategoryListShowsTheTreeAndDeleteResortsTheSiblings()
 		{
 			Browser admin = site.Admin("/Admin/Category.aspx");

@@ -113,6 +113,8 @@ namespace MeltaRo.WebUI.Admin
 			}
 			
 			// 在此处放置用户代码以初始化页面
+			ConfigDB	configDB = new ConfigDB();
+			config = configDB.GetSystemConfig();
 			ftbAD.ToolbarLayout="FontForeColorsMenu,fontsizesmenu;bold,italic,underline,RemoveFormat;CreateLink,Unlink,insertimagefromgallery,InsertFlash,InsertTable";
 			ftbAD.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"]+config.Path+"../upload/uploadfiles";
 
@@ -122,8 +124,6 @@ namespace MeltaRo.WebUI.Admin
 			ftbTopAD.ToolbarLayout="FontForeColorsMenu,fontsizesmenu;bold,italic,underline,RemoveFormat;CreateLink,Unlink,insertimagefromgallery,InsertFlash,InsertTable";
 			ftbTopAD.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"]+config.Path+"../upload/uploadfiles";
 
-			ConfigDB	configDB = new ConfigDB();
-			config = configDB.GetSystemConfig();
 			if(!IsPostBack)
 			{
 				if (Request.QueryString["CategoryID"] != null)
