@@ -239,6 +239,7 @@ namespace MeltaRo.Tests
 				admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
 				Assert.Equal(-1, site.Int("SELECT Status FROM Products WHERE Name='plist-2'"));
 				Assert.Equal(10, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'plist-[0-9]*' AND Status=1"));
+				Assert.Contains("Current Page：<font color=red>1</font>", admin.Html);
 			}
 			finally
 			{
@@ -265,6 +266,12 @@ namespace MeltaRo.Tests
 			admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t1'"));
 			Assert.Equal(10, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName LIKE 'soft-t%'"));
+			// emptying the last page shows the one before it
+			Assert.Contains("Current Page：<font color=red>2</font>", admin.Html);
+			admin.PostBack(Browser.Fields("txtPageSize", "9"), "btnSearch");
+			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
+			Assert.Contains("Current Page：<font color=red>1</font>", admin.Html);
 		}
 
 		[Fact]

@@ -41,6 +41,8 @@ namespace MeltaRo.WebUI.Admin
 				Response.End();
 			} 			
 			
+			ConfigDB configDB=new ConfigDB();
+			config=configDB.GetSystemConfig();
 			if(!IsPostBack)
 			{  
 				btnDelete.Attributes.Add("onclick","javascript:return confirm('The confirmation must delete the commodity which selects？')");	
@@ -88,9 +90,9 @@ namespace MeltaRo.WebUI.Admin
 			{
 				ImageButton imgD=(ImageButton)dgProductList.Items[i].FindControl("imgD");
 				ImageButton imgU=(ImageButton)dgProductList.Items[i].FindControl("imgU");
-				if(i==0)
+				if(dgProductList.CurrentPageIndex*dgProductList.PageSize+i==0)
 					imgU.Visible=false;
-				if (i==dt.Rows.Count-1)
+				if (dgProductList.CurrentPageIndex*dgProductList.PageSize+i==dt.Rows.Count-1)
 					imgD.Visible=false;
 			}
 			SetPagerInfo("dgProductList",dt.Rows.Count,dgProductList.CurrentPageIndex+1,dgProductList.PageSize);
@@ -144,12 +146,13 @@ namespace MeltaRo.WebUI.Admin
  
 		private void btnSearch_Click(object sender, System.EventArgs e)
 		{ 
-			Response.Redirect("Product.aspx?Keyword="+txtKeyword.Text.Trim()+"&CatID="+ddlCategory.SelectedValue);
+			Response.Redirect("Product.aspx?Keyword="+Server.UrlEncode(txtKeyword.Text.Trim())+"&CatID="+ddlCategory.SelectedValue);
 		}
 		 
 		private void btnSavePrice_Click(object sender, System.EventArgs e)
 		{
 			ProductDB productDB=new ProductDB(); 
+			bool saved=true;
 			for(int i=0;i<dgProductList.Items.Count;i++)
 			{
 				try
@@ -159,9 +162,9 @@ namespace MeltaRo.WebUI.Admin
 					int productID=int.Parse(dgProductList.DataKeys[i].ToString()); 
 					productDB.UpdatePrice(productID,decimal.Parse(txtProductMarketPrice.Text.Trim()),decimal.Parse(txtProductMemberPrice.Text.Trim()));       
 				}
-				catch{}
+				catch{saved=false;}
 			}
-			Response.Write(WebUtils.ShowMsg("Operates Successfully"));
+			Response.Write(WebUtils.ShowMsg(saved?"Operates Successfully":"The price fills in not correctly"));
 			SearchProducts();
 		} 
 		
@@ -170,11 +173,13 @@ namespace MeltaRo.WebUI.Admin
 			ProductDB productDB=new ProductDB(); 
 			ShoppingCartDB shoppingCartDB=new ShoppingCartDB();
 			FavoriteDB favoriteDB=new FavoriteDB(); 
+			int deleted=0;
 			for(int i=0;i<dgProductList.Items.Count;i++)
 			{ 
 				CheckBox chk=(CheckBox)dgProductList.Items[i].FindControl("chkItem");
 				if(chk.Checked)
 				{
+					deleted++;
 					try
 					{
 						ProductDetails productDetails=productDB.GetProductDetails(int.Parse(dgProductList.DataKeys[i].ToString()));
@@ -194,6 +199,8 @@ namespace MeltaRo.WebUI.Admin
 				}
 			}
 			CategoryDB categoryDB=new CategoryDB();
+			if(deleted==dgProductList.Items.Count&&dgProductList.CurrentPageIndex>0&&dgProductList.CurrentPageIndex==dgProductList.PageCount-1)
+				dgProductList.CurrentPageIndex--;
 			SearchProducts();
 		}
  
@@ -226,6 +233,8 @@ namespace MeltaRo.WebUI.Admin
 			favoriteDB.DeleteFavoriteByProductID(int.Parse(dgProductList.DataKeys[e.Item.ItemIndex].ToString()));
 
 			CategoryDB categoryDB=new CategoryDB();
+			if(dgProductList.Items.Count==1&&dgProductList.CurrentPageIndex>0&&dgProductList.CurrentPageIndex==dgProductList.PageCount-1)
+				dgProductList.CurrentPageIndex--;
 			SearchProducts();
 		} 
 		

@@ -189,7 +189,7 @@ namespace MeltaRo.WebUI.Admin
 
 		private void btnSearch_Click(object sender, System.EventArgs e)
 		{
-			Response.Redirect("Software.aspx?keyword="+txtKeyword.Text.Trim() + "&CatID=" + ddlCategory.SelectedValue + "&PageSize=" + txtPageSize.Text);
+			Response.Redirect("Software.aspx?keyword="+Server.UrlEncode(txtKeyword.Text.Trim()) + "&CatID=" + ddlCategory.SelectedValue + "&PageSize=" + txtPageSize.Text);
 		}
 
 		private void dgSoftwareList_DeleteCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
@@ -198,12 +198,15 @@ namespace MeltaRo.WebUI.Admin
 			SoftInfoDB softinfoDB = new SoftInfoDB();
 
 			softinfoDB.DeleteSoftInfo(softID);
+			if (dgSoftwareList.Items.Count == 1 && dgSoftwareList.CurrentPageIndex > 0 && dgSoftwareList.CurrentPageIndex == dgSoftwareList.PageCount - 1)
+				dgSoftwareList.CurrentPageIndex -= 1;
 			SearchSoftware();
 		}
 
 		private void btnDelete_Click(object sender, System.EventArgs e)
 		{
 			SoftInfoDB softinfoDB = new SoftInfoDB();
+			int deleted = 0;
 			for(int i=0;i<dgSoftwareList.Items.Count;i++)
 			{
 				CheckBox chkRecord=(CheckBox)dgSoftwareList.Items[i].FindControl("chkItem");
@@ -213,8 +216,12 @@ namespace MeltaRo.WebUI.Admin
 					// DataKeys[i] matches Items[i] because both come from the same bound page. The
 					// grid is rebound only after all deletes are done.
 					softinfoDB.DeleteSoftInfo( int.Parse( dgSoftwareList.DataKeys[i].ToString() ) );
+					deleted += 1;
 				}
 			}
+			// A last page left empty gives way to the one before it.
+			if (deleted == dgSoftwareList.Items.Count && dgSoftwareList.CurrentPageIndex > 0 && dgSoftwareList.CurrentPageIndex == dgSoftwareList.PageCount - 1)
+				dgSoftwareList.CurrentPageIndex -= 1;
 			SearchSoftware();
 		}
 
