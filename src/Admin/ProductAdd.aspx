@@ -83,7 +83,7 @@ function SelectFieldValue(i) {
 			</Columns>
 		</asp:DataGrid></td></tr>
 </table>
-<p><asp:Button id="btnSave" runat="server" Text="Save" /></p>
+<p><asp:Button id="btnSave" runat="server" Text="Save" /> <asp:Button id="btnCancel" runat="server" Text="Cancel" /></p>
 </form>
 </body>
 </html>

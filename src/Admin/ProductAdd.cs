@@ -400,6 +400,9 @@ namespace MeltaRo.WebUI.Admin
 			this.dgRelatedImgs.DeleteCommand += new System.Web.UI.WebControls.DataGridCommandEventHandler(this.dgRelatedImgs_DeleteCommand);
 			this.btnAbout.Click += new System.EventHandler(this.btnAbout_Click);
 			this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
+			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
+			this.dgProductList.PreRender += new System.EventHandler(this.dgProductList_PreRender);
+			this.dgAbout.PreRender += new System.EventHandler(this.dgAbout_PreRender);
 			this.Load += new System.EventHandler(this.Page_Load);
 
 		}
@@ -530,7 +533,7 @@ namespace MeltaRo.WebUI.Admin
 					Response.Write(WebUtils.ShowMsg("The picture format is not correct"));
 					return;
 				}
-				string newFileName="product_" + System.DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss");				
+				string newFileName="product_" + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");				
 				string prdPic="nopic.gif";//商品图片
 				string thumbnailsPic="nopic.gif";//商品略缩图片
 				/***********新增产品或者编辑产品*************/
@@ -659,7 +662,7 @@ namespace MeltaRo.WebUI.Admin
 					HttpPostedFile file=files[i];
 					if (files[i].ContentLength>0)
 					{
-						string ImageName="relatedImgs_"+System.DateTime.Now.ToString("yyyy-MM-dd-hh-mm-ss")+ "_" + (i-1).ToString() + GetImageExtension(file);
+						string ImageName="relatedImgs_"+System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss")+ "_" + (i-1).ToString() + GetImageExtension(file);
 						strRelatedImgs=strRelatedImgs+ImageName+",";
 						file.SaveAs(Server.MapPath("../" +config.Path+"Upload/relatedImgs/") + ImageName); 
 					}
@@ -824,6 +827,8 @@ namespace MeltaRo.WebUI.Admin
 			g.DrawImage(image,new System.Drawing.Rectangle(0,0,img.Width,img.Height),new System.Drawing.Rectangle(0,0,image.Width,image.Height),GraphicsUnit.Pixel);
 			img.Save(strGoodFile, System.Drawing.Imaging.ImageFormat.Jpeg);  
 			g.Dispose();        
+			img.Dispose();
+			image.Dispose();
 		}
 		
 		private static string GetImageExtension(HttpPostedFile file)
