@@ -76,6 +76,22 @@ namespace MeltaRo.Tests
 		}
 
 		[Fact]
+		public void CategoryAddEditorsTakeTheGalleryFromTheSiteSettings()
+		{
+			site.Sql("UPDATE Config SET Path='shop/'");
+			try
+			{
+				Browser admin = site.Admin("/Admin/CategoryAdd.aspx");
+				byte[] state = Convert.FromBase64String(admin.Html.Split(new[] { "id=\"__VIEWSTATE\" value=\"" }, 0)[1].Split('"')[0]);
+				Assert.Contains("shop/../upload/uploadfiles", System.Text.Encoding.UTF8.GetString(state));
+			}
+			finally
+			{
+				site.Sql("UPDATE Config SET Path=''");
+			}
+		}
+
+		[Fact]
 		public void CategoryListShowsTheTreeAndDeleteResortsTheSiblings()
 		{
 			Browser admin = site.Admin("/Admin/Category.aspx");
@@ -223,6 +239,7 @@ namespace MeltaRo.Tests
 				admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
 				Assert.Equal(-1, site.Int("SELECT Status FROM Products WHERE Name='plist-2'"));
 				Assert.Equal(10, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'plist-[0-9]*' AND Status=1"));
+				Assert.Contains("Current Page：<font color=red>1</font>", admin.Html);
 			}
 			finally
 			{
@@ -249,6 +266,12 @@ namespace MeltaRo.Tests
 			admin.PostBack(new Dictionary<string, string> { { admin.FieldName("chkItem"), "on" } }, "btnDelete");
 			Assert.Equal(0, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName='soft-t1'"));
 			Assert.Equal(10, site.Int("SELECT COUNT(*) FROM SoftInfo WHERE SoftName LIKE 'soft-t%'"));
+			// emptying the last page shows the one before it
+			Assert.Contains("Current Page：<font color=red>2</font>", admin.Html);
+			admin.PostBack(Browser.Fields("txtPageSize", "9"), "btnSearch");
+			admin.PostBack(Browser.Fields("txtPage", "2"), "btnJump");
+			admin.PostBack(eventTarget: admin.PostBackTarget("Delete", 0));
+			Assert.Contains("Current Page：<font color=red>1</font>", admin.Html);
 		}
 
 		[Fact]
@@ -297,6 +320,15 @@ namespace MeltaRo.Tests
 					// the go-to-page box leads back to the root page
 					visitor.PostBack(new Dictionary<string, string> { { "txtGOPage", "1" } }, "btnGo");
 					Assert.EndsWith("/" + lists[i] + ".aspx?page=1", visitor.Url);
+					Assert.Contains("store-3<br />", visitor.Html);
+
+					// a page that is no number or below 1, also from the go-to-page box, is the first page
+					foreach (string page in new[] { "x", "0", "-1" })
+					{
+						visitor.Get("/" + lists[i] + ".aspx?Page=" + page);
+						Assert.Contains("store-3<br />", visitor.Html);
+					}
+					visitor.PostBack(Browser.Fields("txtGOPage", "x"), "btnGo");
 					Assert.Contains("store-3<br />", visitor.Html);
 				}
 			}
