@@ -24,7 +24,7 @@ namespace MeltaRo.Tests
 		{
 			site.Sql("INSERT INTO Members (Name, Password, Email, AddDate, Birthday, LastLog) VALUES ('mainnewest', '', 'mn@example.com', '2099-01-01 00:00:00', '2000-01-01 00:00:00', '2099-01-01 00:00:00')");
 			site.Sql("INSERT INTO Orders (OrderNo, MemberID, TotalPrice, OrderDate) SELECT 'MAIN-ORDER-1', MemberID, 12.5, '2099-01-01 00:00:00' FROM Members WHERE Name='mainnewest'");
-			site.Sql("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('mainpendinglink', 'http://example.com/', '2099-01-01 00:00:00', 0)");
+			site.Sql("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('mainpendinglink', 'http://example.com/?a=1&b=2', '2099-01-01 00:00:00', 0)");
 			site.Sql("INSERT INTO Link (Name, Url, AddTime, Passed) VALUES ('mainapprovedlink', 'http://example.com/', '2099-01-01 00:00:00', 1)");
 			site.Sql("INSERT INTO Reviews (ProductID, MemberID, Body, Reply, AddTime) VALUES (1, 0, 'main review', '', '2099-01-01 00:00:00')");
 			site.Sql("INSERT INTO Reviews (ProductID, MemberID, Body, Reply, AddTime) VALUES (0, 0, 'main guest', '', '2099-01-01 00:00:00')");
@@ -35,6 +35,7 @@ namespace MeltaRo.Tests
 			Assert.Contains("MAIN-ORDER-1", html);
 			Assert.Contains("<td>mainnewest</td>", html);
 			Assert.Contains("mainpendinglink", html);
+			Assert.Contains("http://example.com/?a=1&amp;b=2", html);
 			Assert.DoesNotContain("mainapprovedlink", html);
 			Assert.Contains(Count("SELECT COUNT(*) FROM Reviews WHERE ProductID<>0 AND Reply=''"), html);
 			Assert.Contains(Count("SELECT COUNT(*) FROM OrderReviews WHERE Reply=''"), html);

@@ -82,8 +82,12 @@ namespace MeltaRo.Tests
 			try
 			{
 				Browser admin = site.Admin("/Admin/CategoryAdd.aspx");
-				byte[] state = Convert.FromBase64String(admin.Html.Split(new[] { "id=\"__VIEWSTATE\" value=\"" }, 0)[1].Split('"')[0]);
-				Assert.Contains("shop/../upload/uploadfiles", System.Text.Encoding.UTF8.GetString(state));
+				foreach (string page in new string[] { "CategoryAdd.aspx", "Email.aspx?type=1", "ArticleCategoryAdd.aspx", "BulletinAdd.aspx", "CompanyInfoAdd.aspx" })
+				{
+					admin.Get("/Admin/" + page);
+					byte[] state = Convert.FromBase64String(admin.Html.Split(new[] { "id=\"__VIEWSTATE\" value=\"" }, 0)[1].Split('"')[0]);
+					Assert.Contains("shop/../upload/uploadfiles", System.Text.Encoding.UTF8.GetString(state));
+				}
 			}
 			finally
 			{

@@ -20,6 +20,7 @@ namespace MeltaRo.WebUI.Admin {
 		public MeltaRo.Utility.ConfigDetails config = new MeltaRo.Utility.ConfigDetails();
 		private void Page_Load(object sender, System.EventArgs e) {
 			// 在此处放置用户代码以初始化页面
+            config = new ConfigDB().GetSystemConfig();
             ftbAD.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"] + config.Path + "../upload/uploadfiles";
 			AdminDB admin_db = new AdminDB();
 			if(admin_db.GetAdminDetailsFromMemberID(WebUtils.CurrentUser.MemberID).Power.IndexOf("ArticleCategory") < 0) {

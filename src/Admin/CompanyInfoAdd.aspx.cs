@@ -25,6 +25,7 @@ namespace MeltaRo.WebUI.Admin
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config = new ConfigDB().GetSystemConfig();
 			ftbContent.ImageGalleryPath = System.Configuration.ConfigurationSettings.AppSettings["VirtualDir"]+config.Path+"../upload/uploadfiles";
 			if(!IsPostBack)
 			{

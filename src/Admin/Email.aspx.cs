@@ -25,8 +25,7 @@ namespace MeltaRo.WebUI.Admin
 	
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			// The gallery path uses config.Path from a new, unloaded ConfigDetails, because this
-			// page never loads the system config the way HelpAdd does.
+			config=new ConfigDB().GetSystemConfig();
 			ftbContent.ImageGalleryPath=ConfigurationSettings.AppSettings["VirtualDir"]+config.Path+"../upload/uploadfiles";
 			//Check the manager authority
 			AdminDB db = new AdminDB();

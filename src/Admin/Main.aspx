@@ -30,8 +30,8 @@
 <h3>Links awaiting approval</h3>
 <asp:DataGrid id="dgLink" runat="server" AutoGenerateColumns="false" DataKeyField="LinkID">
 	<Columns>
-		<asp:BoundColumn DataField="Name" HeaderText="Name" />
-		<asp:BoundColumn DataField="Url" HeaderText="Address" />
+		<asp:TemplateColumn HeaderText="Name"><ItemTemplate><%# Server.HtmlEncode(DataBinder.Eval(Container.DataItem, "Name").ToString()) %></ItemTemplate></asp:TemplateColumn>
+		<asp:TemplateColumn HeaderText="Address"><ItemTemplate><%# Server.HtmlEncode(DataBinder.Eval(Container.DataItem, "Url").ToString()) %></ItemTemplate></asp:TemplateColumn>
 		<asp:BoundColumn DataField="AddTime" HeaderText="Applied" />
 	</Columns>
 </asp:DataGrid>

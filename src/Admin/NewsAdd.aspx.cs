@@ -83,7 +83,7 @@ namespace MeltaRo.WebUI.Admin
                         base.Response.Write(WebUtils.ShowMsg("The picture format is not correct"));
                         return;
                     }
-                    images = DateTime.Now.ToString("yyMMddhhmmss") + Path.GetFileName(file.FileName);
+                    images = DateTime.Now.ToString("yyMMddHHmmss") + Path.GetFileName(file.FileName);
                     this.File1.PostedFile.SaveAs(base.Server.MapPath("../" + this.config.Path + "Upload/uploadfiles/") + images);
                 }
                 if (base.Request.QueryString["NewsID"] != null)

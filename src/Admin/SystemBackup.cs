@@ -15,6 +15,7 @@ namespace MeltaRo.WebUI.Admin
 	
 		private void Page_Load(object sender, System.EventArgs e)
 		{
+			config = new ConfigDB().GetSystemConfig();
 			if (!IsPostBack)
 			{
                 txtFilePath.Text = config.Path + "db/backup" + System.DateTime.Now.ToString("yyyyMMdd") + ".cs";
