@@ -286,6 +286,8 @@ namespace MeltaRo.Tests
 			try
 			{
 				site.NewBrowser().Get("/2.aspx");
+				Assert.Equal(0, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'ProductName*_*'"));
+				site.Admin("/2.aspx");
 				Assert.Equal(10 * categories, site.Int("SELECT COUNT(*) FROM Products WHERE Name GLOB 'ProductName*_*'"));
 				Assert.Equal(10, site.Int("SELECT COUNT(*) FROM Products p INNER JOIN CatProduct c ON p.ProductID=c.ProductID WHERE c.CategoryID=? AND p.Name GLOB ?", category, "ProductName" + category + "_*"));
 			}
