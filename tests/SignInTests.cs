@@ -27,6 +27,14 @@ namespace MeltaRo.Tests
 			browser.Get(Upi("adduser", name, "&pass=" + hashed + "&question=q&answer=a&email=" + name + "@example.com&sex=1"));
 		}
 
+		/// <summary>A member with password "pw" who is an administrator with power; returns the AdminID.</summary>
+		private int AddAdmin(Browser browser, string name, string power)
+		{
+			AddMember(browser, name, "pw");
+			site.Sql("INSERT INTO Admins (MemberID, Flag, Power) SELECT MemberID, 1, ? FROM Members WHERE Name=?", power, name);
+			return Convert.ToInt32(site.Sql("SELECT a.AdminID FROM Admins a INNER JOIN Members m ON a.MemberID=m.MemberID WHERE m.Name=?", name));
+		}
+
 		[Fact]
 		public void UpiAddsSignsInChangesAndDeletesMembers()
 		{
@@ -107,9 +115,7 @@ namespace MeltaRo.Tests
 		public void ManagerPowerSavesPowersAndTheMenuFollowsThem()
 		{
 			Browser admin = site.NewBrowser();
-			AddMember(admin, "helper2", "pw");
-			site.Sql("INSERT INTO Admins (MemberID, Flag, Power) SELECT MemberID, 1, 'OrderManage|' FROM Members WHERE Name='helper2'");
-			int adminID = Convert.ToInt32(site.Sql("SELECT a.AdminID FROM Admins a INNER JOIN Members m ON a.MemberID=m.MemberID WHERE m.Name='helper2'"));
+			int adminID = AddAdmin(admin, "helper2", "OrderManage|");
 
 			Browser helper = site.NewBrowser();
 			helper.SignIn("helper2", "pw", "/Admin/Manager.aspx?Action=Manage");
@@ -139,9 +145,7 @@ namespace MeltaRo.Tests
 		public void PowersAreMatchedWholeAndADenialEndsThePage()
 		{
 			Browser admin = site.NewBrowser();
-			AddMember(admin, "helper3", "pw");
-			site.Sql("INSERT INTO Admins (MemberID, Flag, Power) SELECT MemberID, 1, 'HelpCategory|ArticleCategory|AdvancePayment|' FROM Members WHERE Name='helper3'");
-			int adminID = Convert.ToInt32(site.Sql("SELECT a.AdminID FROM Admins a INNER JOIN Members m ON a.MemberID=m.MemberID WHERE m.Name='helper3'"));
+			int adminID = AddAdmin(admin, "helper3", "HelpCategory|ArticleCategory|AdvancePayment|");
 			Browser helper = site.NewBrowser();
 			helper.SignIn("helper3", "pw", "/Admin/HelpCategory.aspx");
 			Assert.Contains("<form", helper.Html);
