@@ -3,7 +3,7 @@
 -- BIT -> Boolean, DATETIME -> DateTime, VARCHAR/TEXT -> String.
 -- Text columns compare without regard to case (COLLATE NOCASE), as Access does.
 
--- issue 2: settings, members, administrators
+-- settings, members, administrators
 CREATE TABLE Config (
   ConfigID INTEGER PRIMARY KEY, SiteName VARCHAR(100) COLLATE NOCASE DEFAULT '', SiteUrl VARCHAR(200) COLLATE NOCASE DEFAULT '',
   CompanyName VARCHAR(100) COLLATE NOCASE DEFAULT '', Linkman VARCHAR(50) COLLATE NOCASE DEFAULT '', Phone VARCHAR(50) COLLATE NOCASE DEFAULT '',
@@ -68,7 +68,7 @@ INSERT INTO AD (ADID, Name, AdType) VALUES (1, 'Top advertisement', 1);
 INSERT INTO AD (ADID, Name, AdType) VALUES (2, 'Banner advertisement', 1);
 INSERT INTO AD (ADID, Name, AdType, ADWidth, ADHight) VALUES (3, 'Floating advertisement', 1, 100, 100);
 
--- products (the catalogue issue writes the rest of their members)
+-- products
 CREATE TABLE Products (
   ProductID INTEGER PRIMARY KEY, Name VARCHAR(200) COLLATE NOCASE, CategoryIDs VARCHAR(200) COLLATE NOCASE DEFAULT '', ProductNo VARCHAR(50) COLLATE NOCASE DEFAULT '',
   Brand VARCHAR(100) COLLATE NOCASE DEFAULT '', CustomFieldValues TEXT COLLATE NOCASE DEFAULT '', ShortDesc TEXT COLLATE NOCASE DEFAULT '', Unit VARCHAR(20) COLLATE NOCASE DEFAULT '',
@@ -84,9 +84,8 @@ CREATE TABLE Favorites (FavoriteID INTEGER PRIMARY KEY, MemberID INT, ProductID 
 CREATE TABLE Currency (CurrencyID INTEGER PRIMARY KEY, Name VARCHAR(50) COLLATE NOCASE, Code VARCHAR(10) COLLATE NOCASE, Sign VARCHAR(10) COLLATE NOCASE, Rate DECIMAL DEFAULT 1, IsDefault BIT DEFAULT 0);
 INSERT INTO Currency (Name, Code, Sign, Rate, IsDefault) VALUES ('人民币', 'CNY', '￥', 1, 1);
 CREATE TABLE Shipping (ShippingID INTEGER PRIMARY KEY, Name VARCHAR(100) COLLATE NOCASE, Price VARCHAR(200) COLLATE NOCASE DEFAULT '0', Description TEXT COLLATE NOCASE DEFAULT '');
--- end of issue 2
 
--- issue 3: products
+-- products
 -- the product category tree: Sort is the place among siblings, ChildIDs the category and those below it
 CREATE TABLE Category (
   CategoryID INTEGER PRIMARY KEY, Name VARCHAR(100) COLLATE NOCASE, CustomField VARCHAR(200) COLLATE NOCASE DEFAULT '', ParentID INT DEFAULT 0,
@@ -113,9 +112,7 @@ CREATE TABLE SoftInfo (
 INSERT INTO SoftInfo (SoftName, Version, CategoryID, IsCommend, AddTime) VALUES ('Shop price list tool', '1.0', 1, 1, '2026-01-01 00:00:00');
 INSERT INTO SoftInfo (SoftName, Version, CategoryID, IsCommend, AddTime) VALUES ('Label printer driver', '2.3', 3, 0, '2026-01-01 00:00:00');
 
--- end of issue 3
-
--- issue 4: members
+-- members
 -- member groups (Members.GroupId names one; '0' is the ordinary members); Discount is the share of the price paid, in per cent
 CREATE TABLE MemberGroups (GroupID INTEGER PRIMARY KEY, GroupName VARCHAR(50) COLLATE NOCASE, Discount VARCHAR(20) COLLATE NOCASE DEFAULT '100');
 -- deposits recorded for members; DoPeople is who recorded it
@@ -123,15 +120,13 @@ CREATE TABLE AdvancePayments (
   PaymentID INTEGER PRIMARY KEY, MemberID INT, AdvancePayment DECIMAL DEFAULT 0, Remark TEXT COLLATE NOCASE DEFAULT '',
   DoPeople VARCHAR(50) COLLATE NOCASE DEFAULT '', AddTime DATETIME
 );
--- end of issue 4
 
--- issue 5: shipping
+-- shipping
 -- shipping areas in two levels (ParentID 0: top level), and each method's formula per area
 CREATE TABLE ShippingArea (ShippingAreaID INTEGER PRIMARY KEY, Name VARCHAR(100) COLLATE NOCASE, Code VARCHAR(50) COLLATE NOCASE DEFAULT '', ParentID INT DEFAULT 0, Description TEXT COLLATE NOCASE DEFAULT '');
 CREATE TABLE ShippingPrice (ShippingPriceID INTEGER PRIMARY KEY, ShippingAreaID INT, ShippingID INT, Expression VARCHAR(200) COLLATE NOCASE DEFAULT '');
--- end of issue 5
 
--- issue 6: orders and payment
+-- orders and payment
 -- orders (PaymentType is the PaymentID; PayStatus 0 unpaid, 2 paid; Memo the payment log), their items
 -- and each item's chosen options
 CREATE TABLE Orders (
@@ -159,18 +154,15 @@ CREATE TABLE Payment (
 );
 INSERT INTO Payment (Name, InterfaceID, SupportCoins, Description) VALUES ('Cash on delivery', 1, 'CNY', 'Pay when the goods arrive');
 
--- end of issue 6
-
--- issue 7: news, articles, help
+-- news, articles, help
 -- news categories, a tree: ParentID 0 is the top level, Depth the level, Sort the order among siblings
 CREATE TABLE NewsCategory (
   CategoryID INTEGER PRIMARY KEY, CategoryName VARCHAR(100) COLLATE NOCASE, ParentID INT DEFAULT 0, Depth INT DEFAULT 0,
   Sort INT DEFAULT 0, IsActive BIT DEFAULT 1, Readme TEXT COLLATE NOCASE DEFAULT ''
 );
 INSERT INTO NewsCategory (CategoryID, CategoryName, Sort) VALUES (1, 'Shop news', 1);
--- end of issue 7
 
--- issue 8: bulletins, company information, links, polls, advertisements
+-- bulletins, company information, links, polls, advertisements
 -- company information pages and their categories (Sort and InNav take the pages' trailing 1, 1)
 CREATE TABLE CompanyInfoCat (CompanyInfoCatID INTEGER PRIMARY KEY, CategoryName VARCHAR(100) COLLATE NOCASE, Sort INT DEFAULT 1, InNav INT DEFAULT 1);
 CREATE TABLE CompanyInfo (
@@ -188,9 +180,7 @@ CREATE TABLE Poll (
   Multiple BIT DEFAULT 0, inIndex BIT DEFAULT 0
 );
 
--- end of issue 8
-
--- issue 9: site administration
+-- site administration
 -- mail templates, one row per Type (1 registration, 2 password, 3 order, 4 stock warning, 5 feedback)
 CREATE TABLE Email (EmailID INTEGER PRIMARY KEY, Type INT, Content TEXT COLLATE NOCASE DEFAULT '');
 INSERT INTO Email (Type, Content) VALUES (5, 'Your message: [Review]<br>Our reply: [Reply]');
@@ -201,5 +191,3 @@ CREATE TABLE Reviews (
   ReviewID INTEGER PRIMARY KEY, ProductID INT DEFAULT 0, MemberID INT DEFAULT 0, Email VARCHAR(100) COLLATE NOCASE DEFAULT '',
   Body TEXT COLLATE NOCASE DEFAULT '', Reply TEXT COLLATE NOCASE DEFAULT '', Score INT DEFAULT 0, Status INT DEFAULT 0, AddTime DATETIME
 );
-
--- end of issue 9
