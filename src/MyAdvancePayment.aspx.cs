@@ -16,8 +16,8 @@ namespace MeltaRo.WebUI {
                 Response.Redirect("Login.aspx?ReturnUrl=/" + ConfigurationSettings.AppSettings["ShopFolder"] +
                                   "MyAdvancePayment.aspx");
             else {
-                var s = new ConfigDB();
-                config = s.GetSystemConfig();
+                var configDB = new ConfigDB();
+                config = configDB.GetSystemConfig();
                 if (WebUtils.CurrentUser != null) {
                     user = WebUtils.CurrentUser;
                     if (WebUtils.CurrentUser.Name == "anonymous") {

@@ -24,8 +24,8 @@ namespace MeltaRo.WebUI {
             if (WebUtils.CurrentUser == null)
                 Response.Redirect("Login.aspx?ReturnUrl=/" + ConfigurationSettings.AppSettings["ShopFolder"] + "MyInfo.aspx");
             else {
-                var s = new ConfigDB();
-                config = s.GetSystemConfig();
+                var configDB = new ConfigDB();
+                config = configDB.GetSystemConfig();
                 if (WebUtils.CurrentUser != null) {
                     user = WebUtils.CurrentUser;
                     if (WebUtils.CurrentUser.Name == "anonymous") {

@@ -11,8 +11,8 @@ namespace MeltaRo.WebUI {
 
         private void Page_Load(object sender, EventArgs e) {
             if (!IsPostBack) {
-                var s = new ConfigDB();
-                config = s.GetSystemConfig();
+                var configDB = new ConfigDB();
+                config = configDB.GetSystemConfig();
             }
         }
 
