@@ -96,24 +96,24 @@ namespace MeltaRo.WebUI {
         #endregion
 
         private void btnRegister_Click(object sender, EventArgs e) {
-            var num = 0;
-            var num2 = txtEmail.Text.IndexOf("@");
-            var num3 = txtEmail.Text.LastIndexOf(".");
-            var num4 = txtEmail.Text.IndexOf(" ");
+            var errorCount = 0;
+            var atIndex = txtEmail.Text.IndexOf("@");
+            var lastDotIndex = txtEmail.Text.LastIndexOf(".");
+            var spaceIndex = txtEmail.Text.IndexOf(" ");
             var length = txtEmail.Text.Length;
-            if (num2 < 1 || num3 < num2 || length - num3 <= 2 || num4 != -1) {
-                num++;
+            if (atIndex < 1 || lastDotIndex < atIndex || length - lastDotIndex <= 2 || spaceIndex != -1) {
+                errorCount++;
                 Response.Write(WebUtils.ShowMsg(GetResourceString("MsgEmailIncorrect")));
                 Response.Write(WebUtils.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "MyInfo.aspx"));
             }
 
             if (txtQuestion.Text == "" || txtAnswer.Text == "") {
-                num++;
+                errorCount++;
                 Response.Write(WebUtils.ShowMsg(GetResourceString("MsgQuestionAndAnswerRequest")));
                 Response.Write(WebUtils.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "MyInfo.aspx"));
             }
 
-            if (num == 0) {
+            if (errorCount == 0) {
                 var myMember = new MemberDB();
                 myMember.UpdateMember(WebUtils.CurrentUser.MemberID, txtAnswer.Text.Trim(), txtQuestion.Text.Trim(),
                     txtICQ.Text.Trim(), txtMSN.Text.Trim(), txtQQ.Text.Trim(), txtEmail.Text.Trim());
