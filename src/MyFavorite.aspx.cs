@@ -92,9 +92,9 @@ namespace MeltaRo.WebUI {
         private void dgList_UpdateCommand(object source, DataGridCommandEventArgs e) {
             if (!config.ShopStop) {
                 var myFavorite = new FavoriteDB();
-                var productID = myFavorite.GetFavoriteDetails(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
+                var favorite = myFavorite.GetFavoriteDetails(int.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
                 Response.Write("<script language=javascript>window.open('../../ShoppingCart.aspx?pid=" +
-                               productID.ProductID.ToString() + "','shopcat','width=700,height=650,scrollbars=yes');</script>");
+                               favorite.ProductID.ToString() + "','shopcat','width=700,height=650,scrollbars=yes');</script>");
                 Response.Write(WebUtils.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + "MyFavorite.aspx"));
             }
             else {
