@@ -25,10 +25,10 @@ namespace MeltaRo.WebUI{
 		private void Page_Load(object sender, EventArgs e)
 		{
 			if(Request.QueryString["action"] != null && Request.QueryString["name"] != null && Request.QueryString["Md5Info"] != null) {
-                MeltaRoMD5 MD5=new MeltaRoMD5();
+                MeltaRoMD5 md5=new MeltaRoMD5();
                 string name = Request.QueryString["name"].Trim();
                 string md5Info = Request.QueryString["Md5Info"].Trim().ToLower();
-                string serverMd5Info = MD5.MD5Encrypt(name + ConfigurationSettings.AppSettings["SecurityKey"].Trim() ,md5Info.Length).ToLower();
+                string serverMd5Info = md5.MD5Encrypt(name + ConfigurationSettings.AppSettings["SecurityKey"].Trim() ,md5Info.Length).ToLower();
                 
                 if (serverMd5Info == md5Info) {
 				MemberDB DB = new MemberDB();				
