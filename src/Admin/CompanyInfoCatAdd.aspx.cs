@@ -73,9 +73,9 @@ namespace MeltaRo.WebUI.Admin
 			{
 				if(Request.QueryString["CategoryID"]!=null)
 				{
-					int ii = int.Parse(Request.QueryString["CategoryID"]);
-					CompanyInfoCatDetails de = catDB.GetCompanyInfoCatDetails(ii);	
-					catDB.UpdateCompanyInfoCat(ii,txtName.Text,1,1);
+					int id = int.Parse(Request.QueryString["CategoryID"]);
+					CompanyInfoCatDetails de = catDB.GetCompanyInfoCatDetails(id);	
+					catDB.UpdateCompanyInfoCat(id,txtName.Text,1,1);
 					Response.Write(WebUtils.ShowMsg("Save Successflly!"));
 				}
 				else
