@@ -210,8 +210,8 @@ namespace MeltaRo.WebUI.Admin
 		private void cbxSelectAll_CheckedChanged(object sender, System.EventArgs e)
 		{
 			//全选
-			bool Flag=cbxSelectAll.Checked;
-			cbxOrderManage.Checked=Flag;
+			bool selectAll=cbxSelectAll.Checked;
+			cbxOrderManage.Checked=selectAll;
 			cbxOrderNumberRule.Checked=
 			cbxOrderReview.Checked=
 			cbxProductField.Checked=
@@ -246,7 +246,7 @@ namespace MeltaRo.WebUI.Admin
 			cbxPoll.Checked=
 			cbxVisitStat.Checked=
 			cbxSaleStat.Checked=
-			cbxIP.Checked=Flag;
+			cbxIP.Checked=selectAll;
 		}
 	
 	}
