@@ -51,7 +51,7 @@ namespace MeltaRo.WebUI.Admin
 
         private void btnAdd_Click(object sender, System.EventArgs e)
         {
-            AdvancePaymentDB ad = new AdvancePaymentDB();
+            AdvancePaymentDB payment = new AdvancePaymentDB();
             MemberDB memberDB = new MemberDB();
             if (!memberDB.MemberNameExist(txtName.Text.Trim()))
             {
@@ -60,7 +60,7 @@ namespace MeltaRo.WebUI.Admin
             }
             try
             {
-                ad.AddAdvancePayment(memberDB.GetMemberIDByName(txtName.Text.Trim()), decimal.Parse(txtCost.Text.Trim()), txtRemark.Text, WebUtils.CurrentUser.Name, DateTime.Now);
+                payment.AddAdvancePayment(memberDB.GetMemberIDByName(txtName.Text.Trim()), decimal.Parse(txtCost.Text.Trim()), txtRemark.Text, WebUtils.CurrentUser.Name, DateTime.Now);
                 //更新用户的预存款金额
                 memberDB.UpdateMemberAdvancePayment(memberDB.GetMemberIDByName(txtName.Text.Trim()), decimal.Parse(txtCost.Text.Trim()));
                 Response.Write(WebUtils.ShowMsg("Save Success"));
