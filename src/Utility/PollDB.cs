@@ -58,15 +58,15 @@ namespace MeltaRo.Utility
 		}
 
 		/// <summary>Lets voters tick several choices (1) or one (0).</summary>
-		public void UpdatePollMultiple(int id, int v)
+		public void UpdatePollMultiple(int id, int status)
 		{
-			DbHelper.ExecuteNonQuery("UPDATE Poll SET Multiple=? WHERE PollID=?", v == 1, id);
+			DbHelper.ExecuteNonQuery("UPDATE Poll SET Multiple=? WHERE PollID=?", status == 1, id);
 		}
 
 		/// <summary>Shows the poll on the home page (1) or not (0).</summary>
-		public void UpdatePollinIndex(int id, int v)
+		public void UpdatePollinIndex(int id, int status)
 		{
-			DbHelper.ExecuteNonQuery("UPDATE Poll SET inIndex=? WHERE PollID=?", v == 1, id);
+			DbHelper.ExecuteNonQuery("UPDATE Poll SET inIndex=? WHERE PollID=?", status == 1, id);
 		}
 	}
 }
