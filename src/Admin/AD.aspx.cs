@@ -191,13 +191,12 @@ namespace MeltaRo.WebUI.Admin
         {
             try
             {
-                int isSuccess = 0;
                 if (Request.QueryString["ADID"] == "0")
                     adDB.AddAD(txtName.Text.Trim(), ftbContent.Text, 0, 0, 0, 0, cbOpen.Checked, int.Parse(ddlAdType.SelectedValue));
                 else if (Request.QueryString["ADID"] == "3")
-                    isSuccess = adDB.UpdateAD(int.Parse(Request.QueryString["ADID"]), txtName.Text.Trim(), ftbContent.Text, int.Parse(txtWidth.Text.Trim()), int.Parse(txtHigth.Text.Trim()), int.Parse(txtTop.Text.Trim()), int.Parse(txtLeft.Text.Trim()), cbOpen.Checked);
+                    adDB.UpdateAD(int.Parse(Request.QueryString["ADID"]), txtName.Text.Trim(), ftbContent.Text, int.Parse(txtWidth.Text.Trim()), int.Parse(txtHigth.Text.Trim()), int.Parse(txtTop.Text.Trim()), int.Parse(txtLeft.Text.Trim()), cbOpen.Checked);
                 else
-                    isSuccess = adDB.UpdateAD(int.Parse(Request.QueryString["ADID"]), txtName.Text.Trim(), ftbContent.Text, 0, 0, 0, 0, cbOpen.Checked);
+                    adDB.UpdateAD(int.Parse(Request.QueryString["ADID"]), txtName.Text.Trim(), ftbContent.Text, 0, 0, 0, 0, cbOpen.Checked);
                 Response.Write(WebUtils.ShowMsg("Save Success"));
                 Response.Write(WebUtils.Redirect("AD.aspx"));
             }

@@ -74,7 +74,6 @@ namespace MeltaRo.WebUI.Admin {
 					// announcement's date.
 					articleDB.UpdateArticle(int.Parse(Request.QueryString["ArticleID"]), this.txtName.Text, this.ftbContent.Text, 1, article.AddTime);
 				}
-				MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 				Response.Write(WebUtils.ShowMsg("Save Success!"));
 			}
 		}

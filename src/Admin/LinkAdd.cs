@@ -81,8 +81,6 @@ namespace MeltaRo.WebUI.Admin
 					LinkDetails linkDetails=linkDB.GetLinkDetails(linkID);
 					retVal=linkDB.UpdateLink(linkID,txtName.Text.Trim(),txtUrl.Text.Trim(),txtremark.Text.Trim(),txtLogo.Text.Trim(),linkDetails.AddTime,linkDetails.Sort,cbTop.Checked,linkDetails.Passed);
 				}
-				ConfigDB configDB=new ConfigDB();
-
 				if(retVal>0)
 					Response.Write(WebUtils.ShowMsg("Save Success!"));
 				else

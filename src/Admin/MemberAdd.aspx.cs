@@ -166,7 +166,6 @@ namespace MeltaRo.WebUI.Admin
 		private MemberDB memberDB=new MemberDB();
 		private void Bind()
 		{
-			MeltaRoMD5 md5=new MeltaRoMD5();
 			MemberDetails member=memberDB.GetMemberDetails(int.Parse(Request.QueryString["MemberID"]));
 			lbTitle.Text="Member Edits";
 			txtName.Text=member.Name;

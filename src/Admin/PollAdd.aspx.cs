@@ -94,7 +94,6 @@ namespace MeltaRo.WebUI.Admin
 					PollDetails pollDetails=pollDB.GetPollDetails(int.Parse(Request.QueryString["PollID"]));					
 					pollDB.UpdatePoll(int.Parse(Request.QueryString["PollID"]),txtTitle.Text.Trim(),txtItem.Text.Trim().Replace("\r\n","\r"),voteResult,bool.Parse(ddlMultiple.SelectedItem.Value),bool.Parse(ddlinIndex.SelectedItem.Value));
 				}  
-				ConfigDB configDB=new ConfigDB();													
 				Response.Write(WebUtils.ShowMsg("Operater Successfully!"));
 			}
 		}
