@@ -104,7 +104,6 @@ namespace MeltaRo.WebUI.Admin
 						Response.Write(WebUtils.ShowMsg("Please first chooses the category"));
 					else
 					{					
-						CompanyInfoDetails de = infoDB.GetCompanyInfoDetails(int.Parse(Request.QueryString["CompanyInfoID"]));
 						infoDB.UpdateCompanyInfo(int.Parse(Request.QueryString["CompanyInfoID"]),txtName.Text,ftbContent.Text,int.Parse(ddlCategory.SelectedItem.Value.ToString()),1,1);
 						Response.Write(WebUtils.ShowMsg("Increases successfully!"));
 					}

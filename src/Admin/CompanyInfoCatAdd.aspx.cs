@@ -74,7 +74,6 @@ namespace MeltaRo.WebUI.Admin
 				if(Request.QueryString["CategoryID"]!=null)
 				{
 					int id = int.Parse(Request.QueryString["CategoryID"]);
-					CompanyInfoCatDetails de = catDB.GetCompanyInfoCatDetails(id);	
 					catDB.UpdateCompanyInfoCat(id,txtName.Text,1,1);
 					Response.Write(WebUtils.ShowMsg("Save Successflly!"));
 				}

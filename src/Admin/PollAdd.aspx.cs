@@ -91,7 +91,6 @@ namespace MeltaRo.WebUI.Admin
 					pollDB.AddPoll(txtTitle.Text.Trim(),txtItem.Text.Trim().Replace("\r\n","\r"),voteResult,bool.Parse(ddlMultiple.SelectedItem.Value),bool.Parse(ddlinIndex.SelectedItem.Value));
 				else
 				{
-					PollDetails pollDetails=pollDB.GetPollDetails(int.Parse(Request.QueryString["PollID"]));					
 					pollDB.UpdatePoll(int.Parse(Request.QueryString["PollID"]),txtTitle.Text.Trim(),txtItem.Text.Trim().Replace("\r\n","\r"),voteResult,bool.Parse(ddlMultiple.SelectedItem.Value),bool.Parse(ddlinIndex.SelectedItem.Value));
 				}  
 				Response.Write(WebUtils.ShowMsg("Operater Successfully!"));
