@@ -80,17 +80,17 @@ namespace MeltaRo.WebUI{
 						break;
 					default:
 						if (Request.QueryString["errmsg"] != null)
-							WebUtils.ShowMsg(Request.QueryString["errmsg"].ToString());
+							WebUtils.ShowMsg(Request.QueryString["errmsg"]);
 						break;
 				}
 			}
 			else {
 				if (Request.QueryString["errmsg"] != null)
-					WebUtils.ShowMsg(Request.QueryString["errmsg"].ToString());
+					WebUtils.ShowMsg(Request.QueryString["errmsg"]);
 				}
 			}
 			if (Request.QueryString["returnUrl"] != null)
-				Response.Redirect(Request.QueryString["returnUrl"].ToString());
+				Response.Redirect(Request.QueryString["returnUrl"]);
 		}
 
 		public string GetResourceString(string str)

@@ -94,7 +94,7 @@ namespace MeltaRo.WebUI.Admin
 						Response.Write(WebUtils.ShowMsg("Please first chooses the category"));
 					else
 					{
-						infoDB.AddCompanyInfo(txtName.Text.Trim(),ftbContent.Text,int.Parse(ddlCategory.SelectedItem.Value.ToString()),1,1);
+						infoDB.AddCompanyInfo(txtName.Text.Trim(),ftbContent.Text,int.Parse(ddlCategory.SelectedItem.Value),1,1);
 						Response.Write(WebUtils.ShowMsg("Increases successfully!"));
 					}
 				}
@@ -104,7 +104,7 @@ namespace MeltaRo.WebUI.Admin
 						Response.Write(WebUtils.ShowMsg("Please first chooses the category"));
 					else
 					{					
-						infoDB.UpdateCompanyInfo(int.Parse(Request.QueryString["CompanyInfoID"]),txtName.Text,ftbContent.Text,int.Parse(ddlCategory.SelectedItem.Value.ToString()),1,1);
+						infoDB.UpdateCompanyInfo(int.Parse(Request.QueryString["CompanyInfoID"]),txtName.Text,ftbContent.Text,int.Parse(ddlCategory.SelectedItem.Value),1,1);
 						Response.Write(WebUtils.ShowMsg("Increases successfully!"));
 					}
 				}		
