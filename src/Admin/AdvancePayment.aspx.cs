@@ -92,9 +92,9 @@ namespace MeltaRo.WebUI.Admin
         {
             int id = int.Parse(this.dgList.DataKeys[e.Item.ItemIndex].ToString());
             //得到预存款信息
-            AdvancePaymentDetails ad = payment.GetAdvancePaymentDetails(id);
+            AdvancePaymentDetails deposit = payment.GetAdvancePaymentDetails(id);
             //更新前台用户的预存款金额
-            memberDB.UpdateMemberAdvancePayment(ad.MemberID, -ad.AdvancePayment);
+            memberDB.UpdateMemberAdvancePayment(deposit.MemberID, -deposit.AdvancePayment);
             //删除预存款
             payment.DeleteAdvancePayment(id);
             if (dgList.Items.Count == 1 && dgList.CurrentPageIndex > 0)
