@@ -122,7 +122,7 @@ namespace MeltaRo.WebUI.Admin
 					else
 					{
 						//添加
-						int memberid=memberDB.AddMember(txtName.Text.Trim(),txtPassword.Text.Trim(),txtEmail.Text.Trim(),cbxHideEmail.Checked,ddlGroup.SelectedItem.Value,"",System.DateTime.Now,txtQQ.Text.Trim(),txtICQ.Text.Trim(),txtMSN.Text.Trim(),txtQuestion.Text.Trim(),txtAnswer.Text.Trim(),true,System.DateTime.Now,txtName.Text.Trim(),System.DateTime.Now,1,"nophoto.gif","Temporarily not introduces oneself",0,int.Parse(txtScore.Text.Trim()),1);
+						memberDB.AddMember(txtName.Text.Trim(),txtPassword.Text.Trim(),txtEmail.Text.Trim(),cbxHideEmail.Checked,ddlGroup.SelectedItem.Value,"",System.DateTime.Now,txtQQ.Text.Trim(),txtICQ.Text.Trim(),txtMSN.Text.Trim(),txtQuestion.Text.Trim(),txtAnswer.Text.Trim(),true,System.DateTime.Now,txtName.Text.Trim(),System.DateTime.Now,1,"nophoto.gif","Temporarily not introduces oneself",0,int.Parse(txtScore.Text.Trim()),1);
 						Response.Write(WebUtils.ShowMsg("Save Success"));
 					}
 				}
