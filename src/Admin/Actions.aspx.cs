@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -12,55 +11,6 @@ namespace MeltaRo.WebUI.Admin
     {
         private void Page_Load(object sender, System.EventArgs e)
         {
-            Dictionary<string, int> dict = new Dictionary<string, int>(22)
-                                               {
-                                                   {"DeleteFieldItem", 0},
-                                                   {"DeleteCurrency", 1},
-                                                   {"ChangeInNav", 2},
-                                                   {"ChangeInBar", 3},
-                                                   {"ChangeIsShow", 4},
-                                                   {"ChangeCatActive", 5},
-                                                   {"ChangeCatSort", 6},
-                                                   {"ChangeProductStatus", 7},
-                                                   {"ChangeProductIsForSale", 8},
-                                                   {"ChangePCommend", 9}, {
-                                                                              "ChangePSpecial",
-                                                                              10
-                                                                          }, {
-                                                                                 "ChangePHot", 11
-                                                                             }, {
-                                                                                    "ChangePVirtual", 12
-                                                                                }, {
-                                                                                       "ChangePaymentStatus",
-                                                                                       13
-                                                                                   }, {
-                                                                                          "ChangeHelpSort", 14
-                                                                                      }, {
-                                                                                             "ChangeHelpInNav",
-                                                                                             15
-                                                                                         }, {
-                                                                                                "ChangeLinkSort",
-                                                                                                16
-                                                                                            }, {
-                                                                                                   "ChangeLinkInNav",
-                                                                                                   17
-                                                                                               }, {
-                                                                                                      "ChangeLinkHome",
-                                                                                                      18
-                                                                                                  }, {
-                                                                                                         "ChangeADInNav",
-                                                                                                         19
-                                                                                                     }, {
-                                                                                                            "ChangePollMultiple",
-                                                                                                            20
-                                                                                                        }, {
-                                                                                                               "ChangePollinIndex",
-                                                                                                               21
-                                                                                                           }, {
-                                                                                                                  "ClearCache",
-                                                                                                                  22
-                                                                                                              }
-                                                                               };
             if (Request.QueryString["Action"] != null)
             {
                 ConfigDB configDB = new ConfigDB();
@@ -71,111 +21,108 @@ namespace MeltaRo.WebUI.Admin
                 PollDB pollDB = new PollDB();
                 CategoryDB categoryDB = new CategoryDB();
                 string action = Request.QueryString["Action"].Trim();
-                int actionIndex;
-                if (!dict.TryGetValue(action, out actionIndex))
-                    return;
-                switch (actionIndex)
+                switch (action)
                 {
-                    case 0:
+                    case "DeleteFieldItem":
                         int itemID = int.Parse(Request.QueryString["ItemID"].Trim());
                         productDB.DeleteCustomFieldItem(itemID);
                         Response.Redirect("ProductCustomField.aspx?productID=" + Request.QueryString["pid"]);
                         break;
-                    case 1:
+                    case "DeleteCurrency":
                         CurrencyDB currencyDB = new CurrencyDB();
                         currencyDB.SetDefaultCurrency(int.Parse(Request.QueryString["CID"].Trim()));
                         Response.Redirect("Currency.aspx?Action=Manage");
                         break;
-                    case 2:
+                    case "ChangeInNav":
                         categoryDB.ChangeInNavStatus(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Status"].Trim() == "True" ? false : true);
                         Response.Redirect("Category.aspx");
                         break;
-                    case 3:
+                    case "ChangeInBar":
                         categoryDB.ChangeInBarStatus(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Status"].Trim() == "True" ? false : true);
                         Response.Redirect("Category.aspx");
                         break;
-                    case 4:
+                    case "ChangeIsShow":
                         categoryDB.ChangeIsShowStatus(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Status"].Trim() == "True" ? false : true);
                         Response.Redirect("Category.aspx");
                         break;
-                    case 5:
+                    case "ChangeCatActive":
                         categoryDB.ChangeActiveStatus(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Status"].Trim() == "True" ? false : true);
                         Response.Redirect("Category.aspx");
                         break;
-                    case 6:
+                    case "ChangeCatSort":
                         categoryDB.ChangeCatSort(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Type"].Trim());
                         Response.Redirect("Category.aspx");
                         break;
-                    case 7:
+                    case "ChangeProductStatus":
                         int productStatus = int.Parse(Request.QueryString["Status"].Trim()) == 0 ? 1 : 0;
                         productDB.ChangeProductStatus(int.Parse(Request.QueryString["pid"].Trim()), productStatus);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 8:
+                    case "ChangeProductIsForSale":
                         int IsForSale = int.Parse(Request.QueryString["IsForSale"].Trim()) == 0 ? 1 : 0;
                         productDB.ChangeProductIsForSale(int.Parse(Request.QueryString["pid"].Trim()), IsForSale);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 9:
+                    case "ChangePCommend":
                         int isCommend = Request.QueryString["IsCommend"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductCommend(int.Parse(Request.QueryString["PID"].Trim()), isCommend);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 10:
+                    case "ChangePSpecial":
                         int isSpecial = Request.QueryString["IsSpecial"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductSpecial(int.Parse(Request.QueryString["PID"].Trim()), isSpecial);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 11:
+                    case "ChangePHot":
                         int isHot = Request.QueryString["IsHot"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductHot(int.Parse(Request.QueryString["PID"].Trim()), isHot);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 12:
+                    case "ChangePVirtual":
                         int isVirtual = Request.QueryString["IsVirtual"].Trim().ToLower() == "true" ? 1 : 0;
                         productDB.ChangeProductVirtual(int.Parse(Request.QueryString["PID"].Trim()), isVirtual);
                         Response.Redirect("Product.aspx?keyword=" + Server.UrlEncode(Request.QueryString["Keyword"]) + "&CatID=" + Request.QueryString["CatID"]);
                         break;
-                    case 13:
+                    case "ChangePaymentStatus":
                         PaymentDB paymentDB = new PaymentDB();
                         int id = int.Parse(Request.QueryString["PaymentID"].Trim());
                         int status = Request.QueryString["Status"].Trim() == "1" ? 0 : 1;
                         paymentDB.ChangePaymentStatus(id, status);
                         Response.Redirect("Payment.aspx?Action=Manage");
                         break;
-                    case 14:
+                    case "ChangeHelpSort":
                         helpCategoryDB.ChangeSort(int.Parse(Request.QueryString["CategoryID"].Trim()), Request.QueryString["Type"].Trim());
                         Response.Redirect("HelpCategory.aspx");
                         break;
-                    case 15:
+                    case "ChangeHelpInNav":
                         helpCategoryDB.ChangeInNavStatus(int.Parse(Request.QueryString["CatID"].Trim()), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("HelpCategory.aspx");
                         break;
-                    case 16:
+                    case "ChangeLinkSort":
                         linkDB.ChangeSort(int.Parse(Request.QueryString["LinkID"].Trim()), Request.QueryString["Type"].Trim());
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
-                    case 17:
+                    case "ChangeLinkInNav":
                         linkDB.ChangeInNavStatus(int.Parse(Request.QueryString["LinkID"].Trim()), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
-                    case 18:
+                    case "ChangeLinkHome":
                         linkDB.ChangeInNavHome(int.Parse(Request.QueryString["LinkID"].Trim()), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("Link.aspx?type=" + Request.QueryString["passType"]);
                         break;
-                    case 19:
+                    case "ChangeADInNav":
                         adDB.ChangeInNavStatus(int.Parse(Request.QueryString["ADID"].Trim()), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("AD.aspx");
                         break;
-                    case 20:
+                    case "ChangePollMultiple":
                         pollDB.UpdatePollMultiple(int.Parse(Request.QueryString["PollID"]), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("Poll.aspx");
                         break;
-                    case 21:
+                    case "ChangePollinIndex":
                         pollDB.UpdatePollinIndex(int.Parse(Request.QueryString["PollID"]), Request.QueryString["Status"].Trim() == "1" ? 0 : 1);
                         Response.Redirect("Poll.aspx");
                         break;
-                    case 22:
+                    case "ClearCache":
                         Response.Write(WebUtils.ShowMsg("The buffer eliminated"));
                         Response.Write(WebUtils.Redirect("Main.aspx"));
                         break;
