@@ -112,19 +112,16 @@ namespace MeltaRo.Utility
 				{
 					if(myConfig.html=="")
 					{
-						string temp=htmlHelp;
-						htmlHelp = temp + "<a href='HelpList.aspx?id="+ reader["ArticleCategoryID"].ToString() +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+						htmlHelp = htmlHelp + "<a href='HelpList.aspx?id="+ reader["ArticleCategoryID"].ToString() +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 					}
 					else
 					{
-						string temp=htmlHelp;
-						htmlHelp = temp + "<a href='help-"+ reader["ArticleCategoryID"].ToString() +"."+myConfig.html+"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+						htmlHelp = htmlHelp + "<a href='help-"+ reader["ArticleCategoryID"].ToString() +"."+myConfig.html+"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 					}
 				}
 				else
 				{
-					object temp=htmlHelp;
-					htmlHelp = temp + "<a href='" + reader["Url"]  +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+					htmlHelp = htmlHelp + "<a href='" + reader["Url"]  +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 				}
 			}
 			reader.Close();
