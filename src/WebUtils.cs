@@ -186,16 +186,16 @@ namespace MeltaRo.Utility
 				for(int i=0;i<t.Rows.Count;i++)
 				{
 					html = html + ((image=="")?"<tr><td>":"<tr><td><img src='images/" +image+"'> " );
-					string aa = t.Rows[i][1].ToString();
-					if((tlen!=0) && (aa.Length>tlen))
-						aa = t.Rows[i][1].ToString().Remove(tlen,(t.Rows[i][1].ToString().Length-tlen)) + "...";					
+					string shownTitle = t.Rows[i][1].ToString();
+					if((tlen!=0) && (shownTitle.Length>tlen))
+						shownTitle = t.Rows[i][1].ToString().Remove(tlen,(t.Rows[i][1].ToString().Length-tlen)) + "...";					
 					if(myConfig.html=="")
 					{
-						html = html + "<a href='NewsShow.aspx?NewsID="+t.Rows[i][0]+"' title='"+t.Rows[i][1].ToString()+"'>"+ aa +"</a></td></tr>";
+						html = html + "<a href='NewsShow.aspx?NewsID="+t.Rows[i][0]+"' title='"+t.Rows[i][1].ToString()+"'>"+ shownTitle +"</a></td></tr>";
 					}
 					else
 					{
-						html = html + "<a href='news-"+ t.Rows[i][0] +"."+myConfig.html+"' title='"+t.Rows[i][1].ToString()+"'>"+ aa +"</a></td></tr>";
+						html = html + "<a href='news-"+ t.Rows[i][0] +"."+myConfig.html+"' title='"+t.Rows[i][1].ToString()+"'>"+ shownTitle +"</a></td></tr>";
 					}
 				}
 			}
