@@ -186,12 +186,12 @@ namespace MeltaRo.WebUI.Admin
         private void SetPagerInfo(string controlID, int total, int currentPage, int pagesize)
         {
             this.controlID.Value = controlID;
-            int t = total / pagesize;
+            int pageCount = total / pagesize;
             if ((total % pagesize) != 0)
             {
-                t++;
+                pageCount++;
             }
-            this.lblPager.Text = "News total：<font color=blue>" + total + "</font>Strip，Altogether<font color=blue>" + t + "</font>Page，Current page：<font color=red>" + currentPage + "</font>";
+            this.lblPager.Text = "News total：<font color=blue>" + total + "</font>Strip，Altogether<font color=blue>" + pageCount + "</font>Page，Current page：<font color=red>" + currentPage + "</font>";
         }
 
         private void InitializeComponent()
