@@ -48,10 +48,10 @@ namespace MeltaRo.WebUI.Admin
 					lbTitle.Text="Help information editor";
 					// ArticleID must be numeric. The stored category must also be among the type-4
 					// items, or setting SelectedValue throws.
-					ArticleDetails myad=articleDB.GetArticleDetails(Int32.Parse(Request.QueryString["ArticleID"]));
-					ddlCategory.SelectedValue=myad.ArticleCategoryID.ToString();
-					txtName.Text=myad.Title;
-					ftbContent.Text=myad.Content;
+					ArticleDetails article=articleDB.GetArticleDetails(Int32.Parse(Request.QueryString["ArticleID"]));
+					ddlCategory.SelectedValue=article.ArticleCategoryID.ToString();
+					txtName.Text=article.Title;
+					ftbContent.Text=article.Content;
 				}
 			}
 		}
@@ -124,10 +124,10 @@ namespace MeltaRo.WebUI.Admin
 					return;
 				}
 
-				ArticleDetails mydemateil=articleDB.GetArticleDetails(Int32.Parse(Request.QueryString["ArticleID"]));
+				ArticleDetails article=articleDB.GetArticleDetails(Int32.Parse(Request.QueryString["ArticleID"]));
 				// The count moves from the old category to the chosen one. The original AddTime is kept.
-				articleDB.UpdateArticle(Int32.Parse(Request.QueryString["ArticleID"]),txtName.Text,ftbContent.Text,Int32.Parse(ddlCategory.SelectedItem.Value),mydemateil.AddTime);
-				articleCategoryDB.UpdateArticleCategoryNumber(mydemateil.ArticleCategoryID,-1);
+				articleDB.UpdateArticle(Int32.Parse(Request.QueryString["ArticleID"]),txtName.Text,ftbContent.Text,Int32.Parse(ddlCategory.SelectedItem.Value),article.AddTime);
+				articleCategoryDB.UpdateArticleCategoryNumber(article.ArticleCategoryID,-1);
 				articleCategoryDB.UpdateArticleCategoryNumber(Int32.Parse(ddlCategory.SelectedItem.Value),1);
 				Response.Write(WebUtils.ShowMsg("Save Success!"));
 			}
