@@ -13,7 +13,6 @@ namespace MeltaRo.WebUI.Admin
         {
             if (Request.QueryString["Action"] != null)
             {
-                ConfigDB configDB = new ConfigDB();
                 ProductDB productDB = new ProductDB();
                 ArticleCategoryDB helpCategoryDB = new ArticleCategoryDB();
                 LinkDB linkDB = new LinkDB();

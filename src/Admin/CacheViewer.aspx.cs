@@ -185,32 +185,27 @@ namespace MeltaRo.WebUI.Admin {
 		}
 
 		private void lbtUpdate_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			// Every Update button clears the whole cache, not just the page named in its message.
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Default.aspx</div>");
 		}
 
 		private void lbtUpdateList_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal List.aspx</div>");
 		}
 
 		private void lbtUpdateNews_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal NewsIndex.aspx</div>");
 		}
 
 		private void lbtUpdatePrice_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Price.aspx</div>");
 		}
 
 		private void lbtUpdateSearch_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Search.aspx</div>");
 		}

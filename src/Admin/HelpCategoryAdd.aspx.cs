@@ -115,7 +115,6 @@ namespace MeltaRo.WebUI.Admin
 					0,
 					1);
 			}
-			ConfigDB configDB=new ConfigDB();
 			// After saving, the page stays on the form; the fields are not cleared and there is no
 			// redirect.
 			Response.Write(WebUtils.ShowMsg("Save Success!"));

@@ -49,7 +49,6 @@ namespace MeltaRo.WebUI.Admin
         private void btnDelete_Click(object sender, EventArgs e)
         {
             NewsDB nDB = new NewsDB();
-            NewsCategoryDB catDB = new NewsCategoryDB();
             int count = 0;
             for (int i = 0; i < this.dgNewsList.Items.Count; i++)
             {
@@ -88,7 +87,6 @@ namespace MeltaRo.WebUI.Admin
         private void dgNewsList_DeleteCommand(object source, DataGridCommandEventArgs e)
         {
             NewsDB nDB = new NewsDB();
-            NewsCategoryDB catDB = new NewsCategoryDB();
             nDB.DeleteNews(int.Parse(this.dgNewsList.DataKeys[e.Item.ItemIndex].ToString()));
             if ((this.dgNewsList.Items.Count == 1) && (this.dgNewsList.CurrentPageIndex > 0))
             {
