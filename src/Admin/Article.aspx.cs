@@ -94,7 +94,6 @@ namespace MeltaRo.WebUI.Admin
         private void dgList_DeleteCommand(object source, DataGridCommandEventArgs e)
         {
             this.articleDB.DeleteArticle(int.Parse(this.dgList.DataKeys[e.Item.ItemIndex].ToString()));
-            ArticleDetails addetail = articleDB.GetArticleDetails(int.Parse(this.dgList.DataKeys[e.Item.ItemIndex].ToString()));
             articleDB.ResetAllCategory();
             if (this.dgList.Items.Count == 1 && this.dgList.CurrentPageIndex > 0)
                 this.dgList.CurrentPageIndex--;

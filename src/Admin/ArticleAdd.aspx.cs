@@ -105,7 +105,7 @@ namespace MeltaRo.WebUI.Admin {
 						Response.Write(WebUtils.ShowMsg("Please first chooses the article category"));
 					else {
 						// New articles are stamped with the server's local time.
-						int articleID = articleDB.AddArticle(this.txtName.Text.Trim(), this.ftbContent.Text, int.Parse(this.ddlCategory.SelectedItem.Value), DateTime.Now);
+						articleDB.AddArticle(this.txtName.Text.Trim(), this.ftbContent.Text, int.Parse(this.ddlCategory.SelectedItem.Value), DateTime.Now);
 						articleDB.ResetAllCategory();
 						Response.Write(WebUtils.ShowMsg("Save Success!"));
 					}

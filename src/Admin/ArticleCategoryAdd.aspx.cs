@@ -85,7 +85,7 @@ namespace MeltaRo.WebUI.Admin {
 				}
 				else {
 					// 添加分类
-					int CategoryID = articleCategoryDB.AddArticleCategory(this.txtName.Text.Trim(), 3, this.txtUrl.Text.Trim(), this.ynNewWindow.SelectedItem.Value=="1", "", this.ftbAD.Text.Replace("<IMG height","<IMG align=left height"), 0, 1);
+					articleCategoryDB.AddArticleCategory(this.txtName.Text.Trim(), 3, this.txtUrl.Text.Trim(), this.ynNewWindow.SelectedItem.Value=="1", "", this.ftbAD.Text.Replace("<IMG height","<IMG align=left height"), 0, 1);
 					Response.Write(WebUtils.ShowMsg("Add Successfully!"));
 				}
 			}

@@ -292,7 +292,7 @@ namespace MeltaRo.WebUI.Admin
 			oSeting=seting[0]+"|"+seting[1]+"|"+seting[2]+"|"+seting[3]+"|"+seting[4];
 
 
-			int i= configDB.UpdateConfig(1,
+			configDB.UpdateConfig(1,
 				this.txtSiteName.Text.Trim(),
 				this.txtSiteUrl.Text.Trim(),
 				this.txtCompanyName.Text.Trim(),
