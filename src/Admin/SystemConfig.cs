@@ -347,8 +347,8 @@ namespace MeltaRo.WebUI.Admin
 				MeltaRo.Utility.ShoppingCartDB cartDB = new ShoppingCartDB();
 				cartDB.RemoveItem();
 
-				MeltaRo.Utility.FavoriteDB orderDB = new MeltaRo.Utility.FavoriteDB();
-				orderDB.DeleteFavorite();
+				MeltaRo.Utility.FavoriteDB favoriteDB = new MeltaRo.Utility.FavoriteDB();
+				favoriteDB.DeleteFavorite();
 			}
 
             this.RemoveAllCaches();
