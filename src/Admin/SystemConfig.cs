@@ -247,8 +247,7 @@ namespace MeltaRo.WebUI.Admin
 
 			string[] seting;
 			string oSeting="";
-			seting=settings.Split(Convert.ToChar("|"));
-			oSeting="";
+			seting=settings.Split('|');
 			seting[0]=this.ddlReviewPass.SelectedItem.Value;
 			try
 			{
