@@ -246,7 +246,7 @@ namespace MeltaRo.WebUI.Admin
 			string settings=configDB.GetConfigDetails(1).Settings;
 
 			string[] seting;
-			string oSeting="";
+			string newSettings="";
 			seting=settings.Split('|');
 			seting[0]=this.ddlReviewPass.SelectedItem.Value;
 			try
@@ -288,7 +288,7 @@ namespace MeltaRo.WebUI.Admin
 			{
 				seting[4]="";
 			}
-			oSeting=seting[0]+"|"+seting[1]+"|"+seting[2]+"|"+seting[3]+"|"+seting[4];
+			newSettings=seting[0]+"|"+seting[1]+"|"+seting[2]+"|"+seting[3]+"|"+seting[4];
 
 
 			configDB.UpdateConfig(1,
@@ -334,7 +334,7 @@ namespace MeltaRo.WebUI.Admin
 				this.ddlTemplates.SelectedValue,
 				this.ftbAD.Text,
 				rb1.Checked ? 1 : rb2.Checked ? 2 : 3,
-				oSeting,this.ddlhtml.SelectedValue);
+				newSettings,this.ddlhtml.SelectedValue);
 
 			if (rb2.Checked)
 			{
