@@ -123,7 +123,7 @@ namespace MeltaRo.WebUI.Admin
 				this.ddlLanguages.SelectedValue=config.Language.Trim();		
 				try
 				{
-					this.ddlTemplates.SelectedValue=config.TemplateFolder.ToString();	
+					this.ddlTemplates.SelectedValue=config.TemplateFolder;	
 				}
 				catch
 				{}
@@ -163,7 +163,7 @@ namespace MeltaRo.WebUI.Admin
 
 				try
 				{				
-					this.ddlReviewPass.SelectedValue=config.Settings.Split('|')[0].ToString();
+					this.ddlReviewPass.SelectedValue=config.Settings.Split('|')[0];
 				}
 				catch
 				{
@@ -171,24 +171,24 @@ namespace MeltaRo.WebUI.Admin
 				}
 				try
 				{				
-					this.ddlCode.SelectedValue=config.Settings.Split('|')[3].ToString();
+					this.ddlCode.SelectedValue=config.Settings.Split('|')[3];
 				}
 				catch
 				{
 				}
 				try
 				{
-					if(config.Settings.Split('|')[4].ToString()!="")
+					if(config.Settings.Split('|')[4]!="")
 					{
 					
 						this.Dropdownlist1.SelectedValue="1";
 						RadioButton1.Visible=true;
 						RadioButton2.Visible=true;
-						if(config.Settings.Split('|')[4].ToString()=="0")
+						if(config.Settings.Split('|')[4]=="0")
 						{
 							RadioButton1.Checked=true;
 						}
-						if(config.Settings.Split('|')[4].ToString()=="1")
+						if(config.Settings.Split('|')[4]=="1")
 						{
 							RadioButton2.Checked=true;
 						}
