@@ -103,7 +103,7 @@ namespace MeltaRo.WebUI.Admin
 		private void dgList_DeleteCommand(object source, DataGridCommandEventArgs e)
 		{
 			FiltrateIPDB myFiltrateIP=new FiltrateIPDB();
-			myFiltrateIP.DeleteFiltrateIP(Int32.Parse(dgList.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString()));
+			myFiltrateIP.DeleteFiltrateIP(Int32.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
 			// Deleting the last row on the final page can leave CurrentPageIndex past the end, and
 			// the rebind throws; on failure the grid steps back a page and binds again.
 			try

@@ -100,9 +100,9 @@ namespace MeltaRo.WebUI.Admin
 		{
 			// The article is read before it is deleted, because its category ID is needed
 			// afterwards to decrement that category's count.
-			ArticleDetails article=articleDB.GetArticleDetails(Int32.Parse(dgList.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString()));
+			ArticleDetails article=articleDB.GetArticleDetails(Int32.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
 			//删除对象
-			articleDB.DeleteArticle(Int32.Parse(dgList.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString()));
+			articleDB.DeleteArticle(Int32.Parse(dgList.DataKeys[e.Item.ItemIndex].ToString()));
 			//更新记录数
 			articleCategoryDB.UpdateArticleCategoryNumber(article.ArticleCategoryID,-1);
 			//转至显示

@@ -89,7 +89,7 @@ namespace MeltaRo.WebUI.Admin
 		private void dgCategoryList_DeleteCommand(object source, DataGridCommandEventArgs e)
 		{
 			//删除文章类别下的所有文章
-			OleDbDataReader dr=articleDB.GetArticlesByCategoryID(Int32.Parse(dgCategoryList.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString()));
+			OleDbDataReader dr=articleDB.GetArticlesByCategoryID(Int32.Parse(dgCategoryList.DataKeys[e.Item.ItemIndex].ToString()));
 			// Articles are deleted one by one while the reader is still open, before the category
 			// itself is removed.
 			while(dr.Read())
@@ -97,7 +97,7 @@ namespace MeltaRo.WebUI.Admin
 			dr.Close();
 			
 			//删除文章类别
-			articleCategoryDB.DeleteArticleCategory(Int32.Parse(dgCategoryList.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString()));
+			articleCategoryDB.DeleteArticleCategory(Int32.Parse(dgCategoryList.DataKeys[e.Item.ItemIndex].ToString()));
 
 			//读取所有Help文章类别
 			Bind();
