@@ -174,10 +174,10 @@ namespace MeltaRo.WebUI.Admin {
 				// it.
 				FileStream myfs = new FileStream(strcachefile, FileMode.OpenOrCreate, FileAccess.Write);
 				//创建BinaryWriter进行写入
-				BinaryWriter s=new BinaryWriter(myfs);
+				BinaryWriter bWriter=new BinaryWriter(myfs);
 				//向文件写入字符串
-				s.Write(DateTime.Now.ToString());
-				s.Close();
+				bWriter.Write(DateTime.Now.ToString());
+				bWriter.Close();
 				myfs.Close();
 			} catch {}
 			
