@@ -70,14 +70,14 @@ namespace WebUI
 				Encoding enc = Encoding.GetEncoding(HttpContext.Current.Response.Charset);
 				if (_decoder == null) _decoder = enc.GetDecoder();
 				char[] chars = new char[_decoder.GetCharCount(buffer, offset, count)];
-				string s = new string(chars, 0, _decoder.GetChars(buffer, offset, count, chars, 0));
+				string html = new string(chars, 0, _decoder.GetChars(buffer, offset, count, chars, 0));
 
-                VbStrConv c = _isGB ? VbStrConv.SimplifiedChinese : VbStrConv.TraditionalChinese;
-                s = Microsoft.VisualBasic.Strings.StrConv(s, c, 2052);
+                VbStrConv conversion = _isGB ? VbStrConv.SimplifiedChinese : VbStrConv.TraditionalChinese;
+                html = Microsoft.VisualBasic.Strings.StrConv(html, conversion, 2052);
 
 				// Converted text can differ in byte length, so the count comes from the converted
 				// string.
-				_sink.Write(enc.GetBytes(s), 0, enc.GetByteCount(s));
+				_sink.Write(enc.GetBytes(html), 0, enc.GetByteCount(html));
 			}
 			else
 			{
