@@ -84,18 +84,18 @@ namespace MeltaRo.WebUI.Admin
         {
             if (base.Request.QueryString["Action"] != null)
             {
-                int catParentID = 0;
+                int categoryID = 0;
                 switch (base.Request.QueryString["Action"].Trim().ToLower())
                 {
                     case "add":
-                        catParentID = this.ncDB.AddNewsCategory(this.txtCategoryName.Text, int.Parse(this.ddlNewsCategories.SelectedValue.Trim()), this.cbxActive.Checked, this.txtCategoryDesc.Text);
+                        categoryID = this.ncDB.AddNewsCategory(this.txtCategoryName.Text, int.Parse(this.ddlNewsCategories.SelectedValue.Trim()), this.cbxActive.Checked, this.txtCategoryDesc.Text);
                         base.Response.Write(WebUtils.ShowMsg("Operation Successfully"));
                         break;
 
                     case "modify":
                         if (base.Request.QueryString["CategoryID"] != null)
                         {
-                            catParentID = int.Parse(base.Request.QueryString["CategoryID"]);
+                            categoryID = int.Parse(base.Request.QueryString["CategoryID"]);
                             int catID = int.Parse(base.Request.QueryString["CategoryID"]);
                             this.ncDB.UpdateNewsCategoryInfo(catID, this.txtCategoryName.Text, int.Parse(this.ddlNewsCategories.SelectedValue), this.cbxActive.Checked, this.txtCategoryDesc.Text);
                             base.Response.Write(WebUtils.ShowMsg("Operation Successfully"));
@@ -106,7 +106,7 @@ namespace MeltaRo.WebUI.Admin
                         }
                         break;
                 }
-                this.ncDB.ResetAllNewsCategories(catParentID);
+                this.ncDB.ResetAllNewsCategories(categoryID);
                 base.Response.Write(WebUtils.Redirect("NewsCategory.aspx?Action=Manage"));
             }
         }
