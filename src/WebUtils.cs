@@ -139,9 +139,7 @@ namespace MeltaRo.Utility
 		public static  ADDetails ADInfo(int adID) 
 		{
 			ADDB myAD = new ADDB();
-			ADDetails myADDetails = myAD.GetADDetails(adID);
-
-			return myADDetails;
+			return myAD.GetADDetails(adID);
 		}
 
 		public static  string GetAD(int adID) 
@@ -161,9 +159,7 @@ namespace MeltaRo.Utility
 		public static  string ProductNum(string categoryID)
 		{
 			ProductDB pDB = new ProductDB();
-			DataTable pTable = pDB.GetCategoryProductsTable(int.Parse(categoryID));
-
-			return pTable.Rows.Count.ToString();
+			return pDB.GetCategoryProductsTable(int.Parse(categoryID)).Rows.Count.ToString();
 			
 		}
 
