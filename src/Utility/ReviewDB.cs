@@ -24,7 +24,7 @@ namespace MeltaRo.Utility
 	/// </summary>
 	public class ReviewDB
 	{
-		private const string Columns = "SELECT ReviewID, ProductID, MemberID, Email, Body, Reply, Score, Status, AddTime FROM Reviews ";
+		private const string Select = "SELECT ReviewID, ProductID, MemberID, Email, Body, Reply, Score, Status, AddTime FROM Reviews ";
 
 		public void DeleteReview(int id)
 		{
@@ -33,7 +33,7 @@ namespace MeltaRo.Utility
 
 		public DataTable GetGuest()
 		{
-			return DbHelper.ExecuteTable(Columns + "WHERE ProductID=0 ORDER BY ReviewID DESC");
+			return DbHelper.ExecuteTable(Select + "WHERE ProductID=0 ORDER BY ReviewID DESC");
 		}
 
 		public int GetGuestNoReply()
@@ -48,13 +48,13 @@ namespace MeltaRo.Utility
 
 		public DataTable GetProductReviewsTable()
 		{
-			return DbHelper.ExecuteTable(Columns + "WHERE ProductID<>0 ORDER BY ReviewID DESC");
+			return DbHelper.ExecuteTable(Select + "WHERE ProductID<>0 ORDER BY ReviewID DESC");
 		}
 
 		public ReviewDetails GetReviewDetails(int id)
 		{
 			ReviewDetails review = new ReviewDetails();
-			OleDbDataReader reader = DbHelper.ExecuteReader(Columns + "WHERE ReviewID=?", id);
+			OleDbDataReader reader = DbHelper.ExecuteReader(Select + "WHERE ReviewID=?", id);
 			if (reader.Read())
 			{
 				review.ReviewID = reader.GetInt32(0);
