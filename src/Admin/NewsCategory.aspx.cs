@@ -182,7 +182,7 @@ namespace MeltaRo.WebUI.Admin
 
         private void Page_Load(object sender, EventArgs e)
         {
-            if (!(base.IsPostBack || (base.Request.QueryString["Action"] == null)))
+            if (!base.IsPostBack && (base.Request.QueryString["Action"] != null))
             {
                 switch (base.Request.QueryString["Action"].Trim().ToLower())
                 {
