@@ -98,8 +98,8 @@ namespace MeltaRo.Utility
 		/// <summary>The first row's first value as an int; 0 when there is none.</summary>
 		public static int ExecuteInt(string sql, params object[] values)
 		{
-			object o = ExecuteScalar(sql, values);
-			return (o == null || o == DBNull.Value) ? 0 : Convert.ToInt32(o);
+			object scalar = ExecuteScalar(sql, values);
+			return (scalar == null || scalar == DBNull.Value) ? 0 : Convert.ToInt32(scalar);
 		}
 	}
 }
