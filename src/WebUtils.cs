@@ -112,19 +112,16 @@ namespace MeltaRo.Utility
 				{
 					if(myConfig.html=="")
 					{
-						string temp=htmlHelp;
-						htmlHelp = temp + "<a href='HelpList.aspx?id="+ reader["ArticleCategoryID"].ToString() +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+						htmlHelp = htmlHelp + "<a href='HelpList.aspx?id="+ reader["ArticleCategoryID"].ToString() +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 					}
 					else
 					{
-						string temp=htmlHelp;
-						htmlHelp = temp + "<a href='help-"+ reader["ArticleCategoryID"].ToString() +"."+myConfig.html+"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+						htmlHelp = htmlHelp + "<a href='help-"+ reader["ArticleCategoryID"].ToString() +"."+myConfig.html+"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 					}
 				}
 				else
 				{
-					object temp=htmlHelp;
-					htmlHelp = temp + "<a href='" + reader["Url"]  +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
+					htmlHelp = htmlHelp + "<a href='" + reader["Url"]  +"' target=" + showWindow + ">" + reader["CategoryName"].ToString() +"</a>" + compart;
 				}
 			}
 			reader.Close();
@@ -142,9 +139,7 @@ namespace MeltaRo.Utility
 		public static  ADDetails ADInfo(int adID) 
 		{
 			ADDB myAD = new ADDB();
-			ADDetails myADDetails = myAD.GetADDetails(adID);
-
-			return myADDetails;
+			return myAD.GetADDetails(adID);
 		}
 
 		public static  string GetAD(int adID) 
@@ -164,9 +159,7 @@ namespace MeltaRo.Utility
 		public static  string ProductNum(string categoryID)
 		{
 			ProductDB pDB = new ProductDB();
-			DataTable pTable = pDB.GetCategoryProductsTable(int.Parse(categoryID));
-
-			return pTable.Rows.Count.ToString();
+			return pDB.GetCategoryProductsTable(int.Parse(categoryID)).Rows.Count.ToString();
 			
 		}
 
@@ -189,16 +182,16 @@ namespace MeltaRo.Utility
 				for(int i=0;i<t.Rows.Count;i++)
 				{
 					html = html + ((image=="")?"<tr><td>":"<tr><td><img src='images/" +image+"'> " );
-					string aa = t.Rows[i][1].ToString();
-					if((tlen!=0) && (aa.Length>tlen))
-						aa = t.Rows[i][1].ToString().Remove(tlen,(t.Rows[i][1].ToString().Length-tlen)) + "...";					
+					string shownTitle = t.Rows[i][1].ToString();
+					if((tlen!=0) && (shownTitle.Length>tlen))
+						shownTitle = t.Rows[i][1].ToString().Remove(tlen,(t.Rows[i][1].ToString().Length-tlen)) + "...";					
 					if(myConfig.html=="")
 					{
-						html = html + "<a href='NewsShow.aspx?NewsID="+t.Rows[i][0]+"' title='"+t.Rows[i][1].ToString()+"'>"+ aa +"</a></td></tr>";
+						html = html + "<a href='NewsShow.aspx?NewsID="+t.Rows[i][0]+"' title='"+t.Rows[i][1].ToString()+"'>"+ shownTitle +"</a></td></tr>";
 					}
 					else
 					{
-						html = html + "<a href='news-"+ t.Rows[i][0] +"."+myConfig.html+"' title='"+t.Rows[i][1].ToString()+"'>"+ aa +"</a></td></tr>";
+						html = html + "<a href='news-"+ t.Rows[i][0] +"."+myConfig.html+"' title='"+t.Rows[i][1].ToString()+"'>"+ shownTitle +"</a></td></tr>";
 					}
 				}
 			}

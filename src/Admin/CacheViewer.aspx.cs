@@ -174,10 +174,10 @@ namespace MeltaRo.WebUI.Admin {
 				// it.
 				FileStream myfs = new FileStream(strcachefile, FileMode.OpenOrCreate, FileAccess.Write);
 				//创建BinaryWriter进行写入
-				BinaryWriter s=new BinaryWriter(myfs);
+				BinaryWriter bWriter=new BinaryWriter(myfs);
 				//向文件写入字符串
-				s.Write(DateTime.Now.ToString());
-				s.Close();
+				bWriter.Write(DateTime.Now.ToString());
+				bWriter.Close();
 				myfs.Close();
 			} catch {}
 			
@@ -185,32 +185,27 @@ namespace MeltaRo.WebUI.Admin {
 		}
 
 		private void lbtUpdate_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			// Every Update button clears the whole cache, not just the page named in its message.
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Default.aspx</div>");
 		}
 
 		private void lbtUpdateList_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal List.aspx</div>");
 		}
 
 		private void lbtUpdateNews_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal NewsIndex.aspx</div>");
 		}
 
 		private void lbtUpdatePrice_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Price.aspx</div>");
 		}
 
 		private void lbtUpdateSearch_Click(object sender, System.EventArgs e) {
-			MeltaRo.Utility.ConfigDB configDB = new MeltaRo.Utility.ConfigDB();
 			RemoveAllCaches();
 			Response.Write("<div align=center>Success renewal Search.aspx</div>");
 		}

@@ -49,7 +49,6 @@ namespace MeltaRo.WebUI.Admin
         private void btnDelete_Click(object sender, EventArgs e)
         {
             NewsDB nDB = new NewsDB();
-            NewsCategoryDB catDB = new NewsCategoryDB();
             int count = 0;
             for (int i = 0; i < this.dgNewsList.Items.Count; i++)
             {
@@ -88,7 +87,6 @@ namespace MeltaRo.WebUI.Admin
         private void dgNewsList_DeleteCommand(object source, DataGridCommandEventArgs e)
         {
             NewsDB nDB = new NewsDB();
-            NewsCategoryDB catDB = new NewsCategoryDB();
             nDB.DeleteNews(int.Parse(this.dgNewsList.DataKeys[e.Item.ItemIndex].ToString()));
             if ((this.dgNewsList.Items.Count == 1) && (this.dgNewsList.CurrentPageIndex > 0))
             {
@@ -186,12 +184,12 @@ namespace MeltaRo.WebUI.Admin
         private void SetPagerInfo(string controlID, int total, int currentPage, int pagesize)
         {
             this.controlID.Value = controlID;
-            int t = total / pagesize;
+            int pageCount = total / pagesize;
             if ((total % pagesize) != 0)
             {
-                t++;
+                pageCount++;
             }
-            this.lblPager.Text = "News total：<font color=blue>" + total + "</font>Strip，Altogether<font color=blue>" + t + "</font>Page，Current page：<font color=red>" + currentPage + "</font>";
+            this.lblPager.Text = "News total：<font color=blue>" + total + "</font>Strip，Altogether<font color=blue>" + pageCount + "</font>Page，Current page：<font color=red>" + currentPage + "</font>";
         }
 
         private void InitializeComponent()

@@ -123,7 +123,7 @@ namespace MeltaRo.WebUI.Admin
 				this.ddlLanguages.SelectedValue=config.Language.Trim();		
 				try
 				{
-					this.ddlTemplates.SelectedValue=config.TemplateFolder.ToString();	
+					this.ddlTemplates.SelectedValue=config.TemplateFolder;	
 				}
 				catch
 				{}
@@ -163,7 +163,7 @@ namespace MeltaRo.WebUI.Admin
 
 				try
 				{				
-					this.ddlReviewPass.SelectedValue=config.Settings.Split('|')[0].ToString();
+					this.ddlReviewPass.SelectedValue=config.Settings.Split('|')[0];
 				}
 				catch
 				{
@@ -171,24 +171,24 @@ namespace MeltaRo.WebUI.Admin
 				}
 				try
 				{				
-					this.ddlCode.SelectedValue=config.Settings.Split('|')[3].ToString();
+					this.ddlCode.SelectedValue=config.Settings.Split('|')[3];
 				}
 				catch
 				{
 				}
 				try
 				{
-					if(config.Settings.Split('|')[4].ToString()!="")
+					if(config.Settings.Split('|')[4]!="")
 					{
 					
 						this.Dropdownlist1.SelectedValue="1";
 						RadioButton1.Visible=true;
 						RadioButton2.Visible=true;
-						if(config.Settings.Split('|')[4].ToString()=="0")
+						if(config.Settings.Split('|')[4]=="0")
 						{
 							RadioButton1.Checked=true;
 						}
-						if(config.Settings.Split('|')[4].ToString()=="1")
+						if(config.Settings.Split('|')[4]=="1")
 						{
 							RadioButton2.Checked=true;
 						}
@@ -246,9 +246,8 @@ namespace MeltaRo.WebUI.Admin
 			string settings=configDB.GetConfigDetails(1).Settings;
 
 			string[] seting;
-			string oSeting="";
-			seting=settings.Split(Convert.ToChar("|"));
-			oSeting="";
+			string newSettings="";
+			seting=settings.Split('|');
 			seting[0]=this.ddlReviewPass.SelectedItem.Value;
 			try
 			{
@@ -289,10 +288,10 @@ namespace MeltaRo.WebUI.Admin
 			{
 				seting[4]="";
 			}
-			oSeting=seting[0]+"|"+seting[1]+"|"+seting[2]+"|"+seting[3]+"|"+seting[4];
+			newSettings=seting[0]+"|"+seting[1]+"|"+seting[2]+"|"+seting[3]+"|"+seting[4];
 
 
-			int i= configDB.UpdateConfig(1,
+			configDB.UpdateConfig(1,
 				this.txtSiteName.Text.Trim(),
 				this.txtSiteUrl.Text.Trim(),
 				this.txtCompanyName.Text.Trim(),
@@ -335,7 +334,7 @@ namespace MeltaRo.WebUI.Admin
 				this.ddlTemplates.SelectedValue,
 				this.ftbAD.Text,
 				rb1.Checked ? 1 : rb2.Checked ? 2 : 3,
-				oSeting,this.ddlhtml.SelectedValue);
+				newSettings,this.ddlhtml.SelectedValue);
 
 			if (rb2.Checked)
 			{
@@ -347,8 +346,8 @@ namespace MeltaRo.WebUI.Admin
 				MeltaRo.Utility.ShoppingCartDB cartDB = new ShoppingCartDB();
 				cartDB.RemoveItem();
 
-				MeltaRo.Utility.FavoriteDB orderDB = new MeltaRo.Utility.FavoriteDB();
-				orderDB.DeleteFavorite();
+				MeltaRo.Utility.FavoriteDB favoriteDB = new MeltaRo.Utility.FavoriteDB();
+				favoriteDB.DeleteFavorite();
 			}
 
             this.RemoveAllCaches();
