@@ -32,8 +32,8 @@ namespace MeltaRo.WebUI {
                 }
             }
 
-            var s = new ConfigDB();
-            config = s.GetSystemConfig();
+            var configDB = new ConfigDB();
+            config = configDB.GetSystemConfig();
             if (WebUtils.CurrentUser != null) {
                 user = WebUtils.CurrentUser;
                 if (WebUtils.CurrentUser.Name == "anonymous") {
@@ -60,10 +60,10 @@ namespace MeltaRo.WebUI {
         }
 
         private void BindOrderList() {
-            var orders = new OrderDB();
-            var ordersTable = orders.GetOrdersTable(WebUtils.CurrentUser.MemberID);
+            var orderDB = new OrderDB();
+            var ordersTable = orderDB.GetOrdersTable(WebUtils.CurrentUser.MemberID);
             if (Request.QueryString["OrderNo"] != null)
-                ordersTable = orders.GetOrdersTable(WebUtils.CurrentUser.MemberID, Request.QueryString["OrderNo"]);
+                ordersTable = orderDB.GetOrdersTable(WebUtils.CurrentUser.MemberID, Request.QueryString["OrderNo"]);
             dgOrderList.DataSource = ordersTable;
             dgOrderList.DataBind();
             for (var i = 0; i < dgOrderList.Items.Count; i++) {
@@ -73,11 +73,11 @@ namespace MeltaRo.WebUI {
         }
 
         private void BindAnonymousOrderList() {
-            var orders = new OrderDB();
+            var orderDB = new OrderDB();
             var orderTable = new DataTable();
             if (Request.QueryString["OrderNo"] != null)
                 if (Request.QueryString["OrderNo"].Trim() != "")
-                    orderTable = orders.GetOrdersTable(Request.QueryString["OrderNo"]);
+                    orderTable = orderDB.GetOrdersTable(Request.QueryString["OrderNo"]);
             dgOrderList.DataSource = orderTable;
             dgOrderList.DataBind();
             for (var i = 0; i < dgOrderList.Items.Count; i++) {
@@ -117,14 +117,14 @@ namespace MeltaRo.WebUI {
         public string GetStatus(string orderID) {
             var orderDB = new OrderDB();
             var order = orderDB.GetOrderDetails(int.Parse(orderID));
-            var ss = "";
-            ss += order.IsConfirmed ? "[" + GetResourceString("OrderConfirmed") + "]" : "[" + GetResourceString("OrderNotConfirmed") + "]";
-            ss += order.PayStatus > 0 ? "[" + GetResourceString("OrderPayed") + "]" : "[" + GetResourceString("OrderNotPayed") + "]";
-            ss += order.ShippingStatus > 0 ? "[" + GetResourceString("OrderShipped") + "]" : "[" + GetResourceString("OrderNotShipped") + "]";
-            ss += order.IsFinished ? "[" + GetResourceString("OrderFinished") + "]" : "[" + GetResourceString("OrderNotFinished") + "]";
+            var orderStatus = "";
+            orderStatus += order.IsConfirmed ? "[" + GetResourceString("OrderConfirmed") + "]" : "[" + GetResourceString("OrderNotConfirmed") + "]";
+            orderStatus += order.PayStatus > 0 ? "[" + GetResourceString("OrderPayed") + "]" : "[" + GetResourceString("OrderNotPayed") + "]";
+            orderStatus += order.ShippingStatus > 0 ? "[" + GetResourceString("OrderShipped") + "]" : "[" + GetResourceString("OrderNotShipped") + "]";
+            orderStatus += order.IsFinished ? "[" + GetResourceString("OrderFinished") + "]" : "[" + GetResourceString("OrderNotFinished") + "]";
             if (order.IsCancelled)
-                ss = "[" + GetResourceString("OrderCancelled") + "]";
-            return ss;
+                orderStatus = "[" + GetResourceString("OrderCancelled") + "]";
+            return orderStatus;
         }
 
         public string GetFeedback() {
