@@ -60,14 +60,11 @@ namespace MeltaRo.WebUI
 		{
 			string strList = "";
 			Utility.ShippingAreaDB shippingArea = new Utility.ShippingAreaDB();
-			int id = parentID;
-			OleDbDataReader reader = shippingArea.GetSubAreas(id);
+			OleDbDataReader reader = shippingArea.GetSubAreas(parentID);
 			dListChild.Items.Clear();
 			while(reader.Read())
 			{
-				string tmp = strList;
-				
-				strList = tmp + "," + reader[0] +"|" + reader[1];
+				strList = strList + "," + reader[0] +"|" + reader[1];
 			}
 			reader.Close();
 

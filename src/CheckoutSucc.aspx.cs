@@ -232,8 +232,7 @@ namespace MeltaRo.WebUI
 
         public string GetPay()
         {
-            decimal Pay = order.TotalPrice - order.AdvancePayment;
-            return string.Format("{0:f}", Pay);
+            return string.Format("{0:f}", order.TotalPrice - order.AdvancePayment);
         }
 
         #region WebForm 设计器生成的代码

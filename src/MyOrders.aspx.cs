@@ -102,14 +102,12 @@ namespace MeltaRo.WebUI {
 
         public string GetShippingName(string shippingID) {
             var myShipping = new ShippingDB();
-            var shipping = myShipping.GetShippingDetails(int.Parse(shippingID));
-            return shipping.Name;
+            return myShipping.GetShippingDetails(int.Parse(shippingID)).Name;
         }
 
         public string GetPaymentName(string paymentID) {
             var myPayment = new PaymentDB();
-            var payment = myPayment.GetPaymentDetails(int.Parse(paymentID));
-            return payment.Name;
+            return myPayment.GetPaymentDetails(int.Parse(paymentID)).Name;
         }
 
         public string GetPay(string total, string advance) => string.Format("{0:f}", decimal.Parse(total) - decimal.Parse(advance));
