@@ -75,7 +75,7 @@ namespace MeltaRo.WebUI
                         case 2://支付宝
                             //利用支付宝接口组织支付地址
                             OnlinePayments onlinePayments = new OnlinePayments();
-                            string payUrlAliPay = onlinePayments.GetAliPayUrl(payment.UserID, payment.PrivateKey, "0001", "订单：" + order.OrderNo + "的费用", "订单：" + order.OrderNo + "的费用", order.OrderNo.ToString(), (order.TotalPrice - order.AdvancePayment).ToString("0.00"), "0.00", "0.00", orderID);
+                            string payUrlAliPay = onlinePayments.GetAliPayUrl(payment.UserID, payment.PrivateKey, "0001", "订单：" + order.OrderNo + "的费用", "订单：" + order.OrderNo + "的费用", order.OrderNo, (order.TotalPrice - order.AdvancePayment).ToString("0.00"), "0.00", "0.00", orderID);
                             ltrPayment.Text = "<form id=frmPay name=frmPay method=post action=" + payUrlAliPay + "></form>";
                             break;
 
@@ -199,7 +199,7 @@ namespace MeltaRo.WebUI
                 names = "<font color=blue>";
                 while (dr.Read())
                 {
-                    names += dr.GetString(4) + (dr.GetDecimal(5) == (decimal)0 ? "" : "(" + GetResourcestring("CheckOut_AddPay") + dr.GetDecimal(5).ToString() + " )" )+ "<br>";
+                    names += dr.GetString(4) + (dr.GetDecimal(5) == 0 ? "" : "(" + GetResourcestring("CheckOut_AddPay") + dr.GetDecimal(5).ToString() + " )" )+ "<br>";
                 }
             }
             dr.Close();
@@ -279,8 +279,8 @@ namespace MeltaRo.WebUI
             this.UploadCompleteCartButton1.CartItems.Add(cartItem);
             UploadCompleteCartButton1.CustomerInfo = GetCustomerInfo();
             UploadCompleteCartButton1.Custom = order.OrderID.ToString();
-            UploadCompleteCartButton1.ReturnUrl = Request.ServerVariables["SERVER_NAME"].ToString() + "/OrderComplete.aspx?orderID=" + order.OrderID;
-            UploadCompleteCartButton1.CancelPurchaseUrl = Request.ServerVariables["SERVER_NAME"].ToString() + "/Default.aspx";
+            UploadCompleteCartButton1.ReturnUrl = Request.ServerVariables["SERVER_NAME"] + "/OrderComplete.aspx?orderID=" + order.OrderID;
+            UploadCompleteCartButton1.CancelPurchaseUrl = Request.ServerVariables["SERVER_NAME"] + "/Default.aspx";
         }
 
         private CustomerInfo GetCustomerInfo()

@@ -179,7 +179,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 			// DataKeys is indexed by the item's position on the grid, and the key is the currency
 			// ID.
-			int CurrencyID = Int32.Parse(dgCurrency.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString());
+			int CurrencyID = Int32.Parse(dgCurrency.DataKeys[e.Item.ItemIndex].ToString());
 			
 			//要删除的币种如果是缺省币值则不能删除
 			CurrencyDetails myDefaultCurrency = currencyDB.GetCurrencyDetails(CurrencyID);

@@ -40,9 +40,9 @@ namespace MeltaRo.WebUI.Admin
 				// in the boxes.
 				if(orderRuleArray.Length>2)
 				{
-					this.txtOrderNumberRule.Text=orderRuleArray[0].ToString();
-					this.txtTimeFormat.Text=orderRuleArray[1].ToString();
-					this.txtOrderNum.Text=orderRuleArray[2].ToString();
+					this.txtOrderNumberRule.Text=orderRuleArray[0];
+					this.txtTimeFormat.Text=orderRuleArray[1];
+					this.txtOrderNum.Text=orderRuleArray[2];
 				}
 				else
 				{
