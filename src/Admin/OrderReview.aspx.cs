@@ -40,8 +40,8 @@ namespace MeltaRo.WebUI.Admin
 		private void BindReviews()
 		{
 			//获得记录列表
-			OrderReviewDB apply=new OrderReviewDB();
-			dgReviews.DataSource=apply.GetOrderReviewsTable();
+			OrderReviewDB orderReviewDB=new OrderReviewDB();
+			dgReviews.DataSource=orderReviewDB.GetOrderReviewsTable();
 			dgReviews.DataBind();
 			
 			//添加鼠标事件
@@ -61,8 +61,8 @@ namespace MeltaRo.WebUI.Admin
 		{
 			try
 			{
-				OrderDB control=new OrderDB();
-				return control.GetOrderNo(int.Parse(orderID));
+				OrderDB orderDB=new OrderDB();
+				return orderDB.GetOrderNo(int.Parse(orderID));
 			}
 			catch
 			{
@@ -110,8 +110,8 @@ namespace MeltaRo.WebUI.Admin
 			// item's ItemIndex.
 			int reviewID=int.Parse(dgReviews.DataKeys[e.Item.ItemIndex].ToString());
 
-			OrderReviewDB control=new OrderReviewDB();
-			control.DeleteOrderReview(reviewID);
+			OrderReviewDB orderReviewDB=new OrderReviewDB();
+			orderReviewDB.DeleteOrderReview(reviewID);
 			BindReviews();
 		}
 
@@ -132,8 +132,8 @@ namespace MeltaRo.WebUI.Admin
 			TextBox txtBody=(TextBox)dgReviews.Items[e.Item.ItemIndex].FindControl("txtBody");
 			TextBox txtReply=(TextBox)dgReviews.Items[e.Item.ItemIndex].FindControl("txtReply");
 		
-			OrderReviewDB control=new OrderReviewDB();
-			control.UpdateOrderReview(reviewID ,txtBody.Text.Trim(),txtReply.Text.Trim());
+			OrderReviewDB orderReviewDB=new OrderReviewDB();
+			orderReviewDB.UpdateOrderReview(reviewID ,txtBody.Text.Trim(),txtReply.Text.Trim());
 
 			// Edit mode is left before rebinding, so the row renders read-only again.
 			dgReviews.EditItemIndex = -1;
