@@ -57,16 +57,16 @@ namespace MeltaRo.WebUI.Admin
 		//统计今天的数据
 		private void SetTodayStat()
 		{
-			OrderDB order = new OrderDB();
-			lblOrderCount.Text="<b>" + order.GetOrderCount(0) + "</b>";
-			lblSellTotal.Text="<b>" + string.Format("{0:c}",order.GetSellTotal(0)) + "</b>";
+			OrderDB orderDB = new OrderDB();
+			lblOrderCount.Text="<b>" + orderDB.GetOrderCount(0) + "</b>";
+			lblSellTotal.Text="<b>" + string.Format("{0:c}",orderDB.GetSellTotal(0)) + "</b>";
 		}
 		//时段访问量分析
 		private void  InitTimeAnalysis()
 		{
 
 			decimal Count;
-			OrderDB order = new OrderDB();
+			OrderDB orderDB = new OrderDB();
 			//设置图的Ｘ轴顯示的值為　小时
 			Chart1.ChartAreas["Default"].AxisX.LabelStyle.Format = "HH";
 			//设置柱状图颜色
@@ -89,7 +89,7 @@ namespace MeltaRo.WebUI.Admin
 			// bars and the spline.
 			for(int i=0;i<24;i++)
 			{
-				Count=order.GetTimeSellTotal(i);
+				Count=orderDB.GetTimeSellTotal(i);
 				//给柱状图添加值
 				Chart1.Series["TimeAnalysis"].Points.AddXY(i+":00", Count);
 				//给曲线图添加值
@@ -103,7 +103,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 
 			int Count;
-			OrderDB order = new OrderDB();
+			OrderDB orderDB = new OrderDB();
 			//设置图的Ｘ轴顯示的值為　月份
 			Chart1.ChartAreas["Default"].AxisX.LabelStyle.Format = "M";
 			//设置柱状图颜色
@@ -130,7 +130,7 @@ namespace MeltaRo.WebUI.Admin
 				//计算出这段时间的天数
 				int d = (EndTime-StartTime).Days;
 				//取得订单統計
-				Count=order.GetOrderCount(d);
+				Count=orderDB.GetOrderCount(d);
 				//给柱状图添加值
 				Chart1.Series["OrderAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
@@ -146,7 +146,7 @@ namespace MeltaRo.WebUI.Admin
 		{
 
 			decimal Count;
-            OrderDB order = new OrderDB();
+            OrderDB orderDB = new OrderDB();
 			//设置图的Ｘ轴顯示的值為　月份
 			Chart1.ChartAreas["Default"].AxisX.LabelStyle.Format = "M";
 			//设置柱状图颜色
@@ -173,7 +173,7 @@ namespace MeltaRo.WebUI.Admin
 				//计算出这段时间的天数
 				int d= (EndTime-StartTime).Days;
 				//取得当天的销售额
-				Count=order.GetSellTotal(d);
+				Count=orderDB.GetSellTotal(d);
 				//给柱状图添加值
 				Chart1.Series["SellAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
