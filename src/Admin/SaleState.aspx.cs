@@ -79,11 +79,11 @@ namespace MeltaRo.WebUI.Admin
 			// 图的y轴值　是　直接显示　。。　
 			Chart1.Series["TimeAnalysis"].ShowLabelAsValue = true;
 			//设置曲线图参数
-			Series ChartType =new Series("Spline") ;
-			ChartType.ChartType = "Spline";
-			ChartType.BorderWidth=2;
-			ChartType.ShadowOffset = 2;
-			ChartType.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
+			Series splineSeries =new Series("Spline") ;
+			splineSeries.ChartType = "Spline";
+			splineSeries.BorderWidth=2;
+			splineSeries.ShadowOffset = 2;
+			splineSeries.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
 
 			// One point per hour 0 to 23, labelled "0:00" to "23:00", with the same value on the
 			// bars and the spline.
@@ -93,10 +93,10 @@ namespace MeltaRo.WebUI.Admin
 				//给柱状图添加值
 				Chart1.Series["TimeAnalysis"].Points.AddXY(i+":00", Count);
 				//给曲线图添加值
-				ChartType.Points.AddXY(i+":00", Count);
+				splineSeries.Points.AddXY(i+":00", Count);
 			}
 			//添加曲线图
-			Chart1.Series.Add(ChartType);
+			Chart1.Series.Add(splineSeries);
 		}
 		//历史订单量分析
 		private void  InitOrderAnalysis()
@@ -117,11 +117,11 @@ namespace MeltaRo.WebUI.Admin
 			// 图的y轴值　是　直接显示　。。　
 			Chart1.Series["OrderAnalysis"].ShowLabelAsValue = true;
 			//设置曲线图参数
-			Series ChartType =new Series("Spline") ;
-			ChartType.ChartType = "Spline";
-			ChartType.BorderWidth=3;
-			ChartType.ShadowOffset = 2;
-			ChartType.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
+			Series splineSeries =new Series("Spline") ;
+			splineSeries.ChartType = "Spline";
+			splineSeries.BorderWidth=3;
+			splineSeries.ShadowOffset = 2;
+			splineSeries.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
 
 			// Runs until StartTime passes EndTime, so 31 points; d counts down from 30 to 0 and
 			// is passed as the day offset for the count.
@@ -134,12 +134,12 @@ namespace MeltaRo.WebUI.Admin
 				//给柱状图添加值
 				Chart1.Series["OrderAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
-				ChartType.Points.AddXY(EndTime.AddDays(-d),Count);
+				splineSeries.Points.AddXY(EndTime.AddDays(-d),Count);
 				//，日期向后移一天
                 StartTime = StartTime.AddDays(1);
 			}
 			//添加曲线图
-			Chart1.Series.Add(ChartType);
+			Chart1.Series.Add(splineSeries);
 		}
 		//销售分析
 		private void  InitSellAnalysis()
@@ -160,11 +160,11 @@ namespace MeltaRo.WebUI.Admin
 			// 图的y轴值　是　直接显示　。。　
 			Chart1.Series["SellAnalysis"].ShowLabelAsValue = true;
 			//设置曲线图参数
-			Series ChartType =new Series("Spline") ;
-			ChartType.ChartType = "Spline";
-			ChartType.BorderWidth=3;
-			ChartType.ShadowOffset = 2;
-			ChartType.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
+			Series splineSeries =new Series("Spline") ;
+			splineSeries.ChartType = "Spline";
+			splineSeries.BorderWidth=3;
+			splineSeries.ShadowOffset = 2;
+			splineSeries.Color = System.Drawing.Color.FromArgb(150,72, 255, 163);
 
 			// Same 30-day walk as the order chart, with the day offset d selecting the sales
 			// total.
@@ -177,12 +177,12 @@ namespace MeltaRo.WebUI.Admin
 				//给柱状图添加值
 				Chart1.Series["SellAnalysis"].Points.AddXY(EndTime.AddDays(-d),Count);
 				//给曲线图添加值
-				ChartType.Points.AddXY(EndTime.AddDays(-d),Count);
+				splineSeries.Points.AddXY(EndTime.AddDays(-d),Count);
 				//，日期向后移一天
                 StartTime = StartTime.AddDays(1);
 			}
 			//添加曲线图
-			Chart1.Series.Add(ChartType);
+			Chart1.Series.Add(splineSeries);
 		}
 
 
