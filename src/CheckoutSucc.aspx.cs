@@ -82,9 +82,9 @@ namespace MeltaRo.WebUI
                         case 3://网银在线支付接口
                             string v_mid=payment.UserID;
                             DateTime dt=DateTime.Now;
-                            string mUrl1=dt.ToString("yyyyMMdd",System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string mUrl2=dt.ToString("HHmmss",System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string v_oid=mUrl1+"-"+v_mid+"-"+mUrl2+"-"+order.OrderID.ToString();
+                            string datePart=dt.ToString("yyyyMMdd",System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            string timePart=dt.ToString("HHmmss",System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            string v_oid=datePart+"-"+v_mid+"-"+timePart+"-"+order.OrderID.ToString();
                             string v_url=Request.Url.GetLeftPart(UriPartial.Authority)+"/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
                             string v_amount=string.Format("{0:f}", (order.TotalPrice-order.AdvancePayment));
                             string v_moneytype="0";
@@ -121,9 +121,9 @@ namespace MeltaRo.WebUI
                         case 6://Chinabank3DES
                             string v_B2Cmid = payment.UserID;
                             DateTime B2Cdt = DateTime.Now;
-                            string mB2CUrl1 = B2Cdt.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string mB2CUrl2 = B2Cdt.ToString("HHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
-                            string v_B2Coid = mB2CUrl1 + "-" + v_B2Cmid + "-" + mB2CUrl2 + "-" + order.OrderID.ToString();
+                            string B2CdatePart = B2Cdt.ToString("yyyyMMdd", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            string B2CtimePart = B2Cdt.ToString("HHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+                            string v_B2Coid = B2CdatePart + "-" + v_B2Cmid + "-" + B2CtimePart + "-" + order.OrderID.ToString();
                             string v_B2Curl = Request.Url.GetLeftPart(UriPartial.Authority) + "/ChinaBankReceive.aspx?OrderID=" + order.OrderID.ToString();
                             string v_B2Camount = string.Format("{0:f}", (order.TotalPrice - order.AdvancePayment));
                             string v_B2Cmoneytype = "0";
