@@ -128,12 +128,12 @@ namespace MeltaRo.WebUI.Admin
 				else
 				{
 					//如果没有输入汇率,则检查所输入的值是否合法
-					decimal temp;
+					decimal rate;
 					try
 					{
 						// This parse only validates the rate, as Decimal.Parse below reads it for
 						// storing; both use the server's current culture.
-						temp = Decimal.Parse(txtRate.Text.Trim());
+						rate = Decimal.Parse(txtRate.Text.Trim());
 					}
 					catch
 					{
@@ -182,9 +182,9 @@ namespace MeltaRo.WebUI.Admin
 			int CurrencyID = Int32.Parse(dgCurrency.DataKeys[e.Item.ItemIndex].ToString());
 			
 			//要删除的币种如果是缺省币值则不能删除
-			CurrencyDetails myDefaultCurrency = currencyDB.GetCurrencyDetails(CurrencyID);
+			CurrencyDetails currencyDetails = currencyDB.GetCurrencyDetails(CurrencyID);
 			// The default currency cannot be deleted, whatever the total count is.
-			if(myDefaultCurrency.IsDefault)
+			if(currencyDetails.IsDefault)
 			{
 				Response.Write(WebUtils.ShowMsg(GetResourceString("AdminCurrency_DeleteDefaultCurrencyNotAllow")));
 				return;
