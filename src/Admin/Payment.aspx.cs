@@ -31,10 +31,10 @@ namespace MeltaRo.WebUI.Admin
 
 		private void Page_Load(object sender, System.EventArgs e)
 		{
-			ConfigDB settingInfo= new ConfigDB();
+			ConfigDB configDB= new ConfigDB();
 			// Config is loaded on every request, before the permission check, because
 			// InitAliPaySetting reads it.
-			config=settingInfo.GetConfigDetails(1);
+			config=configDB.GetConfigDetails(1);
 			AdminDB adminApply=new AdminDB();
 			// Power holds "|"-separated names, matched whole; Response.End stops the page when "Payment" is
 			// absent.
