@@ -160,11 +160,11 @@ namespace MeltaRo.WebUI.Admin
 		/// </summary>
 		private void btnCount_Click(object sender, System.EventArgs e)
 		{
-			decimal weigth, price;
+			decimal weight, price;
 			int quantity;
 			try
 			{
-				weigth = decimal.Parse(txtWeight.Text.Trim());
+				weight = decimal.Parse(txtWeight.Text.Trim());
 				price = decimal.Parse(txtTotalPrice.Text.Trim());
 				quantity = int.Parse(txtQuantity.Text.Trim());
 			}
@@ -186,7 +186,7 @@ namespace MeltaRo.WebUI.Admin
 				ShippingPriceDB calPrice = new ShippingPriceDB();
 				try
 				{
-					Response.Write(WebUtils.ShowMsg("The computed result is："+calPrice.CountExpression(weigth,price,quantity,priceExpression)));
+					Response.Write(WebUtils.ShowMsg("The computed result is："+calPrice.CountExpression(weight,price,quantity,priceExpression)));
 				}
 				catch(FormatException)
 				{
