@@ -65,7 +65,7 @@ namespace MeltaRo.WebUI
                     if (order.IsCancelled) orderStatus = "["+GetResourcestring("OrderCancelled")+"]";
 
 
-                    string strURL = "";
+                    string payForm = "";
                     payment = paymentDB.GetPaymentDetails(order.PaymentType);
                     switch(payment.InterfaceID)
                     {
@@ -90,32 +90,32 @@ namespace MeltaRo.WebUI
                             string v_moneytype="0";
                             string v_md5str=v_amount+v_moneytype+v_oid+v_mid+v_url+payment.PrivateKey;
                             string v_md5info=MD5Util.getMD5(v_md5str).ToUpper();
-                            strURL="<form id=frmPay name=frmPay method=post action=https://pay3.chinabank.com.cn/PayGate>";
-                            strURL=strURL+"<input name=v_mid value='"+v_mid+"' type=hidden>";
-                            strURL=strURL+"<input name=v_oid value='"+v_oid+"' type=hidden>";
-                            strURL=strURL+"<input name=v_amount value='"+v_amount+"' type=hidden>";
-                            strURL=strURL+"<input name=v_moneytype value='0' type=hidden>";
-                            strURL=strURL+"<input name=v_url value='"+v_url+"' type=hidden>";
-                            strURL=strURL+"<input name=remark1 value='UserID:" + order.MemberID.ToString() + ",OrderID:" + order.OrderID.ToString() + "' type=hidden>";
-                            strURL=strURL+"<input name=v_md5info value='"+ v_md5info +"' type=hidden>";
-                            strURL=strURL+"</form>";
-                            ltrPayment.Text = strURL;
+                            payForm="<form id=frmPay name=frmPay method=post action=https://pay3.chinabank.com.cn/PayGate>";
+                            payForm=payForm+"<input name=v_mid value='"+v_mid+"' type=hidden>";
+                            payForm=payForm+"<input name=v_oid value='"+v_oid+"' type=hidden>";
+                            payForm=payForm+"<input name=v_amount value='"+v_amount+"' type=hidden>";
+                            payForm=payForm+"<input name=v_moneytype value='0' type=hidden>";
+                            payForm=payForm+"<input name=v_url value='"+v_url+"' type=hidden>";
+                            payForm=payForm+"<input name=remark1 value='UserID:" + order.MemberID.ToString() + ",OrderID:" + order.OrderID.ToString() + "' type=hidden>";
+                            payForm=payForm+"<input name=v_md5info value='"+ v_md5info +"' type=hidden>";
+                            payForm=payForm+"</form>";
+                            ltrPayment.Text = payForm;
                             break;
                         case 4://Paypal
                             string v_amount2 = string.Format("{0:f}", (order.TotalPrice - order.AdvancePayment));
-                            strURL = "<form id=frmPay name=frmPay action=https://www.paypal.com/cgi-bin/webscr method=POST>";
-                            strURL = strURL + "<input type=hidden name=cmd value=_xclick>";
-                            strURL = strURL + "<input type=hidden name=business value=" + payment.UserID + ">";
-                            strURL = strURL + "<input type=hidden name=currency_code value=" + lbHidden.Text.Trim() + ">";
-                            strURL = strURL + "<input type=hidden name=item_name value=orderNo:" + order.OrderNo + ">";
-                            strURL = strURL + "<input type=hidden name=quantity value=1>";
-                            strURL = strURL + "<input type=hidden name=amount value=" + v_amount2 + ">";
-                            strURL = strURL + "<input type=hidden name=return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/OrderComplete.aspx?orderID=" + order.OrderID + ">";
-                            strURL = strURL + "<input type=hidden name=cancel_return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/default.aspx>";
-                            strURL = strURL + "<input type=hidden name=first_name value='" + HttpUtility.HtmlAttributeEncode(order.BuyerName) + "'>";
-                            strURL = strURL + "<input type=hidden name=address1 value='" + HttpUtility.HtmlAttributeEncode(order.BuyerAddress) + "'>";
-                            strURL = strURL + "</form>";
-                            ltrPayment.Text = strURL;
+                            payForm = "<form id=frmPay name=frmPay action=https://www.paypal.com/cgi-bin/webscr method=POST>";
+                            payForm = payForm + "<input type=hidden name=cmd value=_xclick>";
+                            payForm = payForm + "<input type=hidden name=business value=" + payment.UserID + ">";
+                            payForm = payForm + "<input type=hidden name=currency_code value=" + lbHidden.Text.Trim() + ">";
+                            payForm = payForm + "<input type=hidden name=item_name value=orderNo:" + order.OrderNo + ">";
+                            payForm = payForm + "<input type=hidden name=quantity value=1>";
+                            payForm = payForm + "<input type=hidden name=amount value=" + v_amount2 + ">";
+                            payForm = payForm + "<input type=hidden name=return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/OrderComplete.aspx?orderID=" + order.OrderID + ">";
+                            payForm = payForm + "<input type=hidden name=cancel_return value=" + Request.Url.GetLeftPart(UriPartial.Authority) + "/default.aspx>";
+                            payForm = payForm + "<input type=hidden name=first_name value='" + HttpUtility.HtmlAttributeEncode(order.BuyerName) + "'>";
+                            payForm = payForm + "<input type=hidden name=address1 value='" + HttpUtility.HtmlAttributeEncode(order.BuyerAddress) + "'>";
+                            payForm = payForm + "</form>";
+                            ltrPayment.Text = payForm;
                             break;
 
                         case 6://Chinabank3DES
@@ -129,18 +129,18 @@ namespace MeltaRo.WebUI
                             string v_B2Cmoneytype = "0";
                             string v_B2Cmd5str = v_B2Camount + v_B2Cmoneytype + v_B2Coid + v_B2Cmid + v_B2Curl + payment.PrivateKey;
                             string v_B2Cmd5info = MD5Util.getMD5(v_B2Cmd5str).ToUpper();
-                            strURL = "<form id=frmPay name=frmPay method=post action=https://pay3.chinabank.com.cn/PayGate>";
-                            strURL = strURL + "<input name=v_mid value='" + v_B2Cmid + "' type=hidden>";
-                            strURL = strURL + "<input name=v_oid value='" + v_B2Coid + "' type=hidden>";
-                            strURL = strURL + "<input name=v_amount value='" + v_B2Camount + "' type=hidden>";
-                            strURL = strURL + "<input name=v_moneytype value='0' type=hidden>";
-                            strURL = strURL + "<input name=v_url value='" + v_B2Curl + "' type=hidden>";
-                            strURL = strURL + "<input name=remark1 value='UserID:" + order.MemberID.ToString() + ",OrderID:" + order.OrderID.ToString() + "' type=hidden>";
-                            strURL = strURL + "<input name=v_md5info value='" + v_B2Cmd5info + "' type=hidden>";
-                            strURL = strURL + "<input name=bankid value='3D' type=hidden>";
-                            strURL = strURL + "<input name=v_language value='EN' type=hidden>";
-                            strURL = strURL + "</form>";
-                            ltrPayment.Text = strURL;
+                            payForm = "<form id=frmPay name=frmPay method=post action=https://pay3.chinabank.com.cn/PayGate>";
+                            payForm = payForm + "<input name=v_mid value='" + v_B2Cmid + "' type=hidden>";
+                            payForm = payForm + "<input name=v_oid value='" + v_B2Coid + "' type=hidden>";
+                            payForm = payForm + "<input name=v_amount value='" + v_B2Camount + "' type=hidden>";
+                            payForm = payForm + "<input name=v_moneytype value='0' type=hidden>";
+                            payForm = payForm + "<input name=v_url value='" + v_B2Curl + "' type=hidden>";
+                            payForm = payForm + "<input name=remark1 value='UserID:" + order.MemberID.ToString() + ",OrderID:" + order.OrderID.ToString() + "' type=hidden>";
+                            payForm = payForm + "<input name=v_md5info value='" + v_B2Cmd5info + "' type=hidden>";
+                            payForm = payForm + "<input name=bankid value='3D' type=hidden>";
+                            payForm = payForm + "<input name=v_language value='EN' type=hidden>";
+                            payForm = payForm + "</form>";
+                            ltrPayment.Text = payForm;
                             break;
                         case 7://快钱
                             string merchant_id = payment.UserID;
@@ -160,22 +160,22 @@ namespace MeltaRo.WebUI
 
                             string mac = FormsAuthentication.HashPasswordForStoringInConfigFile(strTemp, "MD5").ToUpper();
 
-                            strURL = "<form id=frmPay name=frmPay method=post action=https://www.99bill.com/webapp/receiveMerchantInfoAction.do>";
-                            strURL = strURL + "<input name=merchant_id value='" + merchant_id + "' type=hidden>";
-                            strURL = strURL + "<input name=orderid value='" + orderid + "' type=hidden>";
-                            strURL = strURL + "<input name=amount value='" + amount + "' type=hidden>";
-                            strURL = strURL + "<input name=currency  value='" + currency + "' type=hidden>";
-                            strURL = strURL + "<input name=isSupportDES value='" + isSupportDES + "' type=hidden>";
-                            strURL = strURL + "<input name=mac value='" + mac + "' type=hidden>";
-                            strURL = strURL + "<input name=merchant_url value='" + merchant_url + "' type=hidden>";
-                            strURL = strURL + "<input name=pname value='" + pname + "' type=hidden>";
-                            strURL = strURL + "<input name=commodity_info value='" + commodity_info + "' type=hidden>";
-                            strURL = strURL + "<input name=merchant_param value='" + merchant_param + "' type=hidden>";
-                            strURL = strURL + "<input name=pemail value='" + pemail + "' type=hidden>";
-                            strURL = strURL + "<input name=pid value='" + pid + "' type=hidden>";
+                            payForm = "<form id=frmPay name=frmPay method=post action=https://www.99bill.com/webapp/receiveMerchantInfoAction.do>";
+                            payForm = payForm + "<input name=merchant_id value='" + merchant_id + "' type=hidden>";
+                            payForm = payForm + "<input name=orderid value='" + orderid + "' type=hidden>";
+                            payForm = payForm + "<input name=amount value='" + amount + "' type=hidden>";
+                            payForm = payForm + "<input name=currency  value='" + currency + "' type=hidden>";
+                            payForm = payForm + "<input name=isSupportDES value='" + isSupportDES + "' type=hidden>";
+                            payForm = payForm + "<input name=mac value='" + mac + "' type=hidden>";
+                            payForm = payForm + "<input name=merchant_url value='" + merchant_url + "' type=hidden>";
+                            payForm = payForm + "<input name=pname value='" + pname + "' type=hidden>";
+                            payForm = payForm + "<input name=commodity_info value='" + commodity_info + "' type=hidden>";
+                            payForm = payForm + "<input name=merchant_param value='" + merchant_param + "' type=hidden>";
+                            payForm = payForm + "<input name=pemail value='" + pemail + "' type=hidden>";
+                            payForm = payForm + "<input name=pid value='" + pid + "' type=hidden>";
 
-                            strURL = strURL + "</form>";
-                            ltrPayment.Text = strURL;
+                            payForm = payForm + "</form>";
+                            ltrPayment.Text = payForm;
                             break;
                     }
                 }
