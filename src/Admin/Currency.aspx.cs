@@ -128,12 +128,12 @@ namespace MeltaRo.WebUI.Admin
 				else
 				{
 					//如果没有输入汇率,则检查所输入的值是否合法
-					decimal temp;
+					decimal rate;
 					try
 					{
 						// This parse only validates the rate, as Decimal.Parse below reads it for
 						// storing; both use the server's current culture.
-						temp = Decimal.Parse(txtRate.Text.Trim());
+						rate = Decimal.Parse(txtRate.Text.Trim());
 					}
 					catch
 					{
@@ -179,12 +179,12 @@ namespace MeltaRo.WebUI.Admin
 		{
 			// DataKeys is indexed by the item's position on the grid, and the key is the currency
 			// ID.
-			int CurrencyID = Int32.Parse(dgCurrency.DataKeys[Int32.Parse(e.Item.ItemIndex.ToString())].ToString());
+			int CurrencyID = Int32.Parse(dgCurrency.DataKeys[e.Item.ItemIndex].ToString());
 			
 			//要删除的币种如果是缺省币值则不能删除
-			CurrencyDetails myDefaultCurrency = currencyDB.GetCurrencyDetails(CurrencyID);
+			CurrencyDetails currencyDetails = currencyDB.GetCurrencyDetails(CurrencyID);
 			// The default currency cannot be deleted, whatever the total count is.
-			if(myDefaultCurrency.IsDefault)
+			if(currencyDetails.IsDefault)
 			{
 				Response.Write(WebUtils.ShowMsg(GetResourceString("AdminCurrency_DeleteDefaultCurrencyNotAllow")));
 				return;
