@@ -22,13 +22,13 @@ namespace MeltaRo.WebUI {
         public ConfigDetails config = new ConfigDetails();
 
         private void Page_Load(object sender, EventArgs e) {
-            var s = new ConfigDB();
-            config = s.GetSystemConfig();
+            var confDB = new ConfigDB();
+            config = confDB.GetSystemConfig();
             if (config.UseCache) {
                 try {
-                    var text = AppDomain.CurrentDomain.BaseDirectory + ConfigurationSettings.AppSettings["CachePath"] +
+                    var evaPage = AppDomain.CurrentDomain.BaseDirectory + ConfigurationSettings.AppSettings["CachePath"] +
                                "allpages.txt";
-                    Response.AddFileDependency(text.Replace("/", "\\"));
+                    Response.AddFileDependency(evaPage.Replace("/", "\\"));
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(config.CacheTime));
                     Response.Cache.SetCacheability(HttpCacheability.Public);
                     Response.Cache.SetETagFromFileDependencies();
@@ -70,70 +70,70 @@ namespace MeltaRo.WebUI {
                     AllowPaging = true,
                     PageSize = productPageSize
                 };
-                int num;
-                if (!int.TryParse(Request.QueryString["Page"], out num) || num < 1)
-                    num = 1;
-                pagedDataSource.CurrentPageIndex = num - 1;
+                int curpage;
+                if (!int.TryParse(Request.QueryString["Page"], out curpage) || curpage < 1)
+                    curpage = 1;
+                pagedDataSource.CurrentPageIndex = curpage - 1;
                 lblTotalPage.Text = "<b>" + GetTotalPage(dataTable.Rows.Count, productPageSize) +
                                     "</b> Pages,<b>" + dataTable.Rows.Count.ToString() +
                                     "</b> Products";
-                var str = "0 - 0";
+                var currentCount = "0 - 0";
                 if (dataTable.Rows.Count != 0)
-                    if (num * productPageSize < dataTable.Rows.Count)
-                        str = ((num - 1) * productPageSize + 1).ToString() + " - " +
-                              (num * productPageSize).ToString();
+                    if (curpage * productPageSize < dataTable.Rows.Count)
+                        currentCount = ((curpage - 1) * productPageSize + 1).ToString() + " - " +
+                                       (curpage * productPageSize).ToString();
                     else
-                        str = (num - 1) * productPageSize + 1 + " - " + dataTable.Rows.Count;
-                lblCurrentPage.Text = str;
-                var num2 = "";
+                        currentCount = (curpage - 1) * productPageSize + 1 + " - " + dataTable.Rows.Count;
+                lblCurrentPage.Text = currentCount;
+                var navigate = "";
                 for (var i = 0; i < GetTotalPage(dataTable.Rows.Count, productPageSize); i++)
-                    if (i + 1 == num) {
-                        num2 = num2 + "<b>" + (i + 1).ToString() + "</b>  ";
+                    if (i + 1 == curpage) {
+                        navigate = navigate + "<b>" + (i + 1).ToString() + "</b>  ";
                     }
-                    else if (num >= 5) {
-                        if (i > num - 6 && i < num + 5)
+                    else if (curpage >= 5) {
+                        if (i > curpage - 6 && i < curpage + 5)
                             if (config.html == "")
-                                num2 = num2 + "<a href='NewProducts.aspx?Page=" +
-                                       (i + 1).ToString() + "'>" + (i + 1).ToString() + "</a>  ";
+                                navigate = navigate + "<a href='NewProducts.aspx?Page=" +
+                                           (i + 1).ToString() + "'>" + (i + 1).ToString() + "</a>  ";
                             else
-                                num2 = num2 + "<a href='NewProducts-" + (i + 1).ToString() + "." +
-                                       config.html + "'>" + (i + 1).ToString() + "</a>  ";
+                                navigate = navigate + "<a href='NewProducts-" + (i + 1).ToString() + "." +
+                                           config.html + "'>" + (i + 1).ToString() + "</a>  ";
                     }
                     else if (i < 10) {
                         if (config.html == "")
-                            num2 = num2 + "<a href='NewProducts.aspx?Page=" +
-                                   (i + 1).ToString() + "'>" + (i + 1).ToString() + "</a>  ";
+                            navigate = navigate + "<a href='NewProducts.aspx?Page=" +
+                                       (i + 1).ToString() + "'>" + (i + 1).ToString() + "</a>  ";
                         else
-                            num2 = num2 + "<a href='NewProducts-" + (i + 1).ToString() + "." +
-                                   config.html + "'>" + (i + 1).ToString() + "</a>  ";
+                            navigate = navigate + "<a href='NewProducts-" + (i + 1).ToString() + "." +
+                                       config.html + "'>" + (i + 1).ToString() + "</a>  ";
                     }
 
-                lbPage.Text = num2;
+                lbPage.Text = navigate;
                 if (pagedDataSource.IsFirstPage) {
                     if (!pagedDataSource.IsLastPage)
                         if (config.html == "")
-                            hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num + 1);
+                            hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(curpage + 1);
                         else
                             hplNext.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
-                                                  "NewProducts-" + Convert.ToString(num + 1) + "." + config.html;
+                                                  "NewProducts-" + Convert.ToString(curpage + 1) + "." + config.html;
                 }
                 else if (!pagedDataSource.IsFirstPage && !pagedDataSource.IsLastPage) {
                     if (config.html == "") {
-                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num - 1);
-                        hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num + 1);
+                        hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(curpage - 1);
+                        hplNext.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(curpage + 1);
                     }
                     else {
                         hplPrev.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
-                                              "NewProducts-" + Convert.ToString(num - 1) + "." + config.html;
+                                              "NewProducts-" + Convert.ToString(curpage - 1) + "." + config.html;
                         hplNext.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
-                                              "NewProducts-" + Convert.ToString(num + 1) + "." + config.html;
+                                              "NewProducts-" + Convert.ToString(curpage + 1) + "." + config.html;
                     }
                 }
                 else if (config.html == "")
-                    hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(num - 1);
+                    hplPrev.NavigateUrl = Request.FilePath + "?Page=" + Convert.ToString(curpage - 1);
                 else
                     hplPrev.NavigateUrl = "/" + ConfigurationSettings.AppSettings["ShopFolder"] +
-                                          "NewProducts-" + Convert.ToString(num - 1) + "." + config.html;
+                                          "NewProducts-" + Convert.ToString(curpage - 1) + "." + config.html;
 
                 dlProducts.DataSource = pagedDataSource;
                 dlProducts.DataBind();
@@ -180,12 +180,12 @@ namespace MeltaRo.WebUI {
         #endregion
 
         private void btnGo_Click(object sender, EventArgs e) {
-            var text = "";
+            var url = "";
             if (config.html == "")
-                text = "NewProducts.aspx?page=" + txtGOPage.Text.Trim();
+                url = "NewProducts.aspx?page=" + txtGOPage.Text.Trim();
             else
-                text = "NewProducts-" + txtGOPage.Text.Trim() + "." + config.html;
-            Context.Response.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + text);
+                url = "NewProducts-" + txtGOPage.Text.Trim() + "." + config.html;
+            Context.Response.Redirect("/" + ConfigurationSettings.AppSettings["ShopFolder"] + url);
         }
     }
 }
