@@ -180,11 +180,10 @@ namespace MeltaRo.WebUI
         private int GetTotalPage(int count, int page)
         {
             int totalpage = 0;
-            int i = count;
-            if (i % page == 0)
-                totalpage = i / page;
+            if (count % page == 0)
+                totalpage = count / page;
             else
-                totalpage = i / page + 1;
+                totalpage = count / page + 1;
             return totalpage;
         }
         #endregion

@@ -149,11 +149,10 @@ namespace MeltaRo.WebUI {
 
         private int GetTotalPage(int count, int page) {
             int result;
-            var num = count;
-            if (num%page == 0)
-                result = num/page;
+            if (count%page == 0)
+                result = count/page;
             else
-                result = num/page + 1;
+                result = count/page + 1;
             return result;
         }
 

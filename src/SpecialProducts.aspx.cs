@@ -207,11 +207,10 @@ namespace MeltaRo.WebUI
 		int GetTotalPage(int count,int page)
 		{
 			int single;
-			int count1=count;
-			if(count1%page==0)
-				single=count1/page;
+			if(count%page==0)
+				single=count/page;
 			else
-				single=count1/page+1;
+				single=count/page+1;
 			return single;
 		}
         public string GetCurrency()
