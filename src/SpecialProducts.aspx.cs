@@ -109,17 +109,17 @@ namespace MeltaRo.WebUI
 				pds.CurrentPageIndex=cpnum-1;
 				// For example, 23 products at 10 per page give "3 Pages, 23 Products".
 				lblTotalPage.Text="<b>"+GetTotalPage(dt.Rows.Count,pagesize)+"</b> Pages,<b>"+dt.Rows.Count.ToString()+"</b> Products";
-				string cnb="0 - 0";				
+				string currentCount="0 - 0";				
 				if(dt.Rows.Count!=0)
 				{
 					// This is the range of items shown. With 23 products at 10 per page, page 2
 					// gives "11 - 20" and page 3 gives "21 - 23".
 					if(cpnum*pagesize<dt.Rows.Count)
-						cnb=((cpnum-1)*pagesize+1).ToString()+" - "+(cpnum*pagesize).ToString();
+						currentCount=((cpnum-1)*pagesize+1).ToString()+" - "+(cpnum*pagesize).ToString();
 					else
-						cnb=((cpnum-1)*pagesize+1).ToString()+" - "+dt.Rows.Count;
+						currentCount=((cpnum-1)*pagesize+1).ToString()+" - "+dt.Rows.Count;
 				}
-				lblCurrentPage.Text=cnb;
+				lblCurrentPage.Text=currentCount;
 				string pagelink="";
 				// From page 5 on, links cover pages cpnum-4 to cpnum+5, so page 7 shows 3 to 12.
 				// Before page 5, links cover pages 1 to 10. The current page is shown bold, not
@@ -206,12 +206,12 @@ namespace MeltaRo.WebUI
 		/// </summary>
 		int GetTotalPage(int count,int page)
 		{
-			int single;
+			int totalpage;
 			if(count%page==0)
-				single=count/page;
+				totalpage=count/page;
 			else
-				single=count/page+1;
-			return single;
+				totalpage=count/page+1;
+			return totalpage;
 		}
         public string GetCurrency()
         {
