@@ -293,9 +293,7 @@ namespace MeltaRo.WebUI.Admin
 			try
 			{
 				//附加图片
-				string s=relatedImgs;
-				
-				string[] sArray=s.Split(',');
+				string[] sArray=relatedImgs.Split(',');
 				//建立图片表
 				DataTable dtRelatedImgs=new System.Data.DataTable();
 				dtRelatedImgs.Columns.Add(new System.Data.DataColumn("img",typeof(string))); 
@@ -656,7 +654,6 @@ namespace MeltaRo.WebUI.Admin
 				string strRelatedImgs="";
 				HttpFileCollection files = HttpContext.Current.Request.Files;
 				
-				int num=files.Count;
 				for (int i=2;i<files.Count; i++)
 				{
 					HttpPostedFile file=files[i];
@@ -971,15 +968,12 @@ namespace MeltaRo.WebUI.Admin
 			ProductDB Products=new ProductDB();
 			string strRelatedImgs=Products.GetProductDetails(int.Parse(Request.QueryString["ProductID"])).RelatedImgs;
 
-			string s=strRelatedImgs;
+			int imgCount=strRelatedImgs.Split(',').Length;
 			
-			int s1=s.Split(',').Length;
-			
-			string s2=strRelatedImgs;
-			string[] sArray=s2.Split(',');
+			string[] sArray=strRelatedImgs.Split(',');
 
 			string strnew="";
-			for (int i=0;i<s1;i++)
+			for (int i=0;i<imgCount;i++)
 			{
 				if (e.Item.ItemIndex!=i)
 				{
