@@ -189,7 +189,7 @@ namespace MeltaRo.WebUI.Admin
 						{
 							string[] relatedImgs=productDetails.RelatedImgs.Split(',');
 							for(int j=0;j<relatedImgs.Length;j++)
-								System.IO.File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+relatedImgs[j].ToString()));
+								System.IO.File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+relatedImgs[j]));
 						}
 					}
 					catch{}	
@@ -222,7 +222,7 @@ namespace MeltaRo.WebUI.Admin
 				{
 					string[] relatedImgs=productDetails.RelatedImgs.Split(',');
 					for(int i=0;i<relatedImgs.Length;i++)
-						System.IO.File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+relatedImgs[i].ToString()));
+						System.IO.File.Delete(Server.MapPath("../"+config.Path+"Upload/relatedImgs/"+relatedImgs[i]));
 				}
 			}
 			catch{}	

@@ -977,8 +977,8 @@ namespace MeltaRo.WebUI.Admin
 			{
 				if (e.Item.ItemIndex!=i)
 				{
-					if (sArray[i].ToString().Trim()!="")
-						strnew=strnew + sArray[i].ToString() + ","; 
+					if (sArray[i].Trim()!="")
+						strnew=strnew + sArray[i] + ","; 
 				}
 			}
 			if (strnew.Length > 0) strnew=strnew.Remove(strnew.Length-1,1);

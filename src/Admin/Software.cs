@@ -160,7 +160,7 @@ namespace MeltaRo.WebUI.Admin
 						{
 							// The script sets each row checkbox by client ID, so it covers only
 							// the rows on the current page.
-							strSc.Append("        document.all('"+((TableRow)dgSoftwareList.Items[j]).Cells[0].FindControl("chkItem").ClientID+"').checked = bAll; \n");
+							strSc.Append("        document.all('"+dgSoftwareList.Items[j].Cells[0].FindControl("chkItem").ClientID+"').checked = bAll; \n");
 						}
 						strSc.Append("    } \n");
 						strSc.Append("</script> \n");
