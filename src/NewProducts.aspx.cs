@@ -62,8 +62,8 @@ namespace MeltaRo.WebUI {
 
         public void BindProductList() {
             var productPageSize = config.ProductPageSize;
-            var myProduct = new ProductDB();
-            var dataTable = myProduct.GetProducts("", "", "", "0", "New", "").Tables[0];
+            var prdDB = new ProductDB();
+            var dataTable = prdDB.GetProducts("", "", "", "0", "New", "").Tables[0];
             if (dataTable.Rows.Count != 0) {
                 var pagedDataSource = new PagedDataSource {
                     DataSource = dataTable.DefaultView,
