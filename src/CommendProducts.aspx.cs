@@ -37,8 +37,8 @@ namespace MeltaRo.WebUI
                 //对全部页进行最后修改日期检测，可缓存读取
                 try
                 {
-                    string evaPage = System.AppDomain.CurrentDomain.BaseDirectory + System.Configuration.ConfigurationSettings.AppSettings["CachePath"] + "allpages.txt";
-                    Response.AddFileDependency(evaPage.Replace("/", "\\"));
+                    string cacheFile = System.AppDomain.CurrentDomain.BaseDirectory + System.Configuration.ConfigurationSettings.AppSettings["CachePath"] + "allpages.txt";
+                    Response.AddFileDependency(cacheFile.Replace("/", "\\"));
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(config.CacheTime));
                     Response.Cache.SetCacheability(HttpCacheability.ServerAndPrivate);
                     Response.Cache.SetETagFromFileDependencies();

@@ -26,9 +26,9 @@ namespace MeltaRo.WebUI {
             config = confDB.GetSystemConfig();
             if (config.UseCache) {
                 try {
-                    var evaPage = AppDomain.CurrentDomain.BaseDirectory + ConfigurationSettings.AppSettings["CachePath"] +
-                               "allpages.txt";
-                    Response.AddFileDependency(evaPage.Replace("/", "\\"));
+                    var cacheFile = AppDomain.CurrentDomain.BaseDirectory + ConfigurationSettings.AppSettings["CachePath"] +
+                                    "allpages.txt";
+                    Response.AddFileDependency(cacheFile.Replace("/", "\\"));
                     Response.Cache.SetExpires(DateTime.Now.AddSeconds(config.CacheTime));
                     Response.Cache.SetCacheability(HttpCacheability.Public);
                     Response.Cache.SetETagFromFileDependencies();

@@ -39,8 +39,8 @@ namespace MeltaRo.WebUI
 					// The cached output is tied to allpages.txt under the CachePath folder, so
 					// changing that file invalidates cached copies. Slashes become backslashes to
 					// form a Windows file path.
-					string f=AppDomain.CurrentDomain.BaseDirectory+System.Configuration.ConfigurationSettings.AppSettings["CachePath"]+"allpages.txt";
-					Response.AddFileDependency(f.Replace("/","\\"));
+					string cacheFile=AppDomain.CurrentDomain.BaseDirectory+System.Configuration.ConfigurationSettings.AppSettings["CachePath"]+"allpages.txt";
+					Response.AddFileDependency(cacheFile.Replace("/","\\"));
 					// The cache expires CacheTime seconds from now. The ETag and Last-Modified
 					// calls below work from the file dependency, so it must be added first.
 					Response.Cache.SetExpires(System.DateTime.Now.AddSeconds(config.CacheTime));
